@@ -1,0 +1,14 @@
+using System;
+using System.Linq;
+using Xamarin.Forms;
+
+namespace birthData
+{
+    public static class DoubleExtensions
+    {
+        public static double Clamp(this double self, double min, double max)
+        {
+            return Math.Min(max, Math.Max(self, min));
+        }
+    }
+}

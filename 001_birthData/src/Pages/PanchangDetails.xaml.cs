@@ -1,0 +1,26 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Newtonsoft.Json;
+using birthData.Model;
+using birthData.ViewModel;
+using birthData.Services;
+using System.Net.Http;
+using Xamarin.Forms.StyleSheets;
+using Command = Xamarin.Forms.Command;
+using birthData.Services.WebServices;
+
+
+namespace birthData.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PanchangDetails : ContentPage
+    {
+        /// <summary>
+        /// Starts as an empty response rather than null, so code reading this page's result before
+        /// data arrives gets an empty object.
+        /// </summary>
+        public ResponsePanchang_Details result { get; set; } = new ResponsePanchang_Details();
+
+
+    }
+}

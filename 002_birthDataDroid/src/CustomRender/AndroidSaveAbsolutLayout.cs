@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using Android;
+using Android.Content;
+using Android.Content.PM;
+using Android.Graphics;
+using Android.Media;
+using Android.Print;
+using Android.Support.V4.App;
+using Android.Support.V4.Content;
+using Android.Views;
+using Android.Widget;
+using birthData.Droid;
+using birthData.Droid.CustomRender;
+using birthData.Render;
+using Plugin.CurrentActivity;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+[assembly: ExportRenderer(typeof(RenderAbsoluteLayout), typeof(AndroidSaveAbsolutLayout))]
+namespace birthData.Droid.CustomRender
+{
+    class AndroidSaveAbsolutLayout : ViewRenderer<RenderAbsoluteLayout, Android.Views.View>
+    {
+        protected override void OnElementChanged(ElementChangedEventArgs<RenderAbsoluteLayout> e)
+        {
+            base.OnElementChanged(e);
+
+            // NewElement is null when the renderer is detached, so only subscribe when an element
+            // is attached.
+            if (e.NewElement != null)
+            {
+                RenderAbsoluteLayout element = e.NewElement;
+                element.OnDrawing += NewElement_OnDrawing;
+            }
+        }
+
+        private void NewElement_OnDrawing(Action<byte[]> action, string path)
+        {
+            if (ViewGroup != null)
+            {
+                int w = ViewGroup.Width;
+                int h = ViewGroup.Height;
+
+                // Setting the background on the view makes the saved JPEG opaque, because JPEG has
+                // no alpha channel.
+                ViewGroup.SetBackgroundColor(Android.Graphics.Color.Rgb(253, 233, 189));
+
+                // The bitmap matches the view's current size; zero width or height makes
+                // CreateBitmap throw, so the view must be laid out first.
+                Bitmap bg = Bitmap.CreateBitmap(w, h, Bitmap.Config.Argb8888);
+                Canvas bm = new Canvas(bg);
+                Paint paint = new Paint();
+                paint.UpdateBackground(new SolidColorBrush(Xamarin.Forms.Color.FromRgb(253, 233, 189)), h, w);
+                bm.DrawBitmap(bg, (float)8, (float)8, paint);
+                // Drawing the view into the canvas fills the bitmap that is then saved.
+                ViewGroup.Draw(bm);
+
+                SaveBitmapToFile(bg, path);
+            }
+        }
+
+        private async void SaveBitmapToFile(Bitmap bm, string path)
+        {
+            try
+            {
+                RequestStoragePermission();
+                // OpenOrCreate does not truncate, so a smaller image written over a larger
+                // existing file leaves its old trailing bytes.
+                FileStream os = new FileStream(path, FileMode.OpenOrCreate);
+                bm.Compress(Bitmap.CompressFormat.Jpeg, 100, os);
+                os.Close();
+            }
+            catch(UnauthorizedAccessException)
+            {
+                ShowToast toast = new ShowToast();
+            }
+        }
+
+        void RequestStoragePermission()
+        {
+            // Assumes the Forms context is MainActivity; any other context makes activity null
+            // here.
+            var activity = Forms.Context as MainActivity;
+
+            if (activity.CheckSelfPermission(Manifest.Permission.WriteExternalStorage) != Permission.Granted)
+            {
+                ActivityCompat.RequestPermissions(activity, new String[] { Manifest.Permission.WriteExternalStorage }, 1);
+            }
+
+        }
+
+    }
+}
