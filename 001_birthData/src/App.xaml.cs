@@ -1,4 +1,3 @@
-using birthData.Dependency;
 using birthData.Gen_Classes;
 using birthData.Interfaces;
 using birthData.Models;

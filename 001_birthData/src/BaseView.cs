@@ -1,4 +1,3 @@
-using birthData.Dependency;
 using FFImageLoading.Forms;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;

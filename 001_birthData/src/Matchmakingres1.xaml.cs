@@ -98,11 +98,11 @@ namespace birthData
             List<List<Dictionary<string, string>>> lst = Newtonsoft.Json.JsonConvert.DeserializeObject<List<List<Dictionary<string, string>>>>(Xamarin.Forms.Application.Current.Properties["MatchMakinResult"].ToString());
             try
             {
-                gridChart1.Children.Add(new ContentViews.NorthChart1(lst[0], Convert.ToInt32(lst[0][0]["Rashi"]) + 1, chartTitle, false, 0d, 0d, clsGen.Tooltype.lagnachart, false, false));
+                gridChart1.Children.Add(new ContentViews.NorthChart1(lst[0], Convert.ToInt32(lst[0][0]["Rashi"]) + 1, chartTitle, false, 0d, 0d, Models.Tooltype.lagnachart, false, false));
                 // lst[2] and lst[7] hold each partner's planet table; lst[0] and lst[5] hold the
                 // chart data, whose first entry's Rashi is passed plus one to the chart.
                 setPP(lst[2], grid1);
-                gridchart2.Children.Add(new ContentViews.NorthChart1(lst[5], Convert.ToInt32(lst[5][0]["Rashi"]) + 1, chartTitle, false, 0d, 0d, clsGen.Tooltype.lagnachart, false, false));
+                gridchart2.Children.Add(new ContentViews.NorthChart1(lst[5], Convert.ToInt32(lst[5][0]["Rashi"]) + 1, chartTitle, false, 0d, 0d, Models.Tooltype.lagnachart, false, false));
                 setPP(lst[7], grid2);
             }
             catch (Newtonsoft.Json.JsonReaderException)

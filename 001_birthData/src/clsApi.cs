@@ -64,7 +64,7 @@ namespace birthData
                     var httpResponse = client.GetAsync("https://play.google.com/store/apps/details?id=" + Xamarin.Essentials.AppInfo.PackageName + "&hl=en_CA").Result;
 
                     //Extract html text we want to parse
-                   var elements= Dcsoup.Parse(httpResponse).Select("div:containsOwn(Current Version)");
+                   var elements= Dcsoup.Parse(httpResponse.Content.ReadAsStringAsync().Result).Select("div:containsOwn(Current Version)");
                     response = elements.Text;
 
 
@@ -77,6 +77,27 @@ namespace birthData
             return response;
 
         }
+
+        /// <summary>Posts a form (name=value pairs) to a route of the atlas service; the reply text as it comes.</summary>
+        public static string PostApi(string route, string formData)
+        {
+            try
+            {
+                using (var client = new HttpClient())
+                {
+                    var content = new StringContent(formData, Encoding.UTF8, "application/x-www-form-urlencoded");
+                    return client.PostAsync(rootUrl_KPS + route, content).Result.Content.ReadAsStringAsync().Result;
+                }
+            }
+            catch (Exception)
+            {
+                return "";
+            }
+        }
+
+        /// <summary>The countries of the atlas.</summary>
+        public static Task<List<string>> getCountryList() => Task.Run(() =>
+            JsonConvert.DeserializeObject<List<string>>(PostApijson("atlas/getcountries", "{}", rootUrl_KPS)) ?? new List<string>());
 
         public static string ChangeLoginSession(bool blnAppState,bool blnExitType)
         {

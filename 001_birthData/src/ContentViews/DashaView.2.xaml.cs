@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using birthData.Gen_Classes;
 using birthData.Models;
 using birthData.Popups;
-using birthData.ViewModel;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace birthData.ContentViews
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashaView : ContentView
     {
         private Label tb;

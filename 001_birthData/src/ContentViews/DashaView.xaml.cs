@@ -1,10 +1,11 @@
+using birthData.AstroClasses;
 using birthData.Gen_Classes;
-using Supremes.Model;
+using birthData.Models;
+using birthData.Popups;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using birthData.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
 using Xamarin.Forms.Xaml;
@@ -14,6 +15,97 @@ namespace birthData.ContentViews
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashaView : ContentView
     {
+
+        birthdata bd;
+        /// <summary>[row, 0] the dasha-sequence index, [row, 1] the period's end; one level deeper per rank.</summary>
+        string[,] mahaDasha;
+        string[,,] antarDasha;
+        string[,,,] pratyantarDasha;
+        string[,,,,] sookshamDasha;
+        /// <summary>Planet rows with Planets, SignLord, NakshatraLord and SubLord.</summary>
+        List<Dictionary<string, string>> lst;
+        /// <summary>Planet index to its signification houses ("1,5,9").</summary>
+        Dictionary<string, string> dictsignification;
+        string[] PlNames;
+        readonly string[] lblnames = { "MD", "AD", "PD", "SD" };
+        readonly List<BoxView> lstboxview = new List<BoxView>();
+        /// <summary>-1 maha, 0 antar, 1 pratyantar, 2 sookshma.</summary>
+        int currentPlottedDasha = -1;
+        int mdindex, antrindex, pantarindex, sookshmantr, indexDasha;
+        popupDashaSearch popup;
+
+        public DashaView(birthdata bd, string[,] mahaDasha, string[,,] antarDasha, string[,,,] pratyantarDasha, string[,,,,] sookshamDasha,
+            List<Dictionary<string, string>> lst, Dictionary<string, string> dictsignification)
+        {
+            InitializeComponent();
+            this.bd = bd;
+            this.mahaDasha = mahaDasha;
+            this.antarDasha = antarDasha;
+            this.pratyantarDasha = pratyantarDasha;
+            this.sookshamDasha = sookshamDasha;
+            this.lst = lst;
+            this.dictsignification = dictsignification;
+            PlNames = clsAstroCalc.getPlanetNames(true);
+            PlotCurrentDasha();
+        }
+
+        /// <summary>The planet of a Vimshottari sequence index.</summary>
+        private int getDashaPLName(int index) => AstroClass.Dasavimyogini.PlanetSeq[index];
+
+        private void setHeading(int level)
+        {
+            string[] heads = { "Maha Dasha", "Antar Dasha", "Pratyantar Dasha", "Sookshma Dasha" };
+            tb.Text = clsLanguage.getLanguageString(heads[Math.Min(Math.Max(level, 1), 4) - 1]);
+        }
+
+        private void CollapsedAllCol()
+        {
+            colAD.Width = new GridLength(0);
+            colPD.Width = new GridLength(0);
+            colSD.Width = new GridLength(0);
+            lblHAD.IsVisible = false;
+            lblHPD.IsVisible = false;
+            lblHSD.IsVisible = false;
+        }
+
+        private void reInitialzevales()
+        {
+            clearAllTextBoxes();
+            ClearstackChilderns();
+            clearAllRectangle();
+            CollapsedAllCol();
+            setHeading(1);
+        }
+
+        private void PlotMahaDasha()
+        {
+            setHeading(1);
+            string sdate = bd.Date + "/" + bd.Month + "/" + bd.Year;
+            for (int i = 0; i < 9; i++)
+            {
+                FindtbAndSetText("MD" + (i + 1), GetPlnameWithSignification(getDashaPLName(Convert.ToInt16(mahaDasha[i, 0])), "stakMD" + (i + 1)), true, true);
+                FindtbAndSetText("Start" + (i + 1), sdate);
+                string temp = sdate;
+                sdate = Convert.ToDateTime(mahaDasha[i, 1]).ToString("dd-MM-yyyy");
+                HeighlightDOB(temp, sdate, i + 1);
+                HeighlightCurrent(temp, sdate, i + 1);
+                FindtbAndSetText("End" + (i + 1), sdate);
+            }
+        }
+
+        /// <summary>The antar periods of maha row mdRow.</summary>
+        private void PlotAntarDasha(int mdRow)
+        {
+            PlotAntarDasha(Convert.ToInt16(mahaDasha[mdRow, 0]), Convert.ToInt16(antarDasha[mdRow, antrindex, 0]), false);
+        }
+
+        /// <summary>Opens on the pratyantar periods running today.</summary>
+        private void PlotCurrentDasha()
+        {
+            reInitialzevales();
+            currentPlottedDasha = 1;
+            FindPrtyAntarDasha(DateTime.Now, true);
+        }
 
         /// <summary>
         /// Shows the pratyantar periods inside the selected maha (mdindex) and antar (antrindex)
@@ -270,16 +362,6 @@ namespace birthData.ContentViews
             strArr[0] = PlNames[plname];
             strArr[1] = plname.ToString();
             return strArr;
-        }
-
-        private string GetPlnameWithSignification(string plname, string stackname)
-        {
-            int plindex = significations.getindexofPlanet(plname);
-            var lordships = lst.FirstOrDefault(x => x["Planets"] != null && x["Planets"].Contains(plindex.ToString()));
-            int rlindex = Convert.ToInt16(lordships["NakshatraLord"]);
-            int slindex = Convert.ToInt16(lordships["SubLord"]);
-            PlotNLSL(plindex, rlindex, slindex, stackname);
-            return plname;
         }
 
         /// <summary>
@@ -675,5 +757,15 @@ namespace birthData.ContentViews
                 FindtbAndSetText("End" + (i + 1), strStart);
             }
         }
+    }
+
+    public class dashaFound
+    {
+        public string Plname { get; set; }
+        /// <summary>
+        /// Dates are kept as plain strings, never parsed or validated here.
+        /// </summary>
+        public string StartDt { get; set; }
+        public string endDt { get; set; }
     }
 }

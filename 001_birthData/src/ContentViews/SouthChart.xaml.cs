@@ -1,5 +1,4 @@
 using birthData.Gen_Classes;
-using Supremes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,14 +17,14 @@ namespace birthData.ContentViews
 
 		private string[] arrplnts;
 
-		public SouthChart(List<Dictionary<string, string>> lst, string Heading = "", clsGen.Tooltype charttype = clsGen.Tooltype.lagnachart, bool smallfont = false)
+		public SouthChart(List<Dictionary<string, string>> lst, string Heading = "", Models.Tooltype charttype = Models.Tooltype.lagnachart, bool smallfont = false)
 		{
 			InitializeComponent();
 			useSmallFont = smallfont;
 
 			lblTransitChart.TextColor = clsGen.headingColor;
 
-			if (charttype == clsGen.Tooltype.lagnachart)
+			if (charttype == Models.Tooltype.lagnachart)
 			{ var lagna = Convert.ToInt32(lst[0]["Rashi"]); }
 			if (!string.IsNullOrEmpty(Heading))
 			{

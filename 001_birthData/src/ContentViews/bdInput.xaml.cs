@@ -1,6 +1,5 @@
 using birthData.Models;
 using birthData.Pages;
-using birthData.Services;
 using FFImageLoading.Forms;
 using Newtonsoft.Json;
 using Xamarin.Forms;

@@ -5,8 +5,17 @@ using Xamarin.Forms.Xaml;
 
 namespace birthData.ContentViews
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class viewYogniDasha : ContentView
     {
+        /// <summary>
+        /// Holds only the XAML-defined layout; no dasha data is loaded here.
+        /// </summary>
+        public viewYogniDasha()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Clears a highlight box: hides it, then detaches it from mainGrid.
         /// </summary>

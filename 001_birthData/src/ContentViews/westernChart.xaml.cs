@@ -1,5 +1,4 @@
 using birthData.AstroClasses;
-using Supremes;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,7 @@ namespace birthData.Models {
 	/// setting.
 	/// </summary>
 	public enum chartstyle {
-		Northern,
+		North,
 		South,
 		Bangla
 	}

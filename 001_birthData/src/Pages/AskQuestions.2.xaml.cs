@@ -1,18 +1,22 @@
-using birthData.Model;
-using Plugin.Geolocator;
 using Newtonsoft.Json;
-using birthData.BLL;
-using Plugin.Media;
-using Plugin.Media.Abstractions;
 using Xamarin.Essentials;
-using birthData.Services;
 using Xamarin.Forms;
-using Rg.Plugins.Popup.Extensions;
 
 namespace birthData.Pages
 {
     public partial class AskQuestions : ContentPage
     {
+        private Entry entname, entLatt, entLong, rntemail, entMob;
+        private RadioButton rbtnMale;
+        private Button btnsearchplace;
+        private Expander expander;
+        private FFImageLoading.Forms.CachedImage img;
+        private Picker pkr1, pkr2, pkr3, pkr4;
+        private DatePicker dpkr1, dpkr2, dpkr3, dpkr4;
+        private TimePicker tpkr1, tpkr2, tpkr3, tpkr4;
+        private Label lblofferdiscount, lbloldAmount, lblnewAmount;
+        private ActivityIndicator activity;
+
         /// <summary>
         /// Builds the page in code; bindings like "ask.name" and "Subjects" resolve against the
         /// BindingContext set elsewhere.
@@ -60,7 +64,7 @@ namespace birthData.Pages
             frameStyle.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand });
             frameStyle.Setters.Add(new Setter { Property = View.VerticalOptionsProperty, Value = LayoutOptions.Center });
             frameStyle.Setters.Add(new Setter { Property = VisualElement.HeightRequestProperty, Value = 50d });
-            frameStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(5, 2, 5, 2) });
+            frameStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(5, 2, 5, 2) });
             frameStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0) });
 
             Resources = new ResourceDictionary

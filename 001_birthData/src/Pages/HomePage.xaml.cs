@@ -4,12 +4,9 @@ using birthData.Gen_Classes;
 using birthData.Models;
 using birthData.Pages.Numerology;
 using birthData.Popups;
-using birthData.Service;
-using birthData.Styles;
 using FFImageLoading.Forms;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
-using SkiaSharp;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -430,7 +427,7 @@ namespace birthData.Pages
             // "countries".
             if (!Preferences.ContainsKey("countries"))
             {
-                string countries = JsonConvert.SerializeObject(await ApiService.getCountryList());
+                string countries = JsonConvert.SerializeObject(await clsApi.getCountryList());
                 Preferences.Set("countries", countries);
             }
 

@@ -5,9 +5,7 @@ using System.Runtime;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
-using Plugin.Geolocator;
 using Rg.Plugins.Popup;
-using Supremes;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

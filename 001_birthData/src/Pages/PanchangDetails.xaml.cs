@@ -1,13 +1,10 @@
+using birthData.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
-using birthData.Model;
-using birthData.ViewModel;
-using birthData.Services;
 using System.Net.Http;
 using Xamarin.Forms.StyleSheets;
 using Command = Xamarin.Forms.Command;
-using birthData.Services.WebServices;
 
 
 namespace birthData.Pages
@@ -20,6 +17,18 @@ namespace birthData.Pages
         /// data arrives gets an empty object.
         /// </summary>
         public ResponsePanchang_Details result { get; set; } = new ResponsePanchang_Details();
+
+        public bool appear;
+
+        public PanchangDetails()
+        {
+            InitializeComponent();
+        }
+
+        // Not written yet (horoscope issue).
+        public void setData()
+        {
+        }
 
 
     }

@@ -9,6 +9,9 @@ namespace birthData.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Panchang : ContentPage
     {
+        private Label lblVikramSamvat, lblSakaSamwat, lblMonth, lblPaksha, lblSunSunrise, lblSunBirth, lblMoonSunrise, lblMoonBirth, lblBhayat, lblBhabhog, lblTithiSunrise, lblTithiEnding, lblTithiBirth, lblNakSunrise, lblNakEnding, lblNakBirth, lblYogaSunrise, lblYogaEnding, lblYogaBirth, lblKaranSunrise, lblKaranEnding, lblKaranBirth;
+        private ActivityIndicator activity;
+
         public Panchang()
         {
             InitializeComponent();

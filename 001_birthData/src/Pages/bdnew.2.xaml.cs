@@ -6,6 +6,22 @@ namespace birthData.Pages
 {
     public partial class bdnew : ContentPage
     {
+        private Grid maingrid;
+        private RenderEntry entName, entLatt1, entLatt2, entLongt1, entLong2, entZone1, entZone2;
+        private RadioButton rbtnMale, rbtnFemale;
+        private Label lblMale, lblFemale, lblDate, lblMonth, lblYear, lblHour, lblMinutes, lblSeconds, lblLatt, lblLong, lblZone, lblLang, lblNew, lblOpen, lblSave, lblRecentBirthdata;
+        private Button btnDate, btnMonth, btnyear, btnHour, btnMinutes, btnSeconds, btnSearchPlace;
+        private Picker pkrLattSign, pkrLongSign, pkrzonesign, pkrWarSign, pkrWtHours, pkrWtMin, PkrLang, pkrAyan;
+        private StackLayout stkRecent;
+        private ListView lstviewRecent;
+        private DateTimePicker.Date dateview;
+        private DateTimePicker.Month Monthview;
+        private DateTimePicker.Year yearview;
+        private DateTimePicker.Hour hourview;
+        private DateTimePicker.Minutes minutesview;
+        private DateTimePicker.Seconds secondsview;
+        private ActivityIndicator activity;
+
         /// <summary>
         /// Builds the page in code; overlay pickers share maingrid's single cell with the form.
         /// </summary>

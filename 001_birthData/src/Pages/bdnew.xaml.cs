@@ -1,6 +1,5 @@
 namespace birthData.Pages
 {
-    using birthData.Service;
     using System;
     using System.Collections.Generic;
     using System.IO;
@@ -13,21 +12,14 @@ namespace birthData.Pages
     using birthData.Models;
     using Xamarin.Essentials;
     using birthData.Render;
-    using Plugin.Media;
-    using Plugin.Media.Abstractions;
-    using Plugin.Permissions.Abstractions;
-    using Plugin.Geolocator;
     using Newtonsoft.Json;
     using System.Collections.ObjectModel;
-    using birthData.AppModel;
     using birthData.Gen_Classes;
     using Newtonsoft.Json.Linq;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class bdnew : ContentPage
     {
-        List<countryList> fillcountry = new List<countryList>();
-        public ObservableCollection<category> CatgCollection;
         public birthdata bd = new birthdata();
         string Gender="Male";
         private clsLanguage lang = new clsLanguage();
@@ -128,7 +120,7 @@ namespace birthData.Pages
                         if (Preferences.ContainsKey("Recentopen"))
                         {
                             lststr = new List<string>();
-                            lststr = JsonConvert.DeserializeObject<List<string>>(Preferences.Get("Recentopen", ""));
+                            lststr = JsonConvert.DeserializeObject<List<birthdata>>(Preferences.Get("Recentopen", "")).Select(x => x.Name).ToList();
                             lstviewRecent.ItemsSource = null;
                             lstviewRecent.ItemsSource = lststr;
                         }
@@ -224,7 +216,7 @@ namespace birthData.Pages
         private void loadPlaces(string country)
         {
 
-           var placeList= ApiService.PostApi("atlas/getall", "country=" + country);
+           var placeList= clsApi.PostApi("atlas/getall", "country=" + country);
             Preferences.Set("PlaceList", placeList);
         }
         private void loadFilRledValues()
@@ -551,6 +543,214 @@ namespace birthData.Pages
                 Navigation.PushAsync(new loginuser(true));
         }
        
+
+        // The ayanamsas in the order pkrAyan lists them.
+        static readonly Ayanamsa[] ayanOrder = { Ayanamsa.ayanNCLahari, Ayanamsa.ayanSriSanatan, Ayanamsa.ayanKP, Ayanamsa.ayanKP2, Ayanamsa.ayanBVRaman, Ayanamsa.ayanManu, Ayanamsa.ayanSayan, Ayanamsa.ayanSPS };
+
+        private void LoadAllSettings()
+        {
+            PkrLang.SelectedIndex = clsAppSettings.DefaultLanguage == language.Hindi ? 1 : 0;
+            pkrAyan.SelectedIndex = Array.IndexOf(ayanOrder, (Ayanamsa)clsAppSettings.Ayanamsha);
+        }
+
+        private void imgHome_Tapped(object sender, EventArgs e)
+        {
+            Navigation.PopToRootAsync();
+        }
+
+        private void hideAllPickers()
+        {
+            dateview.IsVisible = false;
+            Monthview.IsVisible = false;
+            yearview.IsVisible = false;
+            hourview.IsVisible = false;
+            minutesview.IsVisible = false;
+            secondsview.IsVisible = false;
+        }
+
+        private void showPicker(View picker)
+        {
+            hideAllPickers();
+            picker.IsVisible = true;
+        }
+
+        private void btnDate_Clicked(object sender, EventArgs e) => showPicker(dateview);
+        private void btnMonth_Clicked(object sender, EventArgs e) => showPicker(Monthview);
+        private void btnyear_Clicked(object sender, EventArgs e) => showPicker(yearview);
+        private void btnHour_Clicked(object sender, EventArgs e) => showPicker(hourview);
+        private void btnMinutes_Clicked(object sender, EventArgs e) => showPicker(minutesview);
+        private void btnSeconds_Clicked(object sender, EventArgs e) => showPicker(secondsview);
+
+        private void dateview_btnDateChange(object sender, EventArgs e)
+        {
+            btnDate.Text = ((Button)sender).Text;
+            showPicker(Monthview);
+        }
+        private void dateview_btnNextChange(object sender, EventArgs e) => showPicker(Monthview);
+        private void dateview_btnClose(object sender, EventArgs e) => closePickers();
+
+        private void Monthview_btnMonthChange(object sender, EventArgs e)
+        {
+            btnMonth.Text = ((Button)sender).ClassId;
+            showPicker(yearview);
+        }
+        private void Monthview_btnNextChange(object sender, EventArgs e) => showPicker(yearview);
+        private void Monthview_btnPreviousChange(object sender, EventArgs e) => showPicker(dateview);
+        private void Monthview_btnClose(object sender, EventArgs e) => closePickers();
+
+        private void yearview_btnYearChange(object sender, EventArgs e)
+        {
+            btnyear.Text = ((Button)sender).Text;
+            showPicker(hourview);
+        }
+        private void yearview_btnNextChange(object sender, EventArgs e) => showPicker(hourview);
+        private void yearview_btnPreviousChange(object sender, EventArgs e) => showPicker(Monthview);
+        private void yearview_btnClose(object sender, EventArgs e) => closePickers();
+
+        private void hourview_btnHourChange(object sender, EventArgs e)
+        {
+            btnHour.Text = ((Button)sender).Text;
+            showPicker(minutesview);
+        }
+        private void hourview_btnNextChange(object sender, EventArgs e) => showPicker(minutesview);
+        private void hourview_btnPreviousChange(object sender, EventArgs e) => showPicker(yearview);
+        private void hourview_btnClose(object sender, EventArgs e) => closePickers();
+
+        private void minutesview_btnMinutes(object sender, EventArgs e)
+        {
+            btnMinutes.Text = ((Button)sender).Text;
+            showPicker(secondsview);
+        }
+        private void minutesview_btnNextChange(object sender, EventArgs e) => showPicker(secondsview);
+        private void minutesview_btnPreviousChange(object sender, EventArgs e) => showPicker(hourview);
+        private void minutesview_btnClose(object sender, EventArgs e) => closePickers();
+
+        private void secondsview_btnSeconds(object sender, EventArgs e)
+        {
+            btnSeconds.Text = ((Button)sender).Text;
+            closePickers();
+        }
+        private void secondsview_btnPreviousChange(object sender, EventArgs e) => showPicker(minutesview);
+        private void secondsview_btnClose(object sender, EventArgs e) => closePickers();
+
+        /// <summary>Hides the pickers; a date that does not exist (31 in month 2) reopens the day picker.</summary>
+        private async void closePickers()
+        {
+            hideAllPickers();
+            try
+            {
+                new DateTime(Convert.ToInt32(btnyear.Text), Convert.ToInt32(btnMonth.Text), Convert.ToInt32(btnDate.Text));
+            }
+            catch (Exception)
+            {
+                await DisplayAlert(clsGen.appname, "Invalid Date", "Ok");
+                dateview.IsVisible = true;
+            }
+        }
+
+        private async void getCurrentLocation_Click(object sender, EventArgs e)
+        {
+            var location = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium, TimeSpan.FromSeconds(10)));
+            if (location == null)
+            {
+                await DisplayAlert(clsGen.appname, "Current location is not available", "Ok");
+                return;
+            }
+            string lat = Math.Abs(location.Latitude).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + (location.Latitude >= 0 ? "N" : "S");
+            string lon = Math.Abs(location.Longitude).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + (location.Longitude >= 0 ? "E" : "W");
+            setLattLongValue(lat, lon, null);
+        }
+
+        private void PkrChartStyle_SelectedIndexChanged(object sender, EventArgs e)
+        {
+        }
+
+        private async void Button_Clicked(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new searchplace { SavingType = 1 });
+        }
+
+        private void PkrLang_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (PkrLang.SelectedIndex >= 0)
+                clsAppSettings.DefaultLanguage = PkrLang.SelectedIndex == 1 ? language.Hindi : language.English;
+        }
+
+        private void PkrAyan_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (pkrAyan.SelectedIndex >= 0)
+                clsAppSettings.Ayanamsha = (int)ayanOrder[pkrAyan.SelectedIndex];
+        }
+
+        /// <summary>A new, empty record: now, at the default place.</summary>
+        private void newbd_Tapped(object sender, EventArgs e)
+        {
+            Application.Current.Properties.Remove("SelectedBirthData");
+            bd = new birthdata();
+            DateTime now = DateTime.Now;
+            entName.Text = "";
+            btnDate.Text = now.Day.ToString();
+            btnMonth.Text = now.Month.ToString();
+            btnyear.Text = now.Year.ToString();
+            btnHour.Text = now.Hour.ToString();
+            btnMinutes.Text = now.Minute.ToString();
+            btnSeconds.Text = now.Second.ToString();
+            rbtnMale.IsChecked = true;
+            pkrWarSign.SelectedIndex = 0;
+            pkrWtHours.SelectedIndex = 0;
+            pkrWtMin.SelectedIndex = 0;
+            setTransitData();
+            setplaceDefaultValues();
+            btnSearchPlace.Text = bd.Place + "," + bd.Country;
+        }
+
+        /// <summary>
+        /// Saves the form as a record of the signed-in user, in the folder chosen in PopupSaveFolder.
+        /// The next sync sends it to the server.
+        /// </summary>
+        private async void saveButton_Tapped(object sender, EventArgs e)
+        {
+            var user = clsGen.getLoginCredential();
+            if (user == null)
+            {
+                await Navigation.PushAsync(new loginuser(true));
+                return;
+            }
+            var popup = new Popups.PopupSaveFolder(entName.Text);
+            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(popup);
+            await popup.PopupClosedTask;
+            if (!popup.save)
+                return;
+            setBdValues();
+            birthdata record = bd.ShallowCopy();
+            record.fileName = popup.Filename;
+            record.Name = popup.Filename;
+            record.catid = popup.selecteditem.Key;
+            record.Userid = user.Userid;
+            record.Token = user.Token;
+            record.status = 0;
+            record.lastUpdatedt = DateTime.Now;
+            record.birthdataId = Guid.NewGuid().ToString("N");
+            var records = clsGen.getExistingbdList();
+            records.Add(record);
+            File.WriteAllText(clsAPIbirthdatamethods.birthdatafile, JsonConvert.SerializeObject(records));
+            await DisplayAlert(clsGen.appname, "Birthdata Saved", "Ok");
+        }
+
+        /// <summary>Opens a recently opened record (kept in Preferences "Recentopen") into the form.</summary>
+        private void lstviewRecent_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            if (e.SelectedItem == null || !Preferences.ContainsKey("Recentopen"))
+                return;
+            var recent = JsonConvert.DeserializeObject<List<birthdata>>(Preferences.Get("Recentopen", ""));
+            var record = recent.FirstOrDefault(x => x.Name == e.SelectedItem.ToString());
+            if (record == null)
+                return;
+            bd = record;
+            setEntryValues(bd);
+            btnSearchPlace.Text = bd.Place + "," + bd.Country;
+            lstviewRecent.SelectedItem = null;
+        }
 
         void openSelectedBd(string filename)
         {

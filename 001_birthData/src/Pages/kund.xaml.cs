@@ -132,7 +132,7 @@ namespace birthData.Pages
                 // empty while the tables still load.
                 if (clsAppSettings.ChartStyle == chartstyle.North)
                 {
-                    chart = new NorthChart1(lagnachart, Convert.ToInt32(lagnachart[0]["Rashi"]) + 1, header, false, 0, 0, clsGen.Tooltype.LagnaChartDetailed);
+                    chart = new NorthChart1(lagnachart, Convert.ToInt32(lagnachart[0]["Rashi"]) + 1, header, false, 0, 0, Models.Tooltype.LagnaChartDetailed);
                     // Only the North chart can be rotated. Rotating it makes the positions table
                     // redraw with the same rotation.
                     chart.rotateChart += chartRotate;
@@ -140,12 +140,12 @@ namespace birthData.Pages
                 }
                 else if (clsAppSettings.ChartStyle == chartstyle.South)
                 {
-                    schart = new SouthChart(lagnachart, header, clsGen.Tooltype.lagnachart);
+                    schart = new SouthChart(lagnachart, header, Models.Tooltype.lagnachart);
                     gridLagnaChart.Children.Add(schart);
                 }
                 else if (clsAppSettings.ChartStyle == chartstyle.Bangla)
                 {
-                    gridLagnaChart.Children.Add(new BanglaChart(lagnachart, header, clsGen.Tooltype.lagnachart));
+                    gridLagnaChart.Children.Add(new BanglaChart(lagnachart, header, Models.Tooltype.lagnachart));
                 }
                 pp = new PlanetPositions(ppos, clsLanguage.getLanguageString("Planet Positions") + " (" + ((Ayan)clsAppSettings.Ayanamsha).ToString().Replace('_', ' ') + ")", true);
                 pp.showsymbols += showsymbols;

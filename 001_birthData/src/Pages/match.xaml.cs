@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using birthData.Common;
 using birthData.Gen_Classes;
 using birthData.Models;
 using birthData.Popups;
@@ -82,7 +81,7 @@ namespace birthData.Pages
             // Convert.ToInt32 returns 0 for a null string and throws for text that is not a
             // number, so a record without a time opens at 00:00:00.
             Mtime.Time = new TimeSpan(Convert.ToInt32(bd.Hour), Convert.ToInt32(bd.Minutes), Convert.ToInt32(bd.Seconds));
-            setLattLongValueFirstPerson(bd.Lattitude, bd.Longitude,bd.Zone);
+            setLattLongValueFirstPerson(bd.Lattitude, bd.Longitude,bd.TimeZone);
         }
 
         async void setLattLongValueFirstPerson(string latitude, string longitude, string Zone)
@@ -101,7 +100,7 @@ namespace birthData.Pages
             btnDateFemale.Text = bd.Date;
             Ftime.Time = new TimeSpan(Convert.ToInt32(bd.Hour), Convert.ToInt32(bd.Minutes), Convert.ToInt32(bd.Seconds));
            
-            setLattLongValueSecondPerson(bd.Lattitude, bd.Longitude,bd.Zone);
+            setLattLongValueSecondPerson(bd.Lattitude, bd.Longitude,bd.TimeZone);
         }
 
         async void setLattLongValueSecondPerson(string latitude, string longitude,string Zone)
@@ -186,7 +185,7 @@ namespace birthData.Pages
                 Place = place,
                 Lattitude = latt,
                 Longitude = longi,
-                MyAPIKey = birthData.Models.clsSetting.MyAPIKey
+                MyAPIKey = clsSetting.MyAPIKey
 
             };
             return bio;
@@ -628,9 +627,25 @@ namespace birthData.Pages
             bd.Seconds = Mtime.Time.Seconds.ToString();
             // Any state other than the first male button being checked is saved as "Female".
             bd.gender = rbtnMale1.IsChecked ? "Male" : "Female";
-            bd.Zone = entTimezoneMale.Text;
+            bd.TimeZone = entTimezoneMale.Text;
             bd.Lattitude = entLattMale.Text;
             bd.Longitude = entLongMale.Text;
+            bd.ayanmasa = clsAppSettings.Ayanamsha;
+        }
+
+        void setBDValuesSecondPerson(birthData.Models.birthdata bd)
+        {
+            bd.Name = EntFName.Text;
+            bd.Date = btnDateFemale.Text;
+            bd.Month = btnMonthFemale.Text;
+            bd.Year = btnyearFemale.Text;
+            bd.Hour = Ftime.Time.Hours.ToString();
+            bd.Minutes = Ftime.Time.Minutes.ToString();
+            bd.Seconds = Ftime.Time.Seconds.ToString();
+            bd.gender = rbtnMale2.IsChecked ? "Male" : "Female";
+            bd.TimeZone = entTimezoneFemale.Text;
+            bd.Lattitude = entLattFemale.Text;
+            bd.Longitude = entLongFemale.Text;
             bd.ayanmasa = clsAppSettings.Ayanamsha;
         }
 

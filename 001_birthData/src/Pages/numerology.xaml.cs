@@ -6,8 +6,6 @@ using birthData.Models;
 using birthData.Pages.Numerology;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
-using Supremes;
-using Supremes.Nodes;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

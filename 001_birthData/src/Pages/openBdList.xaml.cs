@@ -4,8 +4,6 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Services;
-using SkiaSharp;
-using SkiaSharp.Views.Forms;
 using FFImageLoading.Forms;
 using Rg.Plugins.Popup.Pages;
 

@@ -10,7 +10,6 @@ using birthData.Models;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using birthData.Gen_Classes;
-using birthData.Service;
 using birthData_Lordenex.Popups;
 using Rg.Plugins.Popup.Services;
 using System.IO;
@@ -319,7 +318,7 @@ namespace birthData.Pages
                     if (clsGen.NetConnected)
                     {
                         var responce = clsApi.webResponsePost(JsonConvert.SerializeObject(delfile), "https://api.birthsync.example/bd/editStatus");
-                        if ((ApiService.chkErrstatus(responce)[0]) == "1")
+                        if ((clsApi.chkErrstatus(responce)[0]) == "1")
                         {
                             lstbd.Remove(delfile);
                         }

@@ -16,7 +16,7 @@ namespace birthData.Pages
             InitializeComponent();
             // Translation runs only for non-English languages; Title is translated on its own
             // because it is a page property, not a child of mainGrid.
-            if (clsAppSettings.DefaultLanguage != enumLanguage.English)
+            if (clsAppSettings.DefaultLanguage != language.English)
             {
                 lang.LoadLanguage(mainGrid);
                 Title = clsLanguage.getLanguageString(Title);
@@ -63,7 +63,7 @@ namespace birthData.Pages
 
             // Here the "bd" entry is read directly as a birthdata, so the key must already exist;
             // fields not set below keep their stored values.
-            birthdata S = (birthdata)Application.Current.Properties["bd"];
+            birthdata S = JsonConvert.DeserializeObject<birthdata>(Application.Current.Properties["bd"].ToString());
             S.GrandFather = entgfather.Text;
             S.GrandMother = entgMonther.Text;
             S.FatherName = entFather.Text;
@@ -73,7 +73,7 @@ namespace birthData.Pages
             S.Cast = entCaste.Text;
             S.Gotra = entGotra.Text;
 
-            Application.Current.Properties["bd"] = S;
+            Application.Current.Properties["bd"] = JsonConvert.SerializeObject(S);
             await DisplayAlert("Success", "Values Stored", "OK");
 
             // The next page opens only after the success alert is dismissed.

@@ -1,4 +1,3 @@
-using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using birthData.Gen_Classes;
@@ -7,7 +6,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using Newtonsoft.Json;
-using birthData.BL;
 using birthData.AstroClasses;
 using birthData.Pages.Predictions;
 using birthData.ContentViews;
@@ -69,20 +67,20 @@ namespace birthData.Pages
                 if (clsAppSettings.ChartStyle == chartstyle.North)
                 {
                     
-                    gridChartL.Children.Add(new NorthChart1(rtLagna, LagnaRashi, langnchart, false, 300, 300, clsGen.Tooltype.lagnachart,false,false));
-                    gridChartM.Children.Add(new NorthChart1(rtLagna, MoonHouse, moonchart, false, 300, 300, clsGen.Tooltype.lagnachart, false, false));
+                    gridChartL.Children.Add(new NorthChart1(rtLagna, LagnaRashi, langnchart, false, 300, 300, Models.Tooltype.lagnachart,false,false));
+                    gridChartM.Children.Add(new NorthChart1(rtLagna, MoonHouse, moonchart, false, 300, 300, Models.Tooltype.lagnachart, false, false));
                    
                 }
                 else if (clsAppSettings.ChartStyle == chartstyle.South)
                 {
                    
-                    gridChartL.Children.Add(new SouthChart(rtLagna, langnchart, clsGen.Tooltype.lagnachart, false));
-                    gridChartM.Children.Add(new SouthChart(rtLagna, moonchart, clsGen.Tooltype.moonchart, false));
+                    gridChartL.Children.Add(new SouthChart(rtLagna, langnchart, Models.Tooltype.lagnachart, false));
+                    gridChartM.Children.Add(new SouthChart(rtLagna, moonchart, Models.Tooltype.moonchart, false));
                 }
                 else if (clsAppSettings.ChartStyle == chartstyle.Bangla)
                 {
-                  gridChartL.Children.Add(new BanglaChart(rtLagna, langnchart, clsGen.Tooltype.lagnachart));
-                    gridChartM.Children.Add(new BanglaChart(rtLagna, moonchart, clsGen.Tooltype.moonchart));
+                  gridChartL.Children.Add(new BanglaChart(rtLagna, langnchart, Models.Tooltype.lagnachart));
+                    gridChartM.Children.Add(new BanglaChart(rtLagna, moonchart, Models.Tooltype.moonchart));
                  
                 }
                 // Only element 0 of outer entries 3 and 4 is read, for the lagna and moon results;

@@ -10,7 +10,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
 using Xamarin.Forms.Xaml;
 using System.Runtime.CompilerServices;
-using Rg.Plugins.Popup.Extensions;
 
 namespace birthData.Pages
 { 
@@ -71,18 +70,18 @@ namespace birthData.Pages
 
             if (clsAppSettings.ChartStyle == chartstyle.North)
             {
-                NorthChartSudarshan nc = new NorthChartSudarshan(chart, Convert.ToInt32(ascRw["Rashi"]) + 1, Lagna_Total, false, w, w, clsGen.Tooltype.lagnachart, true);
+                NorthChartSudarshan nc = new NorthChartSudarshan(chart, Convert.ToInt32(ascRw["Rashi"]) + 1, Lagna_Total, false, w, w, Models.Tooltype.lagnachart, true);
 
                 gridLagnaChart.Children.Add(nc);
             }
             else if (clsAppSettings.ChartStyle == chartstyle.South)
             {
-                SouthChart nc = new SouthChart(chart, Lagna_Total, clsGen.Tooltype.lagnachart, true);
+                SouthChart nc = new SouthChart(chart, Lagna_Total, Models.Tooltype.lagnachart, true);
                 gridLagnaChart.Children.Add(nc);
             }
             else if (clsAppSettings.ChartStyle == chartstyle.Bangla)
             {
-                BanglaChart nc = new BanglaChart(chart, Lagna_Total, clsGen.Tooltype.lagnachart);
+                BanglaChart nc = new BanglaChart(chart, Lagna_Total, Models.Tooltype.lagnachart);
                 gridLagnaChart.Children.Add(nc);
             }
 

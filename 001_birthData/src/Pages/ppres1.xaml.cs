@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using birthData.Models;
-using birthData.Service;
 
 namespace birthData.Pages
 {
@@ -36,9 +35,9 @@ namespace birthData.Pages
                 await Task.Delay(200);
                 if (App.Current.Properties.ContainsKey("bd"))
                 {
-                    bd = (birthdata)App.Current.Properties["bd"];
+                    bd = JsonConvert.DeserializeObject<birthdata>(App.Current.Properties["bd"].ToString());
                     var bdshort = JsonConvert.SerializeObject(setbdShortVal());
-                    var jsonString = ApiService.PostApijson("horo/getPP", bdshort);
+                    var jsonString = clsApi.PostApijson("horo/getPP", bdshort);
                     // The raw reply is stored even when it fails to parse, so later readers of
                     // "ppResult" must handle non-array text.
                     App.Current.Properties["ppResult"] = jsonString;

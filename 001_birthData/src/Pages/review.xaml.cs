@@ -1,4 +1,3 @@
-using Plugin.Permissions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,10 +1,8 @@
-using BasicAstroLib;
 using birthData.AstroClasses;
 using birthData.ContentViews;
 using birthData.Gen_Classes;
 using birthData.Interfaces;
 using birthData.Models;
-using birthData.Resource;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Services;
@@ -49,20 +47,20 @@ namespace birthData.Popups {
             if (clsAppSettings.ChartStyle == chartstyle.North) {
                 // Rashi values appear to be zero-based, so one is added before they are handed to
                 // the chart.
-                chart = new NorthChart1(lstchart, Convert.ToInt32(lstchart[0]["Rashi"]) + 1, lagnaheading, false, 0, 0, clsGen.Tooltype.LagnaChartDetailed, false, false);
+                chart = new NorthChart1(lstchart, Convert.ToInt32(lstchart[0]["Rashi"]) + 1, lagnaheading, false, 0, 0, Models.Tooltype.LagnaChartDetailed, false, false);
                 // The moon chart is anchored on the rashi of the entry whose Planets value is "2";
                 // if no such entry exists this line throws.
                 int namshamoonrashi = Convert.ToInt32(lstchart.FirstOrDefault(x => x["Planets"] == "2")["Rashi"]) + 1;
                 gridLagnaChart.Children.Add(chart);
-                gridMoonChart.Children.Add(new NorthChart1(lstchart, namshamoonrashi, Moonheading, false, 0, 0, clsGen.Tooltype.lagnachart, false, false));
+                gridMoonChart.Children.Add(new NorthChart1(lstchart, namshamoonrashi, Moonheading, false, 0, 0, Models.Tooltype.lagnachart, false, false));
             }
             else if (clsAppSettings.ChartStyle == chartstyle.South) {
-                gridLagnaChart.Children.Add(new SouthChart(lstchart, lagnaheading, clsGen.Tooltype.lagnachart, false));
-                gridMoonChart.Children.Add(new SouthChart(lstchart, Moonheading, clsGen.Tooltype.moonchart, false));
+                gridLagnaChart.Children.Add(new SouthChart(lstchart, lagnaheading, Models.Tooltype.lagnachart, false));
+                gridMoonChart.Children.Add(new SouthChart(lstchart, Moonheading, Models.Tooltype.moonchart, false));
             }
             else if (clsAppSettings.ChartStyle == chartstyle.Bangla) {
-                gridLagnaChart.Children.Add(new BanglaChart(lstchart, lagnaheading, clsGen.Tooltype.lagnachart));
-                gridMoonChart.Children.Add(new BanglaChart(lstchart, Moonheading, clsGen.Tooltype.moonchart));
+                gridLagnaChart.Children.Add(new BanglaChart(lstchart, lagnaheading, Models.Tooltype.lagnachart));
+                gridMoonChart.Children.Add(new BanglaChart(lstchart, Moonheading, Models.Tooltype.moonchart));
             }
 
             pp = new birthData.ContentViews.PlanetPositions(ppos, Planetheading, true);

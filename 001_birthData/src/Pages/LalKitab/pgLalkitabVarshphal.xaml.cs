@@ -55,7 +55,7 @@ namespace birthData.Pages.LalKitab {
                     lstFinal.Add(new Dictionary<string, string>(temp));
                 }
             }
-            gridchart.Children.Add(new ContentViews.NorthChart1(lstFinal, 1, clsLanguage.getLanguageString("Varsh Kundli") + " " + pkrstart.SelectedItem.ToString(), false, 300, 300, clsGen.Tooltype.lagnachart, false, false));
+            gridchart.Children.Add(new ContentViews.NorthChart1(lstFinal, 1, clsLanguage.getLanguageString("Varsh Kundli") + " " + pkrstart.SelectedItem.ToString(), false, 300, 300, Models.Tooltype.lagnachart, false, false));
         }
 
         void previous_Clicked(System.Object sender, System.EventArgs e) {

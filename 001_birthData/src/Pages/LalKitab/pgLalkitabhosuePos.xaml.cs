@@ -17,7 +17,7 @@ namespace birthData.Pages.LalKitab
             lblName.Text = clsLanguage.getLanguageString("Lal Kitab") + " " + clsLanguage.getLanguageString("House Positions");
 
             // The chart is read into a local that is not used further on this page.
-            kundli lagnachart = clsAstroCalc.lagnachart;
+            var lagnachart = clsAstroCalc.lagnachart;
         }
 
         /// <summary>

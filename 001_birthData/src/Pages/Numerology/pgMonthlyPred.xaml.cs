@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using birthData.Gen_Classes;
 using Newtonsoft.Json;
-using birthData.Connection.Others;
 
 namespace birthData.Pages.Numerology
 {

@@ -1,6 +1,5 @@
 using birthData.AstroClasses;
 using birthData.Gen_Classes;
-using birthData.Pages.Register;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
@@ -47,16 +46,16 @@ namespace birthData.Pages.Predictions
                 {
                     // ll[0] supplies the rashi passed in, with one added to it; a Rashi of "0"
                     // gives 1.
-                    lagnachart = new ContentViews.NorthChart1(ll, Convert.ToInt32(ll[0]["Rashi"]) + 1, "Lagna Chart",false,0,0,Gen_Classes.clsGen.Tooltype.lagnachart);
+                    lagnachart = new ContentViews.NorthChart1(ll, Convert.ToInt32(ll[0]["Rashi"]) + 1, "Lagna Chart",false,0,0,Models.Tooltype.lagnachart);
                     gridLagnaChart.Children.Add(lagnachart);
                 }
                 else if (Models.clsAppSettings.ChartStyle == Models.chartstyle.South)
                 {
-                    gridLagnaChart.Children.Add(new ContentViews.SouthChart(ll, title, clsGen.Tooltype.lagnachart, false));
+                    gridLagnaChart.Children.Add(new ContentViews.SouthChart(ll, title, Models.Tooltype.lagnachart, false));
                 }
                 else if (Models.clsAppSettings.ChartStyle == Models.chartstyle.Bangla)
                 {
-                    gridLagnaChart.Children.Add(new ContentViews.BanglaChart(ll, title, clsGen.Tooltype.lagnachart));
+                    gridLagnaChart.Children.Add(new ContentViews.BanglaChart(ll, title, Models.Tooltype.lagnachart));
                 }
 
                 // Each of the three rows holds a planet index in column 0, a rashi index in column
@@ -95,7 +94,7 @@ namespace birthData.Pages.Predictions
         private async  void  btnAsknow_Clicked(object sender, EventArgs e)
         {
             if(Gen_Classes.clsGen.isUserLogin == true){
-                await  App.Current.MainPage.Navigation.PushAsync(new Pages.Predictions.AskQuestions());
+                await  App.Current.MainPage.Navigation.PushAsync(new Pages.AskQuestions());
                 
             }else{
                 // Guests get the login page instead of the questions page.

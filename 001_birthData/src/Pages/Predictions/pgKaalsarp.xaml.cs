@@ -74,12 +74,12 @@ namespace birthData.Pages.Predictions
                 else if (birthData.Models.clsAppSettings.ChartStyle == Models.chartstyle.South)
                 {
                     gridLagnaChart.Children.Add(new SouthChart(clsAstroCalc.lagnachart
-                       , ChartTitle, Tooltype.lagnachart, false));
+                       , ChartTitle, Models.Tooltype.lagnachart, false));
                 }
                 else if (birthData.Models.clsAppSettings.ChartStyle == Models.chartstyle.Bangla)
                 {
                     gridLagnaChart.Children.Add(new BanglaChart(clsAstroCalc.lagnachart
-                        , ChartTitle, Tooltype.lagnachart));
+                        , ChartTitle, Models.Tooltype.lagnachart));
                 }
 
                 // The loop always reads nine rows of PlanetPosition, so the table must hold at

@@ -1,0 +1,47 @@
+namespace birthData.DateTimePicker
+{
+    using System;
+    using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
+
+    /// <summary>
+    /// Picks one value from 0 to 23, like Month: the tapped button turns green and is passed on as the
+    /// sender of btnHourChange (its Text is the value).
+    /// </summary>
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Hour : ContentView
+    {
+        Button btnPrevious;
+        public event EventHandler btnHourChange;
+        public event EventHandler btnNextChange;
+        public event EventHandler btnPreviousChange;
+        public event EventHandler btnClose;
+
+        public Hour()
+        {
+            InitializeComponent();
+            for (int i = 0; i < 24; i++)
+            {
+                var button = new Button { Text = i.ToString(), ClassId = i.ToString(), BackgroundColor = Color.Transparent, Padding = 0 };
+                button.Clicked += Button_Clicked;
+                grid.Children.Add(button, i % 6, i / 6);
+            }
+        }
+
+        void btnCancel(object sender, EventArgs e) => btnClose?.Invoke(sender, e);
+
+        void btnNext_Click(object sender, EventArgs e) => btnNextChange?.Invoke(this, EventArgs.Empty);
+
+        void btnPrevious_Click(object sender, EventArgs e) => btnPreviousChange?.Invoke(this, EventArgs.Empty);
+
+        void Button_Clicked(object sender, EventArgs e)
+        {
+            var currentButton = (Button)sender;
+            if (btnPrevious != null && btnPrevious != currentButton)
+                btnPrevious.BackgroundColor = Color.Transparent;
+            currentButton.BackgroundColor = Color.LightGreen;
+            btnPrevious = currentButton;
+            btnHourChange?.Invoke(sender, e);
+        }
+    }
+}

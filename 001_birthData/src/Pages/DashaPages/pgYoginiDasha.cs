@@ -1,0 +1,10 @@
+using Xamarin.Forms;
+
+namespace birthData.Pages.DashaPages
+{
+    // Not written yet: declared so that its callers compile (see the README).
+    public partial class pgYoginiDasha : ContentPage
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace birthData.Pages
+{
+    // Not written yet: declared so that its callers compile (see the README).
+    public partial class pgBasicDetails : ContentPage
+    {
+        public bool appear;
+        public void setData() { }
+    }
+}

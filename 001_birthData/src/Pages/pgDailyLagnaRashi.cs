@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace birthData.Pages
+{
+    // Not written yet: declared so that its callers compile (see the README).
+    public partial class pgDailyLagnaRashi : ContentPage
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace birthData.Pages
+{
+    // Not written yet: declared so that its callers compile (see the README).
+    public partial class searchplace : ContentPage
+    {
+        public int SavingType { get; set; }
+        public int Gender { get; set; }
+    }
+}
