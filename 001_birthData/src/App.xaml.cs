@@ -12,6 +12,9 @@ namespace birthData
 {
     public partial class App : Application
     {
+        public static int ScreenHeight;
+        public static int ScreenWidth;
+        public static bool blnAppExpried;
 
         public App()
         {

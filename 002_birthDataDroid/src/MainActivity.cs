@@ -4,8 +4,6 @@ using Android.App;
 using Android.Widget;
 using Android.OS;
 using Android.Runtime;
-using AndroidX.Core.App;
-using AndroidX.Core.Content;
 using Android.Content.PM;
 using Plugin.Permissions;
 using Xamarin.Essentials;
@@ -30,7 +28,7 @@ namespace birthData.Droid
     /// Rotation and size changes call OnConfigurationChanged instead of recreating the activity,
     /// and the screen stays in portrait.
     /// </summary>
-    [Activity(Label = "Kundli Chakra 2023", Icon = "@drawable/appiconkc", Theme = "@style/MainTheme", MainLauncher = false, ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation, ScreenOrientation = ScreenOrientation.Portrait)]
+    [Activity(Label = "Kundli Chakra 2023", Icon = "@drawable/appiconkc", Theme = "@style/MainTheme", MainLauncher = true, ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation, ScreenOrientation = ScreenOrientation.Portrait)]
     public class MainActivity : global::Xamarin.Forms.Platform.Android.FormsAppCompatActivity
     {
         /// <summary>
@@ -89,14 +87,12 @@ namespace birthData.Droid
 
                 });
                 sendOTPdialog.Show();
-                // The expired path loads App through its parameterless constructor, while the
-                // normal path below passes a string.
-                LoadApplication(new App());
+                    LoadApplication(new App());
                 return;
             }
 
 
-            LoadApplication(new App(""));
+            LoadApplication(new App());
         }
 
         public override void OnConfigurationChanged(Android.Content.Res.Configuration newConfig)
@@ -125,14 +121,14 @@ namespace birthData.Droid
         {
             try
             {
-                // The flag makes the message go to the server at most once per process, but the
+                // The flag closes the session on the server at most once per process, but the
                 // reset to HomePage happens on every call.
                 if (!AlreadyClosed)
                 {
 
                     AlreadyClosed = true;
 
-                    clsApi.ChangeLoginSession(exceptionmessage);
+                    clsApi.ChangeLoginSession(false, true);
                 }
 
                 Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new HomePage());
@@ -217,7 +213,7 @@ namespace birthData.Droid
             SetContentView(Resource.Layout.SplashScreenlay);
             TextView txtmessage = (TextView)FindViewById(Resource.Id.tvmessagesplashscreen);
             txtmessage.Text = "New Update Available";
-            LoadApplication(new App(true));
+            LoadApplication(new App());
             var sendOTPProgressBar = new Android.App.AlertDialog.Builder(this);
             var sendOTPdialog = sendOTPProgressBar.Create();
             sendOTPdialog.SetTitle("Update Available");

@@ -6,6 +6,7 @@ using birthData.Droid;
 using birthData.Interfaces;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(ShowToast))]
 namespace birthData.Droid
 {
     /// <summary>
