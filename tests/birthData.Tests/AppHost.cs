@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -26,11 +27,29 @@ namespace birthData.Tests
                 var data = Path.Combine(Path.GetTempPath(), "birthData.Tests", Guid.NewGuid().ToString("N"));
                 Environment.SetEnvironmentVariable("BIRTHDATA_DATA", data);
                 if (!Forms.IsInitialized)
+                {
+                    // The Android head's assembly registers the platform services ([assembly: Dependency]).
+                    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Droid.MainActivity).TypeHandle);
                     Forms.Init(new Android.App.Activity(), null);
+                }
                 while (PopupNavigation.Instance.PopupStack.Count > 0)
                     PopupNavigation.Instance.PopAsync().Wait();
                 lock (Screen.Current.Alerts) Screen.Current.Alerts.Clear();
+                lock (Android.Widget.Toast.Shown) Android.Widget.Toast.Shown.Clear();
+                Gen_Classes.clsGen.isUserLogin = false;
+                Gen_Classes.clsGen.NetConnected = true;
+                Gen_Classes.clsGen.Token = Gen_Classes.clsGen.userid = Gen_Classes.clsGen.sessionid = null;
+                Gen_Classes.clsLanguage.languagelst = new System.Collections.Generic.List<Gen_Classes.Language>();
+                Models.clsAppSettings.DefaultLanguage = Models.language.English;
+                AstroClasses.clsAstroCalc.pp = null;
+                Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
             }
+        }
+
+        /// <summary>The alerts shown since Init.</summary>
+        public static ShownAlert[] Alerts()
+        {
+            lock (Screen.Current.Alerts) return Screen.Current.Alerts.ToArray();
         }
 
         /// <summary>Shows the application as LoadApplication does.</summary>

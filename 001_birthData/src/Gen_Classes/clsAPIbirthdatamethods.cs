@@ -35,8 +35,9 @@ namespace birthData.Gen_Classes
         /// </summary>
         public static void loadDataInFirstRun(clsUserDetails user)
         {
-            if (string.IsNullOrEmpty(birthdatafile))
+            if (string.IsNullOrEmpty(birthdatafile) || string.IsNullOrEmpty(birthdatafoldersfile))
                 createUserBirthDataFolder(user.Userid);
+            string recordsFile = birthdatafile, foldersFile = birthdatafoldersfile;
             var request = new string[] { JsonConvert.SerializeObject(new List<birthdata>()), JsonConvert.SerializeObject(user) };
             var response = clsApi.webResponsePost(JsonConvert.SerializeObject(request), "https://api.birthsync.example/bd/synclocalData");
             var groups = new Dictionary<string, string>();
@@ -50,8 +51,8 @@ namespace birthData.Gen_Classes
                 user.lastSyncedDate = DateTime.Now;
                 Preferences.Set("LoginCredential", JsonConvert.SerializeObject(user));
             }
-            File.WriteAllText(birthdatafile, JsonConvert.SerializeObject(records));
-            File.WriteAllText(birthdatafoldersfile, JsonConvert.SerializeObject(groups));
+            File.WriteAllText(recordsFile, JsonConvert.SerializeObject(records));
+            File.WriteAllText(foldersFile, JsonConvert.SerializeObject(groups));
         }
     }
 }

@@ -69,12 +69,22 @@ namespace birthData.Gen_Classes
                     LoadLanguage(child);
         }
 
-        /// <summary>Loads the language table: the downloaded file, else the copy kept in Preferences.</summary>
+        /// <summary>
+        /// Loads the language table: the downloaded file, else the copy kept in Preferences "LanguageData",
+        /// else the server's (which is then kept there).
+        /// </summary>
         public void loadLangaugeAsync()
         {
             string table = File.Exists(clsURLs.langfilepath) ? File.ReadAllText(clsURLs.langfilepath) : Preferences.Get("LanguageData", "");
-            if (!string.IsNullOrEmpty(table))
-                languagelst = JsonConvert.DeserializeObject<List<Language>>(table);
+            if (string.IsNullOrEmpty(table))
+            {
+                string reply = clsApi.PostApijson("gen/getFirstRunData", JsonConvert.SerializeObject(new clsValidateUser()), "https://api.astro-service.example/");
+                if (clsApi.chkErrstatus(reply)[0] != "1" || !reply.StartsWith("{"))
+                    return;
+                table = JsonConvert.DeserializeObject<Dictionary<string, string>>(reply)["Language"];
+                Preferences.Set("LanguageData", table);
+            }
+            languagelst = JsonConvert.DeserializeObject<List<Language>>(table);
         }
     }
 }

@@ -35,7 +35,7 @@ namespace birthData.Pages
         }
         async void btnSubmit_Clicked(object sender, EventArgs e)
         {
-            if (!NewPassword.Text.Equals(ConfirmPassword.Text))
+            if (string.IsNullOrEmpty(NewPassword.Text) || !NewPassword.Text.Equals(ConfirmPassword.Text))
             {
                 await DisplayAlert("Kundli Chakra Lite", "New Password and Confirm Password Should be Same", "Ok");
                 return;

@@ -1,0 +1,226 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using birthData.Gen_Classes;
+using birthData.Pages;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace birthData.Tests
+{
+    /// <summary>The start path, the home page and the account jobs, against the backend stand-in.</summary>
+    public class AccountTests
+    {
+        static HomePage SignedInHome(out string email)
+        {
+            AppHost.Init();
+            email = StandIn.NewUser();
+            Preferences.Set("LoginCredential", StandIn.Login(email));
+            AppHost.Load(new App());
+            Ui.Until(() => Screen.Current.TopPage is HomePage, "the home page");
+            return (HomePage)Screen.Current.TopPage;
+        }
+
+        [Fact]
+        public void StoredLoginIsRecheckedThenTheHomePageShowsTheUser()
+        {
+            var home = SignedInHome(out string email);
+
+            Assert.True(clsGen.isUserLogin);
+            Assert.False(string.IsNullOrEmpty(clsGen.sessionid));
+            Ui.Until(() => Ui.Find<Label>(home, "email").Text == email, "the user panel");
+            Assert.Equal("Asha Rao", Ui.Find<Label>(home, "usrname").Text);
+        }
+
+        [Fact]
+        public void ARefusedRecheckClearsPreferencesAndShowsLogin()
+        {
+            AppHost.Init();
+            string email = StandIn.NewUser();
+            Preferences.Set("LoginCredential", StandIn.Login(email).Replace("secret1", "changed"));
+            Preferences.Set("HeaderFooter", "{}");
+
+            AppHost.Load(new App());
+
+            Assert.IsType<loginuser>(Screen.Current.TopPage);
+            Assert.False(Preferences.ContainsKey("HeaderFooter"));
+        }
+
+        [Fact]
+        public void HomePageFirstAppearanceLoadsTablesAndLanguagesAndChecksTheStore()
+        {
+            var home = SignedInHome(out _);
+
+            Ui.Until(() => clsLanguage.languagelst.Count > 0 && clsWartime.DecryptKey != null, "languages and war-time tables");
+            Assert.Contains(AppHost.Alerts(), a => a.Message.StartsWith("Kundli Chakra app is provided free"));
+            Assert.DoesNotContain(AppHost.Alerts(), a => a.Title == "Update Available");
+            Assert.True(File.Exists(clsAPIbirthdatamethods.birthdatafile));
+
+            var picker = Ui.Find<Picker>(home, "pkrLang");
+            picker.SelectedIndex = 1;
+            Assert.Equal("Horoscope (Hindi)", Ui.Find<Label>(home, "lblhoro").Text);
+
+            StandIn.Post("http://play.google.com/standin/storeversion?version=9.9", "");
+            try
+            {
+                home.SendDisappearing();
+                home.SendAppearing();
+                Ui.Until(() => AppHost.Alerts().Any(a => a.Title == "Update Available"), "the update prompt");
+                Assert.Contains(Screen.Current.OpenedUris, u => u.Host == "play.google.com");
+            }
+            finally
+            {
+                StandIn.Post("http://play.google.com/standin/storeversion?version=" + AppInfo.VersionString, "");
+            }
+        }
+
+        [Fact]
+        public void OfflineStartAsksToContinueAndBackNeedsTwoPresses()
+        {
+            AppHost.Init();
+            Connectivity.NetworkAccess = NetworkAccess.None;
+            new clsConnectivity();
+            var home = new HomePage();
+            AppHost.Load(new Xamarin.Forms.Application { MainPage = new NavigationPage(home) });
+
+            Ui.Until(() => AppHost.Alerts().Any(a => a.Message.StartsWith("You are currently in offline mode")), "the offline prompt");
+            Assert.True(Ui.Toasted("No Internet Connection"));
+            Assert.True(home.SendBackButtonPressed());
+            Assert.True(Ui.Toasted("Press Again to Exit"));
+        }
+
+        [Fact]
+        public void LoginRefusesWrongPasswordAndUnknownUserThenSignsIn()
+        {
+            AppHost.Init();
+            string email = StandIn.NewUser();
+            var app = AppHost.Load(new App());
+            var login = (loginuser)Screen.Current.TopPage;
+
+            Ui.Type(login, "entEmail", email);
+            Ui.Type(login, "entPassword", "wrong");
+            Ui.Tap(login, "btnlogin");
+            Ui.Until(() => Ui.Toasted("Invalid Userid or Password"), "the wrong-password toast");
+
+            Ui.Type(login, "entEmail", "nobody@mail.example");
+            Ui.Tap(login, "btnlogin");
+            Ui.Until(() => Ui.Toasted("Login Failed"), "the unknown-user toast");
+
+            Ui.Type(login, "entEmail", email);
+            Ui.Type(login, "entPassword", "secret1");
+            Ui.Tap(login, "btnlogin");
+            Ui.Until(() => Screen.Current.TopPage is HomePage, "the home page");
+            Assert.Equal(email, clsGen.getLoginCredential().Email);
+            Assert.False(string.IsNullOrEmpty(clsGen.Token));
+            Assert.True(clsGen.isUserLogin);
+        }
+
+        [Fact]
+        public void RegisterThenLogInWithTheNewAccount()
+        {
+            AppHost.Init();
+            AppHost.Load(new App());
+            var login = (loginuser)Screen.Current.TopPage;
+            Ui.Tap(login, "btnregister");
+            var register = Assert.IsType<registeruser>(Screen.Current.TopPage);
+            string email = "r" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@mail.example";
+
+            Ui.Type(register, "entName", "Ravi Kumar");
+            Ui.Type(register, "entEmail", email);
+            Ui.Type(register, "entPhone", "9000000001");
+            Ui.Type(register, "entPassword", "pass123");
+            Ui.Type(register, "entConfirmPassword", "pass124");
+            Ui.Tap(register, "btnRegister");
+            Assert.True(Ui.Toasted("Password and Confirm Password Should be Same"));
+
+            Ui.Type(register, "entConfirmPassword", "pass123");
+            Ui.Tap(register, "btnRegister");
+            Ui.Until(() => Screen.Current.TopPage is loginuser, "the filled login page");
+            Ui.Tap(Screen.Current.TopPage, "btnlogin");
+            Ui.Until(() => Screen.Current.TopPage is HomePage, "the home page");
+            Assert.Equal("Ravi Kumar", clsGen.getLoginCredential().Name);
+            Assert.Equal("9000000001", clsGen.getLoginCredential().Phone);
+        }
+
+        [Fact]
+        public void ForgotPasswordMailsAnOtpAndTheNewPasswordLogsIn()
+        {
+            AppHost.Init();
+            string email = StandIn.NewUser();
+            AppHost.Load(new App());
+            var login = (loginuser)Screen.Current.TopPage;
+            var forgot = Ui.Find<ForgetPassword>(login, "forgerpassView");
+            string mailFolder = Path.Combine(Environment.GetEnvironmentVariable("STANDIN_DATA"), "mail");
+            int mailsBefore = Directory.Exists(mailFolder) ? Directory.GetFiles(mailFolder).Length : 0;
+
+            Ui.Type(forgot, "entEmail", "nobody@mail.example");
+            Ui.Tap(forgot, "sendotp");
+            Ui.Until(() => AppHost.Alerts().Any(a => a.Message == "User Not Register"), "the unknown-user alert");
+
+            Ui.Type(forgot, "entEmail", email);
+            Ui.Tap(forgot, "sendotp");
+            Ui.Until(() => Ui.Toasted("OTP Sent Successfully"), "the OTP mail");
+            var mail = Directory.GetFiles(mailFolder).OrderBy(f => f).Skip(mailsBefore).Select(File.ReadAllText).Single(m => m.Contains(email));
+            string otp = Regex.Match(mail, @"password is (\d+)").Groups[1].Value;
+
+            Ui.Type(forgot, "entryOtp", otp);
+            Ui.Tap(forgot, "btnVerifyCode");
+            var setNew = Assert.IsType<SetNewPassword>(Screen.Current.TopPage);
+            Ui.Tap(setNew, "btnSubmit");
+            Assert.Contains(AppHost.Alerts(), a => a.Message == "New Password and Confirm Password Should be Same");
+
+            Ui.Type(setNew, "NewPassword", "fresh99");
+            Ui.Type(setNew, "ConfirmPassword", "fresh99");
+            Ui.Tap(setNew, "btnSubmit");
+            Ui.Until(() => Ui.Toasted("Password Changed Successfully"), "the password change");
+            Assert.StartsWith("{", StandIn.Login(email, "fresh99"));
+        }
+
+        [Fact]
+        public void LogoutClearsTheCredentialAndOffersLogin()
+        {
+            var home = SignedInHome(out _);
+            var button = Ui.Find<Button>(home, "btnLogout");
+            Ui.Until(() => button.Text == "Logout" && File.Exists(clsAPIbirthdatamethods.birthdatafile), "the first-run load");
+
+            Ui.Tap(button);
+
+            Assert.Null(clsGen.getLoginCredential());
+            Assert.False(clsGen.isUserLogin);
+            Assert.Equal("", clsAPIbirthdatamethods.birthdatafoldersfile);
+            Ui.Until(() => button.Text == "Login", "the Login caption");
+        }
+
+        [Fact]
+        public void SendMessageChecksItsFieldsThenSends()
+        {
+            SignedInHome(out _);
+            var nav = Xamarin.Forms.Application.Current.MainPage.Navigation;
+            var page = new SendMessage();
+            nav.PushAsync(page).Wait();
+            var send = FindSend(page);
+
+            Ui.Tap(send);
+            Assert.True(Ui.Toasted("Please Check Terms and Condition"));
+
+            Ui.Find<CheckBox>(page, "chktandc").IsChecked = true;
+            Ui.Type(page, "entemail", "not-an-email");
+            Ui.Tap(send);
+            Assert.True(Ui.Toasted("Enter a Valid Email Id"));
+
+            Ui.Type(page, "entemail", "asha@mail.example");
+            Ui.Type(page, "edtmsg", "When is a good time to travel?");
+            Ui.Tap(send);
+            Ui.Until(() => Ui.Toasted("Message Send Successfully"), "the send");
+            Assert.IsType<HomePage>(Screen.Current.TopPage);
+        }
+
+        static Button FindSend(Page page) => page.LogicalChildren.SelectMany(Descendants).OfType<Button>().First(b => b.Text == "Send");
+
+        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e)
+            => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json;
+using Xamarin.Forms;
+
+namespace birthData.Tests
+{
+    /// <summary>What a user does on a page: find a named control, type, tap; and waiting for the app to answer.</summary>
+    public static class Ui
+    {
+        public static T Find<T>(Element root, string name) where T : Element
+            => (T)((Element)root).FindByName(name) ?? throw new InvalidOperationException(name + " not found");
+
+        public static void Type(Element root, string name, string text) => Find<InputView>(root, name).Text = text;
+
+        /// <summary>A tap: a button's click, or the view's tap gesture.</summary>
+        public static void Tap(View view)
+        {
+            if (view is Button button)
+            {
+                ((IButtonController)button).SendClicked();
+                return;
+            }
+            var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().First();
+            tap.SendTapped(view);
+        }
+
+        public static void Tap(Element root, string name) => Tap(Find<View>(root, name));
+
+        /// <summary>Waits (up to 20 s) until the condition holds.</summary>
+        public static void Until(Func<bool> condition, string what)
+        {
+            var end = DateTime.UtcNow.AddSeconds(20);
+            while (!condition())
+            {
+                if (DateTime.UtcNow > end)
+                    throw new TimeoutException("still not: " + what);
+                Thread.Sleep(50);
+            }
+        }
+
+        public static bool Toasted(string text)
+        {
+            lock (Android.Widget.Toast.Shown) return Android.Widget.Toast.Shown.Contains(text);
+        }
+    }
+
+    /// <summary>Calls to the backend stand-in that a test makes for its own setup.</summary>
+    public static class StandIn
+    {
+        public static string Post(string url, object body)
+        {
+            using var client = new HttpClient();
+            var content = new StringContent(body is string s ? s : JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+            return client.PostAsync(url, content).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        /// <summary>A new user, registered through the stand-in; returns its email.</summary>
+        public static string NewUser(string password = "secret1")
+        {
+            string email = "u" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@mail.example";
+            Post("http://api.horoscope-service.example/loginregister/register", new { Name = "Asha Rao", Email = email, Phone = "9876543210", password });
+            return email;
+        }
+
+        public static string Login(string email, string password = "secret1")
+            => Post("http://api.horoscope-service.example/loginregister/login", new { Email = email, password });
+    }
+}
