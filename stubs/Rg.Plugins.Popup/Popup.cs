@@ -106,6 +106,7 @@ namespace Rg.Plugins.Popup.Services
                 stack.Add(page);
                 if (page.Parent == null && Application.Current != null)
                     page.Parent = Application.Current;
+                page.IsPlatformEnabled = true;
                 page.SendAppearing();
                 return Task.CompletedTask;
             }

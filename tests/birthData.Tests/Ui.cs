@@ -19,9 +19,9 @@ namespace birthData.Tests
         /// <summary>A tap: a button's click, or the view's tap gesture.</summary>
         public static void Tap(View view)
         {
-            if (view is Button button)
+            if (view is IButtonController button)
             {
-                ((IButtonController)button).SendClicked();
+                button.SendClicked();
                 return;
             }
             var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().First();
@@ -29,6 +29,32 @@ namespace birthData.Tests
         }
 
         public static void Tap(Element root, string name) => Tap(Find<View>(root, name));
+
+        /// <summary>A field of a page whose view is built in code (no names to find).</summary>
+        public static T Field<T>(object page, string name)
+            => (T)page.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
+
+        public static System.Collections.Generic.IEnumerable<Element> Descendants(Element e)
+            => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+
+        /// <summary>A tap on the button, or on the tappable element around the label, with that text.</summary>
+        public static void TapText(Element root, string text)
+        {
+            Element found = Descendants(root).First(e => (e as Label)?.Text == text || (e as Button)?.Text == text);
+            while (!(found is IButtonController) && !(found is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                found = found.Parent;
+            Tap((View)found);
+        }
+
+        /// <summary>A tap on the row of a list that shows that item.</summary>
+        public static void TapRow(ListView list, object item)
+        {
+            int index = list.ItemsSource.Cast<object>().ToList().IndexOf(item);
+            ((IListViewController)list).NotifyRowTapped(index, null);
+        }
+
+        /// <summary>The cell a list makes for its row.</summary>
+        public static Cell RowCell(ListView list, int index) => ((ITemplatedItemsView<Cell>)list).TemplatedItems[index];
 
         /// <summary>Waits (up to 20 s) until the condition holds.</summary>
         public static void Until(Func<bool> condition, string what)

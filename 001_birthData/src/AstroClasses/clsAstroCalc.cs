@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using birthData.Models;
+using Newtonsoft.Json;
 
 namespace birthData.AstroClasses
 {
@@ -28,6 +29,20 @@ namespace birthData.AstroClasses
         static readonly string[] rashiShortNames = { "Ar", "Ta", "Ge", "Cn", "Le", "Vi", "Li", "Sc", "Sg", "Cp", "Aq", "Pi" };
         static readonly string[] nakNames = { "Ashwini", "Bharani", "Krittika", "Rohini", "Mrigashira", "Ardra", "Punarvasu", "Pushya", "Ashlesha", "Magha", "Purva Phalguni", "Uttara Phalguni", "Hasta", "Chitra", "Swati", "Vishakha", "Anuradha", "Jyeshtha", "Mula", "Purva Ashadha", "Uttara Ashadha", "Shravana", "Dhanishta", "Shatabhisha", "Purva Bhadrapada", "Uttara Bhadrapada", "Revati" };
         static readonly string[] nakShortNames = { "Ash", "Bha", "Kri", "Roh", "Mri", "Ard", "Pun", "Pus", "Asl", "Mag", "PPh", "UPh", "Has", "Chi", "Swa", "Vis", "Anu", "Jye", "Mul", "PAs", "UAs", "Shr", "Dha", "Sha", "PBh", "UBh", "Rev" };
+
+        /// <summary>
+        /// Makes the chart of bd the current one from the server's Horo/getbasicval reply (values are JSON:
+        /// ppraw, ppF2, varga, lagnachartdetailed, Tithi), as popQuickKundli does.
+        /// </summary>
+        public static void setBasicValues(birthdata bd, Dictionary<string, string> data)
+        {
+            pp = JsonConvert.DeserializeObject<double[]>(data["ppraw"]);
+            ppF2 = JsonConvert.DeserializeObject<double[]>(data["ppF2"]);
+            varga = JsonConvert.DeserializeObject<int[,]>(data["varga"]);
+            lagnachart = JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(data["lagnachartdetailed"]);
+            Tithi = Convert.ToInt32(data["Tithi"]);
+            currentBirthdta = bd;
+        }
 
         public static string[] getPlanetNames(bool shortName = false) => (string[])(shortName ? planetShortNames : planetNames).Clone();
 

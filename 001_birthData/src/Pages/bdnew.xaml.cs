@@ -77,7 +77,7 @@ namespace birthData.Pages
                             addItemsToPIcker(0, 60, pkrWtMin);
                             pkrWarSign.SelectedIndex = 0;
                             LoadAllSettings();
-                            birthdatafolder = birthData.Gen_Classes.clsAPIbirthdatamethods.birthdatafile;
+                            birthdatafolder = birthData.Gen_Classes.clsAPIbirthdatamethods.userdataFolder;
                             setTransitData();
                             SetDefaultPlace();
                             setplaceDefaultValues();
@@ -92,6 +92,20 @@ namespace birthData.Pages
                             string serializedJson = Application.Current.Properties["SelectedBirthData"].ToString();
                             bd = JsonConvert.DeserializeObject<birthdata>(serializedJson);
                             setEntryValues(bd);
+                        }
+                        else if (Application.Current.Properties.ContainsKey("bd"))
+                        {
+                            // The current record: the one entered last, or only the family
+                            // details personaldet stored, which keep the defaults above.
+                            bd = JsonConvert.DeserializeObject<birthdata>(Application.Current.Properties["bd"].ToString());
+                            if (string.IsNullOrEmpty(bd.Lattitude))
+                            {
+                                setTransitData();
+                                setplaceDefaultValues();
+                                entName.Text = "Arun Verma";
+                            }
+                            else
+                                setEntryValues(bd);
                         }
                         else
                         {
@@ -116,7 +130,7 @@ namespace birthData.Pages
                             bd.TransitPlace = pl.placename;
                             bd.TransitTimeZone = pl.Timezone;
                         }
-                        // Recent entries are stored as a JSON array of strings.
+                        // Recent entries are the records openBirthdata keeps; the list shows their names.
                         if (Preferences.ContainsKey("Recentopen"))
                         {
                             lststr = new List<string>();
@@ -284,6 +298,7 @@ namespace birthData.Pages
             bd.Hour = btnHour.Text;
             bd.Minutes = btnMinutes.Text;
             bd.Seconds = btnSeconds.Text;
+            Gender = rbtnMale.IsChecked ? "Male" : "Female";
             bd.gender = Gender;
             bd.Lattitude = entLatt1.Text + "." + entLatt2.Text + pkrLattSign.SelectedItem;
             bd.Longitude = entLongt1.Text + "." + entLong2.Text + pkrLongSign.SelectedItem;
@@ -468,12 +483,14 @@ namespace birthData.Pages
          
             Navigation.PushAsync(new horoscopePage());
             stopindicator();
+            DependencyService.Get<Interfaces.ILoadingPageService>().HideLoadingPage();
         }
 
         private void getStartupVals(birthdata bd)
         {
             string apires = clsApi.PostApijson("Horo/getbasicval", JsonConvert.SerializeObject(bd), "http://astro.astro-service.example/");
             Dictionary<string, string> dict = JsonConvert.DeserializeObject<Dictionary<string, string>>(apires);
+            AstroClasses.clsAstroCalc.setBasicValues(bd, dict);
         }
 
         /// <summary>

@@ -517,7 +517,7 @@ namespace birthData.Pages
                 if (await clsGen.checkPermission() == true)
                 {
                     DateTime dt = DateTime.Now;
-                    string birthdatafolder= clsAPIbirthdatamethods.birthdatafile;
+                    string birthdatafolder= clsAPIbirthdatamethods.userdataFolder;
                     // The same ordinal match picks the name: "Male" uses the first person's name
                     // and anything else uses the second person's.
                     string uName = person.Contains("Male")?EntMName.Text:EntFName.Text;

@@ -61,9 +61,8 @@ namespace birthData.Pages
                 return;
             }
 
-            // Here the "bd" entry is read directly as a birthdata, so the key must already exist;
-            // fields not set below keep their stored values.
-            birthdata S = JsonConvert.DeserializeObject<birthdata>(Application.Current.Properties["bd"].ToString());
+            // Fields not set below keep the stored values of the current record, if there is one.
+            birthdata S = Application.Current.Properties.ContainsKey("bd") ? JsonConvert.DeserializeObject<birthdata>(Application.Current.Properties["bd"].ToString()) : new birthdata();
             S.GrandFather = entgfather.Text;
             S.GrandMother = entgMonther.Text;
             S.FatherName = entFather.Text;

@@ -58,7 +58,7 @@ namespace birthData.Popups
 
                 // The service reply is written whole as the new cache, replacing the previous
                 // record list.
-                var filepath = System.IO.Path.Combine(Gen_Classes.clsAPIbirthdatamethods.birthdatafile, "Allbd.txt");
+                var filepath = System.IO.Path.Combine(Gen_Classes.clsAPIbirthdatamethods.userdataFolder, "Allbd.txt");
                 if (File.Exists(filepath))
                 {
                     File.Delete(filepath);
