@@ -249,13 +249,19 @@ namespace birthData.Droid
 
     /// <summary>
     /// The assembly-level Dependency attribute registers this type, so DependencyService resolves
-    /// IShareImage to it.
+    /// IShareImage to it. The image is written as a JPEG to the cache folder and shared as a file.
     /// </summary>
     public class shareimg : IShareImage
     {
-        public void share(ImageSource imgsource)
+        public async void share(ImageSource imgsource)
         {
-            throw new NotImplementedException();
+            var path = System.IO.Path.Combine(FileSystem.CacheDirectory, "KundliChakra.jpg");
+            using (var image = await ((StreamImageSource)imgsource).Stream(System.Threading.CancellationToken.None))
+            using (var file = System.IO.File.Create(path))
+            {
+                await image.CopyToAsync(file);
+            }
+            await Share.RequestAsync(new ShareFileRequest("Share", new ShareFile(path)));
         }
     }
 }

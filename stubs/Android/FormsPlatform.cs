@@ -110,6 +110,9 @@ namespace Xamarin.Forms.Platform.Android
         {
             var old = Element;
             Element = element;
+            // No layout here: the native view takes the element's laid-out size, else the screen's.
+            ViewGroup.Width = element.Width > 0 ? (int)(element.Width * 3) : 1080;
+            ViewGroup.Height = element.Height > 0 ? (int)(element.Height * 3) : 1920;
             OnElementChanged(new ElementChangedEventArgs<TView>(old, element));
         }
 
@@ -218,6 +221,7 @@ namespace Xamarin.Forms.Platform.Android
         void Enable(Page page)
         {
             page.IsPlatformEnabled = true;
+            AttachRenderers(page);
             if (hooked.Add(page))
             {
                 if (page is NavigationPage navigation)
@@ -227,14 +231,36 @@ namespace Xamarin.Forms.Platform.Android
                     controller.PopRequested += (s, e) => { Hide(e.Page); Show(Previous(navigation, e.Page)); };
                     controller.PopToRootRequested += (s, e) => { Hide(navigation.CurrentPage); Show(navigation.RootPage); };
                 }
-                if (page is MultiPage<Page> multi)
+                if (page is MultiPage<Page> tabs)
                 {
-                    Page current = multi.CurrentPage;
-                    multi.CurrentPageChanged += (s, e) => { Hide(current); current = multi.CurrentPage; Show(current); };
+                    Page current = tabs.CurrentPage;
+                    tabs.CurrentPageChanged += (s, e) => { Hide(current); current = tabs.CurrentPage; Show(current); };
+                }
+                if (page is MultiPage<ContentPage> carousel)
+                {
+                    Page current = carousel.CurrentPage;
+                    carousel.CurrentPageChanged += (s, e) => { Hide(current); current = carousel.CurrentPage; Show(current); };
                 }
             }
             if (page is IPageContainer<Page> pages && pages.CurrentPage != null)
                 Enable(pages.CurrentPage);
+        }
+
+        /// <summary>Gives each view that has a custom renderer (ExportRenderer) its renderer, once.</summary>
+        void AttachRenderers(Element root)
+        {
+            foreach (var child in ((IElementController)root).LogicalChildren.ToList())
+            {
+                if (child is View view && !(child is Page) && hooked.Add(view))
+                {
+                    var rendererType = Registrar.Registered.GetHandlerType(view.GetType());
+                    var setElement = rendererType?.GetMethod("SetElement");
+                    if (setElement != null && setElement.GetParameters()[0].ParameterType.IsInstanceOfType(view))
+                        setElement.Invoke(Activator.CreateInstance(rendererType, true), new object[] { view });
+                }
+                if (!(child is Page))
+                    AttachRenderers(child);
+            }
         }
 
         static Page Previous(NavigationPage navigation, Page page)

@@ -23,6 +23,25 @@ namespace AstroServer
         /// <summary>Nakshatra lords, in the order of the 27 nakshatras from Ashwini (repeating every nine).</summary>
         public static readonly int[] NakshatraLord = { 9, 6, 1, 2, 3, 8, 5, 7, 4 };
 
+        static readonly double[] dashaYears = { 7, 20, 6, 10, 7, 18, 16, 19, 17 };
+
+        /// <summary>The KP lord of a longitude at a level: 0 the nakshatra's, 1 the sub's, 2 the sub-sub's.</summary>
+        public static int SubLord(double longitude, int level)
+        {
+            double span = 360.0 / 27;
+            int nak = (int)(longitude / span), start = nak % 9;
+            double within = longitude - nak * span;
+            for (int l = 1; l <= level; l++)
+                for (int k = 0; k < 9; k++)
+                {
+                    int lord = (start + k) % 9;
+                    double part = span * dashaYears[lord] / 120;
+                    if (within < part || k == 8) { start = lord; span = part; break; }
+                    within -= part;
+                }
+            return NakshatraLord[start];
+        }
+
         /// <summary>The ayanamsa of the app's code (256-263) for a Julian day.</summary>
         public static double Ayanamsa(int code, double jd)
         {

@@ -27,6 +27,8 @@ namespace Xamarin.Essentials
         }
 
         public static string AppDataDirectory => Directory.CreateDirectory(Path.Combine(DataRoot, "files")).FullName;
+
+        public static string CacheDirectory => Directory.CreateDirectory(Path.Combine(DataRoot, "cache")).FullName;
     }
 
     public static class Preferences
@@ -185,6 +187,50 @@ namespace Xamarin.Essentials
         {
             cancelToken.ThrowIfCancellationRequested();
             lock (Spoken) Spoken.Add(text);
+            return Task.CompletedTask;
+        }
+    }
+
+    public class ShareTextRequest
+    {
+        public string Text { get; set; }
+        public string Title { get; set; }
+        public string Subject { get; set; }
+        public string Uri { get; set; }
+    }
+
+    public class ShareFile
+    {
+        public ShareFile(string fullPath) => FullPath = fullPath;
+
+        public string FullPath { get; }
+    }
+
+    public class ShareFileRequest
+    {
+        public ShareFileRequest(string title, ShareFile file)
+        {
+            Title = title;
+            File = file;
+        }
+
+        public string Title { get; set; }
+        public ShareFile File { get; set; }
+    }
+
+    /// <summary>Device stand-in for the share sheet: what the app shares is recorded in Requests.</summary>
+    public static class Share
+    {
+        public static List<object> Requests { get; } = new List<object>();
+
+        public static Task RequestAsync(ShareTextRequest request) => Record(request, "text: " + request.Text + " " + request.Uri);
+
+        public static Task RequestAsync(ShareFileRequest request) => Record(request, "file: " + request.File.FullPath);
+
+        static Task Record(object request, string line)
+        {
+            lock (Requests) Requests.Add(request);
+            Console.WriteLine("[share] " + line);
             return Task.CompletedTask;
         }
     }

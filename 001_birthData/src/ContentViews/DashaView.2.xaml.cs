@@ -189,7 +189,7 @@ namespace birthData.ContentViews
                 FindtbAndSetText("PD" + (k + 1).ToString(), GetPlnameWithSignification(PD , "stakPD" + (k + 1).ToString()), true, true);
                 
                 int SP;
-                SP = getDashaPLName(System.Convert.ToInt16( sookshamDasha[mdindex,antrindex,pantarindex, k, 0]));
+                SP = getDashaPLName(System.Convert.ToInt16( sookshamDasha[index,indexAntar,indexPrty, k, 0]));
                 FindtbAndSetText("SD" + (k + 1).ToString(), GetPlnameWithSignification(SP , "stakSD" + (k + 1).ToString()), true, true);
                 FindtbAndSetText("Start" + (k + 1).ToString(), dt1);
                 string temp = dt1;
@@ -282,7 +282,7 @@ namespace birthData.ContentViews
             int pIndex3;
             for (int i = 0; i < 9; i++)
             {
-                int pIndex4 = getDashaPLName(System.Convert.ToInt16(mahaDasha[index, 0]));
+                int pIndex4 = getDashaPLName(System.Convert.ToInt16(mahaDasha[i, 0]));
                 if (pIndex1 == pIndex4)  //1st element of tapped mahadash is equal to selected mahadasha
                 {
                     index = i;

@@ -2,6 +2,7 @@ using birthData.AstroClasses;
 using birthData.Gen_Classes;
 using birthData.Models;
 using birthData.Popups;
+using Xamarin.Forms.Internals;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,10 +35,17 @@ namespace birthData.ContentViews
         int mdindex, antrindex, pantarindex, sookshmantr, indexDasha;
         popupDashaSearch popup;
 
+        /// <summary>Opens on today's antar periods (level 0) or today's pratyantar periods (level 1).</summary>
         public DashaView(birthdata bd, string[,] mahaDasha, string[,,] antarDasha, string[,,,] pratyantarDasha, string[,,,,] sookshamDasha,
-            List<Dictionary<string, string>> lst, Dictionary<string, string> dictsignification)
+            List<Dictionary<string, string>> lst, Dictionary<string, string> dictsignification, int level = 1)
         {
             InitializeComponent();
+            // The view is built in code: its named parts are registered so that FindByName finds them.
+            var names = new NameScope();
+            foreach (var field in GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance))
+                if (field.GetValue(this) is Element element)
+                    ((INameScope)names).RegisterName(field.Name, element);
+            NameScope.SetNameScope(this, names);
             this.bd = bd;
             this.mahaDasha = mahaDasha;
             this.antarDasha = antarDasha;
@@ -47,6 +55,11 @@ namespace birthData.ContentViews
             this.dictsignification = dictsignification;
             PlNames = clsAstroCalc.getPlanetNames(true);
             PlotCurrentDasha();
+            if (level == 0)
+            {
+                currentPlottedDasha = 0;
+                PlotDasha();
+            }
         }
 
         /// <summary>The planet of a Vimshottari sequence index.</summary>
@@ -105,6 +118,7 @@ namespace birthData.ContentViews
             reInitialzevales();
             currentPlottedDasha = 1;
             FindPrtyAntarDasha(DateTime.Now, true);
+            setHeading(3);
         }
 
         /// <summary>
@@ -735,7 +749,7 @@ namespace birthData.ContentViews
                 ende = Convert.ToDateTime(mahaDasha[i + 1, 1]);
             }
             // If no period contains dtfind, dshaIndex stays -1 and indexing below fails.
-            var dshaIndex1 = getDashaPLName(dshaIndex);
+            var dshaIndex1 = getDashaPLName(Convert.ToInt16(mahaDasha[dshaIndex, 0]));
             // The first antar starts at the start of the maha period found.
             string strStart = startMD.ToString("dd-MM-yyyy");
             int indexMaha = getDashaPLName(0);

@@ -1,11 +1,13 @@
-using System.Threading.Tasks;
-using Xamarin.Forms;
+using System.Collections.Generic;
 
 namespace birthData.ContentViews
 {
-    // Not written yet: declared so that its callers compile (see the README).
-    public partial class NorthChartSudarshan : ContentView
+    /// <summary>The North Indian chart at the centre of the Sudarshan chakra.</summary>
+    public class NorthChartSudarshan : NorthChart1
     {
-        public NorthChartSudarshan(System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>> chart, int lagnaRashi, string title, bool blnRotate, double width, double height, Models.Tooltype type, bool blnInner) { }
+        public NorthChartSudarshan(List<Dictionary<string, string>> chart, int lagnaRashi, string title, bool blnTransit, double width, double height, Models.Tooltype type, bool blnSmall)
+            : base(chart, lagnaRashi, title, blnTransit, width, height, type, blnSmall)
+        {
+        }
     }
 }

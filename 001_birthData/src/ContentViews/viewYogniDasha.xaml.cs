@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
@@ -14,6 +15,24 @@ namespace birthData.ContentViews
         public viewYogniDasha()
         {
             InitializeComponent();
+        }
+
+        /// <summary>The periods ([sequence index, end]) from start, nine to a table.</summary>
+        public void setData(string[,] periods, DateTime start)
+        {
+            mainGrid.Children.Clear();
+            for (int first = 0, row = 0; first < periods.GetLength(0); first += 9, row++)
+            {
+                int count = Math.Min(9, periods.GetLength(0) - first);
+                var part = new string[count, 2];
+                for (int i = 0; i < count; i++)
+                {
+                    part[i, 0] = periods[first + i, 0];
+                    part[i, 1] = periods[first + i, 1];
+                }
+                DateTime from = first == 0 ? start : Convert.ToDateTime(periods[first - 1, 1]);
+                mainGrid.Children.Add(new dashaDisplay(part, from, AstroClasses.clsAstroCalc.getPlanetNames()), 0, row);
+            }
         }
 
         /// <summary>

@@ -59,10 +59,12 @@ namespace birthData.Gen_Classes
             return status == PermissionStatus.Granted;
         }
 
-        /// <summary>"dd-MM-yyyy" and "H:m:s" to a DateTime.</summary>
+        /// <summary>A day-first date ("dd-MM-yyyy" or "d/M/yyyy"; an ISO "yyyy-MM-dd ..." also) at the time "H:m:s".</summary>
         public static DateTime converttoDatetime(string date, string time)
         {
-            string[] d = date.Split('-');
+            string[] d = date.Split(' ')[0].Split('-', '/');
+            if (d[0].Length == 4)
+                Array.Reverse(d);
             string[] t = time.Split(':');
             return new DateTime(Convert.ToInt32(d[2]), Convert.ToInt32(d[1]), Convert.ToInt32(d[0]),
                 Convert.ToInt32(t[0]), Convert.ToInt32(t[1]), t.Length > 2 ? Convert.ToInt32(t[2]) : 0);

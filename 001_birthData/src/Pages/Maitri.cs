@@ -47,13 +47,13 @@ namespace birthData.Pages
             SetLabelToGrid("", 0, 0, grid2, Color.White);
             SetLabelToGrid("", 0, 0, grid3, Color.White);
 
-            // The loop reads entries 1..9, so the array needs at least 10 names. Entry i pairs
-            // with colour key i-1, so the colours are 0-based while the names are 1-based.
+            // The loop reads entries 1..9, so the array needs at least 10 names; each name gets
+            // its own planet's colour.
             string[] arr = clsAstroCalc.getPlanetNames(true);
             for (int i = 1; i <= 9; i++)
             {
                 var text = arr[i];
-                Color color = clsGen.getPlanetColor((i - 1).ToString());
+                Color color = clsGen.getPlanetColor(i.ToString());
                 SetLabelToGrid(text, i, 0, grid1, color);
                 SetLabelToGrid(text, i, 0, grid2, color);
                 SetLabelToGrid(text, i, 0, grid3, color);

@@ -158,7 +158,7 @@ namespace birthData.Pages
             }
             else if (CurrentPage is pgAntarDasha)
             {
-                pageDasha.setData();
+                pageAntar.setData();
             }
             else if (CurrentPage is pgSudarshanChakra)
             {
@@ -240,7 +240,7 @@ namespace birthData.Pages
         {
             stack.OnDrawing?.Invoke(bytes =>
             {
-                var stream = new MemoryStream(bytes);
+                DependencyService.Get<Interfaces.IShareImage>().share(ImageSource.FromStream(() => new MemoryStream(bytes)));
             });
         }
 

@@ -1,11 +1,13 @@
-using System.Threading.Tasks;
-using Xamarin.Forms;
+using Xamarin.Essentials;
 
 namespace birthData.Test
 {
-    // Not written yet: declared so that its callers compile (see the README).
-    public partial class ShareTest
+    /// <summary>Shares a text through the device's share sheet.</summary>
+    public class ShareTest
     {
-        public void ShareText(string text) { }
+        public async void ShareText(string text)
+        {
+            await Share.RequestAsync(new ShareTextRequest { Text = text, Title = "Share" });
+        }
     }
 }
