@@ -103,11 +103,11 @@ namespace Rg.Plugins.Popup.Services
             {
                 if (stack.Contains(page))
                     throw new InvalidOperationException("The page has been pushed already. Pop or remove the page before to push it again");
-                stack.Add(page);
                 if (page.Parent == null && Application.Current != null)
                     page.Parent = Application.Current;
                 page.IsPlatformEnabled = true;
                 page.SendAppearing();
+                stack.Add(page);
                 return Task.CompletedTask;
             }
 

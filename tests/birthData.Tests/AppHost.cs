@@ -41,6 +41,7 @@ namespace birthData.Tests
                 Gen_Classes.clsGen.Token = Gen_Classes.clsGen.userid = Gen_Classes.clsGen.sessionid = null;
                 Gen_Classes.clsLanguage.languagelst = new System.Collections.Generic.List<Gen_Classes.Language>();
                 Models.clsAppSettings.DefaultLanguage = Models.language.English;
+                Models.clsAppSettings.ChartStyle = Models.chartstyle.North;
                 AstroClasses.clsAstroCalc.pp = null;
                 Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
             }

@@ -71,6 +71,115 @@ namespace birthData.Tests
             Assert.IsType<pgSudarshanChakra>(horoscope.CurrentPage);
             Ui.Tap(arrows[1]);
             Assert.IsType<pgYoginiDasha>(horoscope.CurrentPage);
+
+            picker.SelectedIndex = 1;
+            Ui.Tap(arrows.Single(b => (b.Source as FileImageSource)?.File == "editiconWhite.png"));
+            Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is PopupBD, "the edit popup");
+            var popup = (PopupBD)PopupNavigation.Instance.PopupStack.Last();
+            Ui.Type(popup, "entYear", "1991");
+            Ui.Tap(popup, "btnOk");
+            Ui.Until(() => Texts(horoscope.CurrentPage).Contains("15 August 1991 10:30:00"), "the reloaded page");
+        }
+
+        static string[] Column(DashaView view, string prefix) => Enumerable.Range(1, 9).Select(i => Ui.Field<Label>(view, "lbl" + prefix + i).Text).ToArray();
+
+        [Fact]
+        public void KundliDrawsEachChartStyleShowsSignificatorsAndRotates()
+        {
+            var horoscope = Horoscope();
+            var kundli = Assert.IsType<kund>(horoscope.CurrentPage);
+            Ui.Until(() => Texts(kundli).Contains("Rohini-3"), "the planet table");
+            var chart = Ui.Descendants(kundli).OfType<NorthChart1>().Single();
+            var table = Ui.Descendants(kundli).OfType<PlanetPositions>().Single();
+            Assert.Equal(5, chart.SignOfHouse(1));
+
+            Ui.Find<CheckBox>(table, "chkboxSign").IsChecked = true;
+            Ui.Until(() => Texts(table).Any(t => t.StartsWith("+")), "the significators");
+            var house4 = Ui.Descendants(chart).OfType<StackLayout>().Single(s => s.ClassId == "4");
+            Ui.Tap(house4);
+            Assert.Equal(3, chart.rotate);
+            Assert.Equal(8, chart.SignOfHouse(1));
+            Assert.Equal(3, table.rotate);
+
+            Models.clsAppSettings.ChartStyle = Models.chartstyle.South;
+            horoscope.setPage();
+            Ui.Until(() => Ui.Descendants(kundli).OfType<SouthChart>().Any(), "the South chart");
+            Models.clsAppSettings.ChartStyle = Models.chartstyle.Bangla;
+            horoscope.setPage();
+            Ui.Until(() => Ui.Descendants(kundli).OfType<BanglaChart>().Any(), "the Bangla chart");
+        }
+
+        [Fact]
+        public void DashaDrillsDownStepsAndSearchesByPlanets()
+        {
+            var horoscope = Horoscope();
+            Ui.Find<Picker>(horoscope, "pkrPage").SelectedIndex = 6;
+            var page = (pgDasha)horoscope.CurrentPage;
+            Ui.Until(() => Ui.Find<ScrollView>(page, "scroll").Content is DashaView, "the dasha table");
+            var view = (DashaView)Ui.Find<ScrollView>(page, "scroll").Content;
+
+            Ui.Tap(Ui.Field<Label>(view, "lblHMD"));
+            Assert.Equal(new[] { "Mo", "Ma", "Ra", "Ju", "Sa", "Me", "Ke", "Ve", "Su" }, Column(view, "MD"));
+            Ui.Tap(Ui.Field<Label>(view, "lblMD4"));
+            Assert.Equal(new[] { "Ju", "Sa", "Me", "Ke", "Ve", "Su", "Mo", "Ma", "Ra" }, Column(view, "AD"));
+            Assert.All(Column(view, "MD"), p => Assert.Equal("Ju", p));
+            Ui.Tap(Ui.Field<Label>(view, "lblAD2"));
+            Assert.Equal(new[] { "Sa", "Me", "Ke", "Ve", "Su", "Mo", "Ma", "Ra", "Ju" }, Column(view, "PD"));
+            Ui.Tap(Ui.Field<ImageButton>(view, "btnNext"));
+            Assert.Equal("Me", Column(view, "PD")[0]);
+            Ui.Tap(Ui.Field<ImageButton>(view, "btnPrevious"));
+            Assert.Equal("Sa", Column(view, "PD")[0]);
+
+            Ui.Tap(Ui.Descendants(view).OfType<ImageButton>().Single(b => (b.Source as FileImageSource)?.File == "searchicon.png"));
+            Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is popupDashaSearch, "the search popup");
+            var search = (popupDashaSearch)PopupNavigation.Instance.PopupStack.Last();
+            Ui.Find<RadioButton>(search, "rbtnDasha").IsChecked = true;
+            Ui.Find<Picker>(search, "pkrDs1").SelectedItem = "Venus";
+            Ui.Find<Picker>(search, "pkrDs2").SelectedItem = "Mars";
+            Ui.TapText(search, "Search");
+            Ui.Until(() => Column(view, "AD")[0] == "Ve" && Column(view, "MD")[0] == "Ve", "the Venus periods");
+        }
+
+        [Fact]
+        public void QuickKundliStepsTheBirthTimeAndRecomputes()
+        {
+            var horoscope = Horoscope();
+            Ui.Find<Picker>(horoscope, "pkrPage").SelectedIndex = 4;
+            Ui.Tap(Ui.Descendants(horoscope.CurrentPage).OfType<QuickShow>().Single(), "imgicon");
+            Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is popQuickKundli, "the quick kundli");
+            var quick = (popQuickKundli)PopupNavigation.Instance.PopupStack.Last();
+            Assert.StartsWith("Meera 15/8/1990 10:30:0", Ui.Find<Label>(quick, "lblname").Text);
+            double moon = clsAstroCalc.pp[2];
+
+            Ui.Tap(Ui.Descendants(quick).OfType<Button>().First(b => b.ClassId == "1" && b.Text == "+"));
+            Ui.Until(() => clsAstroCalc.currentBirthdta.Date == "16", "the next day's chart");
+            Assert.InRange(clsAstroCalc.pp[2] - moon, 11, 16);
+            Assert.StartsWith("Meera 16/8/1990", Ui.Find<Label>(quick, "lblname").Text);
+        }
+
+        [Fact]
+        public void ShareSendsTheChartImageAndTheDailyTextWithTheSavedHeader()
+        {
+            var horoscope = Horoscope();
+            var settings = new birthData_Lordenex.Pages.pgHeaderFooterStng();
+            Screen.Current.Application.MainPage.Navigation.PushAsync(settings).Wait();
+            Ui.Find<CheckBox>(settings, "cbHeader").IsChecked = true;
+            Ui.Type(settings, "entryHLine2", " - Pandit Ram Lal");
+            Ui.Tap(settings, "btnSave");
+            Ui.Until(() => Screen.Current.Application.MainPage.Navigation.NavigationStack.Last() == horoscope, "the settings saved");
+            int before = Share.Requests.Count;
+
+            Ui.Find<Picker>(horoscope, "pkrPage").SelectedIndex = 1;
+            ((IMenuItemController)horoscope.ToolbarItems.Single(t => t.Text == "Share")).Activate();
+            Ui.Until(() => Share.Requests.Count > before, "the chart image");
+            var image = Assert.IsType<ShareFileRequest>(Share.Requests.Last());
+            Assert.Equal(new byte[] { 0xFF, 0xD8 }, System.IO.File.ReadAllBytes(image.File.FullPath).Take(2));
+
+            ((IMenuItemController)horoscope.ToolbarItems.Single(t => t.Text.StartsWith("Daily Panchang"))).Activate();
+            Ui.Until(() => Share.Requests.Last() is ShareTextRequest, "the daily text");
+            string text = ((ShareTextRequest)Share.Requests.Last()).Text;
+            Assert.StartsWith("Kundli Chakra - Pandit Ram Lal", text);
+            Assert.Contains("Rohini", text);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace birthData.Tests
 
         public static void Type(Element root, string name, string text) => Find<InputView>(root, name).Text = text;
 
-        /// <summary>A tap: a button's click, or the view's tap gesture.</summary>
+        /// <summary>A tap: a button's click, or the tap gesture of the view or of the nearest view around it that has one.</summary>
         public static void Tap(View view)
         {
             if (view is IButtonController button)
@@ -24,8 +24,9 @@ namespace birthData.Tests
                 button.SendClicked();
                 return;
             }
-            var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().First();
-            tap.SendTapped(view);
+            while (!view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                view = (View)view.Parent;
+            view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
         }
 
         public static void Tap(Element root, string name) => Tap(Find<View>(root, name));
@@ -56,15 +57,27 @@ namespace birthData.Tests
         /// <summary>The cell a list makes for its row.</summary>
         public static Cell RowCell(ListView list, int index) => ((ITemplatedItemsView<Cell>)list).TemplatedItems[index];
 
-        /// <summary>Waits (up to 20 s) until the condition holds.</summary>
+        /// <summary>Waits (up to 20 s) until the condition holds (the app may still be building what it reads).</summary>
         public static void Until(Func<bool> condition, string what)
         {
             var end = DateTime.UtcNow.AddSeconds(20);
-            while (!condition())
+            while (!Holds(condition))
             {
                 if (DateTime.UtcNow > end)
                     throw new TimeoutException("still not: " + what);
                 Thread.Sleep(50);
+            }
+        }
+
+        static bool Holds(Func<bool> condition)
+        {
+            try
+            {
+                return condition();
+            }
+            catch (InvalidOperationException)
+            {
+                return false;
             }
         }
 
