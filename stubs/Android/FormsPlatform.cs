@@ -333,16 +333,79 @@ namespace Xamarin.Forms.Platform.Android
         public void RemovePage(Page page) => throw new InvalidOperationException("not a navigation page");
     }
 
+    /// <summary>
+    /// The app's main (UI) thread: one thread runs everything posted to it in turn, and awaits made on it
+    /// come back to it, as on the device. An exception nothing caught goes to AndroidEnvironment's
+    /// handlers and is kept in Crashes.
+    /// </summary>
+    public static class UiThread
+    {
+        static readonly System.Collections.Concurrent.BlockingCollection<Action> queue = new System.Collections.Concurrent.BlockingCollection<Action>();
+        static readonly Thread thread;
+
+        public static List<Exception> Crashes { get; } = new List<Exception>();
+
+        static UiThread()
+        {
+            thread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new Context());
+                foreach (var action in queue.GetConsumingEnumerable())
+                {
+                    try
+                    {
+                        action();
+                    }
+                    catch (Exception e)
+                    {
+                        lock (Crashes) Crashes.Add(e);
+                        Console.WriteLine("[crash] " + e);
+                        global::Android.Runtime.AndroidEnvironment.RaiseUnhandled(e);
+                    }
+                }
+            }) { IsBackground = true, Name = "main" };
+            thread.Start();
+        }
+
+        public static bool IsCurrent => Thread.CurrentThread == thread;
+
+        public static void Post(Action action) => queue.Add(action);
+
+        /// <summary>Runs the function on the UI thread and waits for its result.</summary>
+        public static T Invoke<T>(Func<T> function)
+        {
+            if (IsCurrent)
+                return function();
+            var done = new TaskCompletionSource<T>();
+            Post(() =>
+            {
+                try { done.SetResult(function()); }
+                catch (Exception e) { done.SetException(e); }
+            });
+            return done.Task.GetAwaiter().GetResult();
+        }
+
+        public static void Invoke(Action action) => Invoke(() => { action(); return true; });
+
+        class Context : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => queue.Add(() => d(state));
+
+            public override void Send(SendOrPostCallback d, object state) => Invoke(() => d(state));
+
+            public override SynchronizationContext CreateCopy() => this;
+        }
+    }
+
     class HeadlessPlatformServices : IPlatformServices
     {
-        public bool IsInvokeRequired => false;
+        public bool IsInvokeRequired => !UiThread.IsCurrent;
 
         public string RuntimePlatform => Device.Android;
 
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
-        /// <summary>No UI thread here: the action runs at once, on the calling thread.</summary>
-        public void BeginInvokeOnMainThread(Action action) => action();
+        public void BeginInvokeOnMainThread(Action action) => UiThread.Post(action);
 
         public Ticker CreateTicker() => new HeadlessTicker();
 
@@ -392,11 +455,11 @@ namespace Xamarin.Forms.Platform.Android
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
-            timer = new Timer(_ =>
+            timer = new Timer(_ => UiThread.Post(() =>
             {
                 if (!callback())
                     timer.Dispose();
-            }, null, interval, interval);
+            }), null, interval, interval);
         }
 
         public void QuitApplication() => Console.WriteLine("[quit]");
@@ -408,7 +471,7 @@ namespace Xamarin.Forms.Platform.Android
     {
         Timer timer;
 
-        protected override void EnableTimer() => timer = new Timer(_ => SendSignals(), null, 0, 16);
+        protected override void EnableTimer() => timer = new Timer(_ => UiThread.Post(() => SendSignals()), null, 0, 16);
 
         protected override void DisableTimer() => timer?.Dispose();
     }

@@ -17,17 +17,19 @@ Xamarin.Essentials.AppInfo.VersionString = (string)manifest.Attribute(android + 
 
 var launcher = typeof(birthData.Droid.MainActivity).Assembly.GetTypes()
     .Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-var activity = (Activity)Activator.CreateInstance(launcher);
-activity.PerformCreate(null);
+UiThread.Invoke(() => ((Activity)Activator.CreateInstance(launcher)).PerformCreate(null));
 
 var settle = Environment.GetEnvironmentVariable("ANDROIDHOST_SETTLE_SECONDS");
 Thread.Sleep(TimeSpan.FromSeconds(string.IsNullOrEmpty(settle) ? 3 : double.Parse(settle)));
 
-Console.WriteLine("== screen");
-foreach (var dialog in Dialog.Shown.Where(d => d.IsShowing))
-    Console.WriteLine("dialog: " + dialog);
-foreach (var popup in PopupNavigation.Instance.PopupStack)
-    Console.WriteLine("popup: " + popup.GetType().FullName);
-var page = Screen.Current.TopPage;
-Console.WriteLine("page: " + (page == null ? "(none)" : page.GetType().FullName + (string.IsNullOrEmpty(page.Title) ? "" : " \"" + page.Title + "\"")));
+UiThread.Invoke(() =>
+{
+    Console.WriteLine("== screen");
+    foreach (var dialog in Dialog.Shown.Where(d => d.IsShowing))
+        Console.WriteLine("dialog: " + dialog);
+    foreach (var popup in PopupNavigation.Instance.PopupStack)
+        Console.WriteLine("popup: " + popup.GetType().FullName);
+    var page = Screen.Current.TopPage;
+    Console.WriteLine("page: " + (page == null ? "(none)" : page.GetType().FullName + (string.IsNullOrEmpty(page.Title) ? "" : " \"" + page.Title + "\"")));
+});
 Environment.Exit(0);

@@ -19,9 +19,11 @@ namespace birthData.Tests
             AppHost.Init();
             email = StandIn.NewUser();
             Preferences.Set("LoginCredential", StandIn.Login(email));
-            AppHost.Load(new App());
+            AppHost.Load(() => new App());
             Ui.Until(() => Screen.Current.TopPage is HomePage, "the home page");
-            return (HomePage)Screen.Current.TopPage;
+            var home = (HomePage)AppHost.Top;
+            AppHost.FirstAppearanceDone(home);
+            return home;
         }
 
         [Fact]
@@ -43,9 +45,9 @@ namespace birthData.Tests
             Preferences.Set("LoginCredential", StandIn.Login(email).Replace("secret1", "changed"));
             Preferences.Set("HeaderFooter", "{}");
 
-            AppHost.Load(new App());
+            AppHost.Load(() => new App());
 
-            Assert.IsType<loginuser>(Screen.Current.TopPage);
+            Assert.IsType<loginuser>(AppHost.Top);
             Assert.False(Preferences.ContainsKey("HeaderFooter"));
         }
 
@@ -54,20 +56,18 @@ namespace birthData.Tests
         {
             var home = SignedInHome(out _);
 
-            Ui.Until(() => clsLanguage.languagelst.Count > 0 && clsWartime.DecryptKey != null, "languages and war-time tables");
+            Ui.Until(() => File.Exists(clsAPIbirthdatamethods.birthdatafile) && clsLanguage.languagelst.Count > 0 && clsWartime.DecryptKey != null, "records, languages and war-time tables");
             Assert.Contains(AppHost.Alerts(), a => a.Message.StartsWith("Kundli Chakra app is provided free"));
             Assert.DoesNotContain(AppHost.Alerts(), a => a.Title == "Update Available");
-            Assert.True(File.Exists(clsAPIbirthdatamethods.birthdatafile));
 
             var picker = Ui.Find<Picker>(home, "pkrLang");
-            picker.SelectedIndex = 1;
+            Ui.Run(() => picker.SelectedIndex = 1);
             Assert.Equal("Horoscope (Hindi)", Ui.Find<Label>(home, "lblhoro").Text);
 
             StandIn.Post("http://play.google.com/standin/storeversion?version=9.9", "");
             try
             {
-                home.SendDisappearing();
-                home.SendAppearing();
+                Ui.Run(() => { home.SendDisappearing(); home.SendAppearing(); });
                 Ui.Until(() => AppHost.Alerts().Any(a => a.Title == "Update Available"), "the update prompt");
                 Assert.Contains(Screen.Current.OpenedUris, u => u.Host == "play.google.com");
             }
@@ -82,13 +82,13 @@ namespace birthData.Tests
         {
             AppHost.Init();
             Connectivity.NetworkAccess = NetworkAccess.None;
-            new clsConnectivity();
-            var home = new HomePage();
-            AppHost.Load(new Xamarin.Forms.Application { MainPage = new NavigationPage(home) });
+            Ui.Run(() => new clsConnectivity());
+            var home = Ui.Run(() => new HomePage());
+            AppHost.Load(() => new Xamarin.Forms.Application { MainPage = new NavigationPage(home) });
 
             Ui.Until(() => AppHost.Alerts().Any(a => a.Message.StartsWith("You are currently in offline mode")), "the offline prompt");
             Assert.True(Ui.Toasted("No Internet Connection"));
-            Assert.True(home.SendBackButtonPressed());
+            Assert.True(Ui.Run(() => home.SendBackButtonPressed()));
             Assert.True(Ui.Toasted("Press Again to Exit"));
         }
 
@@ -97,8 +97,8 @@ namespace birthData.Tests
         {
             AppHost.Init();
             string email = StandIn.NewUser();
-            var app = AppHost.Load(new App());
-            var login = (loginuser)Screen.Current.TopPage;
+            AppHost.Load(() => new App());
+            var login = (loginuser)AppHost.Top;
 
             Ui.Type(login, "entEmail", email);
             Ui.Type(login, "entPassword", "wrong");
@@ -122,10 +122,11 @@ namespace birthData.Tests
         public void RegisterThenLogInWithTheNewAccount()
         {
             AppHost.Init();
-            AppHost.Load(new App());
-            var login = (loginuser)Screen.Current.TopPage;
+            AppHost.Load(() => new App());
+            var login = (loginuser)AppHost.Top;
             Ui.Tap(login, "btnregister");
-            var register = Assert.IsType<registeruser>(Screen.Current.TopPage);
+            Ui.Until(() => Screen.Current.TopPage is registeruser, "the register page");
+            var register = (registeruser)AppHost.Top;
             string email = "r" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@mail.example";
 
             Ui.Type(register, "entName", "Ravi Kumar");
@@ -134,12 +135,12 @@ namespace birthData.Tests
             Ui.Type(register, "entPassword", "pass123");
             Ui.Type(register, "entConfirmPassword", "pass124");
             Ui.Tap(register, "btnRegister");
-            Assert.True(Ui.Toasted("Password and Confirm Password Should be Same"));
+            Ui.Until(() => Ui.Toasted("Password and Confirm Password Should be Same"), "the password check");
 
             Ui.Type(register, "entConfirmPassword", "pass123");
             Ui.Tap(register, "btnRegister");
             Ui.Until(() => Screen.Current.TopPage is loginuser, "the filled login page");
-            Ui.Tap(Screen.Current.TopPage, "btnlogin");
+            Ui.Tap(AppHost.Top, "btnlogin");
             Ui.Until(() => Screen.Current.TopPage is HomePage, "the home page");
             Assert.Equal("Ravi Kumar", clsGen.getLoginCredential().Name);
             Assert.Equal("9000000001", clsGen.getLoginCredential().Phone);
@@ -150,8 +151,8 @@ namespace birthData.Tests
         {
             AppHost.Init();
             string email = StandIn.NewUser();
-            AppHost.Load(new App());
-            var login = (loginuser)Screen.Current.TopPage;
+            AppHost.Load(() => new App());
+            var login = (loginuser)AppHost.Top;
             var forgot = Ui.Find<ForgetPassword>(login, "forgerpassView");
             string mailFolder = Path.Combine(Environment.GetEnvironmentVariable("STANDIN_DATA"), "mail");
             int mailsBefore = Directory.Exists(mailFolder) ? Directory.GetFiles(mailFolder).Length : 0;
@@ -168,9 +169,10 @@ namespace birthData.Tests
 
             Ui.Type(forgot, "entryOtp", otp);
             Ui.Tap(forgot, "btnVerifyCode");
-            var setNew = Assert.IsType<SetNewPassword>(Screen.Current.TopPage);
+            Ui.Until(() => Screen.Current.TopPage is SetNewPassword, "the new-password page");
+            var setNew = (SetNewPassword)AppHost.Top;
             Ui.Tap(setNew, "btnSubmit");
-            Assert.Contains(AppHost.Alerts(), a => a.Message == "New Password and Confirm Password Should be Same");
+            Ui.Until(() => AppHost.Alerts().Any(a => a.Message == "New Password and Confirm Password Should be Same"), "the empty-password refusal");
 
             Ui.Type(setNew, "NewPassword", "fresh99");
             Ui.Type(setNew, "ConfirmPassword", "fresh99");
@@ -188,7 +190,7 @@ namespace birthData.Tests
 
             Ui.Tap(button);
 
-            Assert.Null(clsGen.getLoginCredential());
+            Ui.Until(() => clsGen.getLoginCredential() == null, "the logout");
             Assert.False(clsGen.isUserLogin);
             Assert.Equal("", clsAPIbirthdatamethods.birthdatafoldersfile);
             Ui.Until(() => button.Text == "Login", "the Login caption");
@@ -198,15 +200,15 @@ namespace birthData.Tests
         public void SendMessageChecksItsFieldsThenSends()
         {
             SignedInHome(out _);
-            var nav = Xamarin.Forms.Application.Current.MainPage.Navigation;
-            var page = new SendMessage();
-            nav.PushAsync(page).Wait();
+            var page = Ui.Run(() => new SendMessage());
+            Ui.Run(() => Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(page));
+            Ui.Until(() => Screen.Current.TopPage == page, "the send-message page");
             var send = FindSend(page);
 
             Ui.Tap(send);
             Assert.True(Ui.Toasted("Please Check Terms and Condition"));
 
-            Ui.Find<CheckBox>(page, "chktandc").IsChecked = true;
+            Ui.Run(() => Ui.Find<CheckBox>(page, "chktandc").IsChecked = true);
             Ui.Type(page, "entemail", "not-an-email");
             Ui.Tap(send);
             Assert.True(Ui.Toasted("Enter a Valid Email Id"));
@@ -215,12 +217,9 @@ namespace birthData.Tests
             Ui.Type(page, "edtmsg", "When is a good time to travel?");
             Ui.Tap(send);
             Ui.Until(() => Ui.Toasted("Message Send Successfully"), "the send");
-            Assert.IsType<HomePage>(Screen.Current.TopPage);
+            Ui.Until(() => Screen.Current.TopPage is HomePage, "back on the home page");
         }
 
-        static Button FindSend(Page page) => page.LogicalChildren.SelectMany(Descendants).OfType<Button>().First(b => b.Text == "Send");
-
-        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e)
-            => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+        static Button FindSend(Page page) => Ui.Descendants(page).OfType<Button>().First(b => b.Text == "Send");
     }
 }

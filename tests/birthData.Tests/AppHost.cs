@@ -24,6 +24,12 @@ namespace birthData.Tests
         {
             lock (gate)
             {
+                // What the last test left the app doing (a sync, a load) finishes first, in that test's folders.
+                for (int i = 0; i < 5; i++)
+                {
+                    UiThread.Invoke(() => { });
+                    Thread.Sleep(100);
+                }
                 var data = Path.Combine(Path.GetTempPath(), "birthData.Tests", Guid.NewGuid().ToString("N"));
                 Environment.SetEnvironmentVariable("BIRTHDATA_DATA", data);
                 if (!Forms.IsInitialized)
@@ -32,8 +38,12 @@ namespace birthData.Tests
                     System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Droid.MainActivity).TypeHandle);
                     Forms.Init(new Android.App.Activity(), null);
                 }
-                while (PopupNavigation.Instance.PopupStack.Count > 0)
-                    PopupNavigation.Instance.PopAsync().Wait();
+                UiThread.Invoke(() =>
+                {
+                    while (PopupNavigation.Instance.PopupStack.Count > 0)
+                        PopupNavigation.Instance.PopAsync();
+                });
+                lock (UiThread.Crashes) UiThread.Crashes.Clear();
                 lock (Screen.Current.Alerts) Screen.Current.Alerts.Clear();
                 lock (Android.Widget.Toast.Shown) Android.Widget.Toast.Shown.Clear();
                 Gen_Classes.clsGen.isUserLogin = false;
@@ -43,9 +53,17 @@ namespace birthData.Tests
                 Models.clsAppSettings.DefaultLanguage = Models.language.English;
                 Models.clsAppSettings.ChartStyle = Models.chartstyle.North;
                 AstroClasses.clsAstroCalc.pp = null;
+                Gen_Classes.clsWartime.DecryptKey = null;
                 Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
             }
         }
+
+        /// <summary>Waits until the home page has finished its first appearance (its loads, the update check).</summary>
+        public static void FirstAppearanceDone(Pages.HomePage home)
+            => Ui.Until(() => !Ui.Find<ActivityIndicator>(home, "activity").IsRunning, "the home page's first appearance");
+
+        /// <summary>The page the user sees.</summary>
+        public static Page Top => UiThread.Invoke(() => Screen.Current.TopPage);
 
         /// <summary>The alerts shown since Init.</summary>
         public static ShownAlert[] Alerts()
@@ -53,11 +71,13 @@ namespace birthData.Tests
             lock (Screen.Current.Alerts) return Screen.Current.Alerts.ToArray();
         }
 
-        /// <summary>Shows the application as LoadApplication does.</summary>
-        public static T Load<T>(T app) where T : Application
-        {
-            Screen.Current.Load(app);
-            return app;
-        }
+        /// <summary>Makes the application on the UI thread and shows it as LoadApplication does.</summary>
+        public static T Load<T>(Func<T> app) where T : Application
+            => UiThread.Invoke(() =>
+            {
+                var application = app();
+                Screen.Current.Load(application);
+                return application;
+            });
     }
 }

@@ -25,21 +25,21 @@ namespace birthData.Tests
             if (signedIn)
             {
                 Preferences.Set("LoginCredential", StandIn.Login(StandIn.NewUser()));
-                AppHost.Load(new App());
+                AppHost.Load(() => new App());
             }
             else
-                AppHost.Load(new Xamarin.Forms.Application { MainPage = new NavigationPage(new HomePage()) });
+                AppHost.Load(() => new Xamarin.Forms.Application { MainPage = new NavigationPage(new HomePage()) });
             Ui.Until(() => Screen.Current.TopPage is HomePage, "the home page");
-            if (signedIn)
-                Ui.Until(() => File.Exists(clsAPIbirthdatamethods.birthdatafoldersfile), "the first-run load");
-            return (HomePage)Screen.Current.TopPage;
+            var home = (HomePage)AppHost.Top;
+            AppHost.FirstAppearanceDone(home);
+            return home;
         }
 
         static PopupBD OpenPopup(HomePage home, string tile)
         {
             Ui.Tap(Ui.Find<Label>(home, tile));
             Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is PopupBD, "the birth-data popup");
-            return (PopupBD)PopupNavigation.Instance.PopupStack.Last();
+            return Ui.Run(() => (PopupBD)PopupNavigation.Instance.PopupStack.Last());
         }
 
         static void Enter(PopupBD popup, string name, params string[] dateTime)
@@ -67,8 +67,8 @@ namespace birthData.Tests
             Assert.Equal(26, clsAstroCalc.pp.Length);
             Assert.Equal(10, clsAstroCalc.lagnachart.Count);
             Assert.Equal("Meera", clsAstroCalc.currentBirthdta.Name);
-            Assert.Equal("1990", clsGen.getCurrnetbirthdata().Year);
-            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            Assert.Equal("1990", Ui.Run(() => clsGen.getCurrnetbirthdata()).Year);
+            Assert.Empty(Ui.Run(() => PopupNavigation.Instance.PopupStack));
         }
 
         [Fact]
@@ -76,19 +76,21 @@ namespace birthData.Tests
         {
             var home = Home(signedIn: false);
             Ui.TapText(home, "Personal Details");
-            var details = Assert.IsType<personaldet>(Screen.Current.TopPage);
+            Ui.Until(() => Screen.Current.TopPage is personaldet, "the personal details");
+            var details = (personaldet)AppHost.Top;
             Ui.Type(details, "entFather", "Mohan");
             Ui.Type(details, "entPhone", "9000000002");
             Ui.TapText(details, "Submit");
-            Assert.Contains(AppHost.Alerts(), a => a.Message == "Email Required");
+            Ui.Until(() => AppHost.Alerts().Any(a => a.Message == "Email Required"), "the email check");
             Ui.Type(details, "entEmail", "mohan@mail.example");
             Ui.TapText(details, "Submit");
             Ui.Until(() => Screen.Current.TopPage is bdnew, "the birth-data form");
-            var form = (bdnew)Screen.Current.TopPage;
+            var form = (bdnew)AppHost.Top;
+            Ui.Until(() => Ui.Field<Picker>(form, "pkrWtHours").Items.Count > 0, "the form filled");
 
             Ui.Tap(Ui.Field<Button>(form, "btnDate"));
             var dateview = Ui.Field<DateTimePicker.Date>(form, "dateview");
-            Assert.True(dateview.IsVisible);
+            Ui.Until(() => dateview.IsVisible, "the day picker");
             Ui.TapText(dateview, "12");
             Ui.TapText(Ui.Field<DateTimePicker.Month>(form, "Monthview"), "MAR");
             var yearview = Ui.Field<DateTimePicker.Year>(form, "yearview");
@@ -102,19 +104,19 @@ namespace birthData.Tests
 
             Ui.Tap(Ui.Field<Button>(form, "btnSearchPlace"));
             Ui.Until(() => Screen.Current.TopPage is searchplace place && ((ListView)place.FindByName("lstPlaces")).ItemsSource != null, "the place list");
-            var places = (ListView)Screen.Current.TopPage.FindByName("lstPlaces");
+            var places = Ui.Find<ListView>(AppHost.Top, "lstPlaces");
             Ui.TapRow(places, places.ItemsSource.Cast<placeList>().First(p => p.placename == "Mumbai"));
             Ui.Until(() => Screen.Current.TopPage == form && Ui.Field<Button>(form, "btnSearchPlace").Text.StartsWith("Mumbai"), "the chosen place");
 
             Ui.TapText(form, "Current Location");
-            Assert.Contains(AppHost.Alerts(), a => a.Message == "Current location is not available");
-            Ui.Field<Picker>(form, "pkrAyan").SelectedIndex = 2;
+            Ui.Until(() => AppHost.Alerts().Any(a => a.Message == "Current location is not available"), "the location alert");
+            Ui.Run(() => Ui.Field<Picker>(form, "pkrAyan").SelectedIndex = 2);
             Assert.Equal((int)Ayanamsa.ayanKP, clsAppSettings.Ayanamsha);
 
             Ui.TapText(form, "Show");
             Ui.Until(() => Screen.Current.TopPage is horoscopePage || Screen.Current.TopPage is kund, "the horoscope");
             Assert.Contains(AppHost.Alerts(), a => a.Message.StartsWith("War/Summer Time Correction found"));
-            var bd = clsGen.getCurrnetbirthdata();
+            var bd = Ui.Run(() => clsGen.getCurrnetbirthdata());
             Assert.Equal(("1", "+", "Mohan", "Mumbai"), (bd.WarTimeHour, bd.WartimeSign, bd.FatherName, bd.Place));
             Assert.NotNull(clsAstroCalc.pp);
             Assert.Equal("1944", clsAstroCalc.currentBirthdta.Year);
@@ -129,19 +131,19 @@ namespace birthData.Tests
 
             Ui.TapText(popup, "Save");
             Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is PopupSaveFolder, "the folder popup");
-            var folder = (PopupSaveFolder)PopupNavigation.Instance.PopupStack.Last();
+            var folder = Ui.Run(() => (PopupSaveFolder)PopupNavigation.Instance.PopupStack.Last());
             var folders = Ui.Find<ListView>(folder, "lstFolders");
-            folders.SelectedItem = folders.ItemsSource.Cast<KeyValuePair<string, string>>().Single(f => f.Value == "General");
+            Ui.Run(() => folders.SelectedItem = folders.ItemsSource.Cast<KeyValuePair<string, string>>().Single(f => f.Value == "General"));
             Ui.TapText(folder, "Save");
             Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() == popup, "the popup again");
             Assert.Contains(clsGen.getExistingbdList(), r => r.Name == "Kiran" && r.Year == "1985");
 
             Ui.TapText(popup, "Open");
             Ui.Until(() => Screen.Current.TopPage is openBirthdata open && open.catbd.Count > 0, "the saved record in its folder");
-            var open = (openBirthdata)Screen.Current.TopPage;
+            var open = (openBirthdata)AppHost.Top;
             var files = Ui.Find<ListView>(open, "lstFiles");
-            files.SelectedItem = open.catbd.Single(r => r.Name == "Kiran");
-            Ui.TapRow(files, files.SelectedItem);
+            var kiran = Ui.Run(() => files.SelectedItem = open.catbd.Single(r => r.Name == "Kiran"));
+            Ui.TapRow(files, kiran);
             Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() == popup, "the popup with the record");
             Assert.Equal("1985", Ui.Find<Entry>(popup, "entYear").Text);
             Assert.Equal("Kiran", JsonConvert.DeserializeObject<List<birthdata>>(Preferences.Get("Recentopen", ""))[0].Name);
@@ -156,21 +158,22 @@ namespace birthData.Tests
             File.WriteAllText(clsAPIbirthdatamethods.birthdatafile, JsonConvert.SerializeObject(records));
             var nav = Xamarin.Forms.Application.Current.MainPage.Navigation;
 
-            nav.PushAsync(new openBirthdata("")).Wait();
+            Ui.Run(() => nav.PushAsync(new openBirthdata("")));
             Ui.Until(() => Screen.Current.TopPage is openBirthdata page && page.catbd.Count == 2, "both records listed after the sync");
-            var open = (openBirthdata)Screen.Current.TopPage;
-            var delete = Ui.Descendants(((ViewCell)Ui.RowCell(Ui.Find<ListView>(open, "lstFiles"), open.catbd.IndexOf(open.catbd.Single(r => r.Name == "Asha")))).View).OfType<ImageButton>().Single();
-            ((IButtonController)delete).SendClicked();
+            var open = (openBirthdata)AppHost.Top;
+            var asha = Ui.Run(() => open.catbd.IndexOf(open.catbd.Single(r => r.Name == "Asha")));
+            var delete = Ui.Descendants(((ViewCell)Ui.RowCell(Ui.Find<ListView>(open, "lstFiles"), asha)).View).OfType<ImageButton>().Single();
+            Ui.Tap(delete);
             Ui.Until(() => open.catbd.Count == 1, "the deleted record gone");
             Assert.DoesNotContain(clsGen.getExistingbdList(), r => r.Name == "Asha");
 
             var dev = records.Single(r => r.Name == "Dev");
             dev.Userid = user.Userid;
             StandIn.Post("https://api.birthrecords.example/bd/Del", new[] { dev });
-            nav.PopAsync().Wait();
-            nav.PushAsync(new openBirthdata("")).Wait();
+            Ui.Run(() => nav.PopAsync());
+            Ui.Run(() => nav.PushAsync(new openBirthdata("")));
             Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is birthData_Lordenex.Popups.deleteConfirmation, "the delete request");
-            Ui.Tap(Ui.Find<Button>(PopupNavigation.Instance.PopupStack.Last(), "btnConfirm"));
+            Ui.Tap(Ui.Find<Button>(Ui.Run(() => PopupNavigation.Instance.PopupStack.Last()), "btnConfirm"));
             Ui.Until(() => !clsGen.getExistingbdList().Any(r => r.Name == "Dev"), "the confirmed deletion");
         }
     }

@@ -23,17 +23,18 @@ namespace birthData.Tests
         static horoscopePage Horoscope()
         {
             AppHost.Init();
-            var home = new HomePage();
-            AppHost.Load(new Xamarin.Forms.Application { MainPage = new NavigationPage(home) });
+            var home = Ui.Run(() => new HomePage());
+            AppHost.Load(() => new Xamarin.Forms.Application { MainPage = new NavigationPage(home) });
+            AppHost.FirstAppearanceDone(home);
             Ui.Tap(Ui.Find<Label>(home, "lblhoro"));
             Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is PopupBD, "the birth-data popup");
-            var popup = (PopupBD)PopupNavigation.Instance.PopupStack.Last();
+            var popup = Ui.Run(() => (PopupBD)PopupNavigation.Instance.PopupStack.Last());
             Ui.Type(popup, "entName", "Meera");
             foreach (var (field, value) in new[] { ("entDate", "15"), ("entMonth", "8"), ("entYear", "1990"), ("entHour", "10"), ("entMinutes", "30"), ("entSeconds", "0") })
                 Ui.Type(popup, field, value);
             Ui.Tap(popup, "btnOk");
             Ui.Until(() => Screen.Current.Application.MainPage.Navigation.NavigationStack.LastOrDefault() is horoscopePage, "the horoscope");
-            return (horoscopePage)Screen.Current.Application.MainPage.Navigation.NavigationStack.Last();
+            return Ui.Run(() => (horoscopePage)Screen.Current.Application.MainPage.Navigation.NavigationStack.Last());
         }
 
         static IEnumerable<string> Texts(Element root) => Ui.Descendants(root).OfType<Label>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t));
@@ -60,22 +61,22 @@ namespace birthData.Tests
             };
             for (int i = 0; i < 10; i++)
             {
-                picker.SelectedIndex = i;
-                var page = horoscope.CurrentPage;
+                Ui.Run(() => picker.SelectedIndex = i);
+                var page = Ui.Run(() => horoscope.CurrentPage);
                 Ui.Until(() => expected[page.GetType()](Texts(page).ToArray()), "the values of " + page.GetType().Name);
             }
 
             var arrows = Ui.Descendants(NavigationPage.GetTitleView(horoscope)).OfType<ImageButton>().ToList();
             Ui.Tap(arrows[0]);
             Assert.Equal(8, picker.SelectedIndex);
-            Assert.IsType<pgSudarshanChakra>(horoscope.CurrentPage);
+            Assert.IsType<pgSudarshanChakra>(Ui.Run(() => horoscope.CurrentPage));
             Ui.Tap(arrows[1]);
-            Assert.IsType<pgYoginiDasha>(horoscope.CurrentPage);
+            Assert.IsType<pgYoginiDasha>(Ui.Run(() => horoscope.CurrentPage));
 
-            picker.SelectedIndex = 1;
+            Ui.Run(() => picker.SelectedIndex = 1);
             Ui.Tap(arrows.Single(b => (b.Source as FileImageSource)?.File == "editiconWhite.png"));
             Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is PopupBD, "the edit popup");
-            var popup = (PopupBD)PopupNavigation.Instance.PopupStack.Last();
+            var popup = Ui.Run(() => (PopupBD)PopupNavigation.Instance.PopupStack.Last());
             Ui.Type(popup, "entYear", "1991");
             Ui.Tap(popup, "btnOk");
             Ui.Until(() => Texts(horoscope.CurrentPage).Contains("15 August 1991 10:30:00"), "the reloaded page");
@@ -87,13 +88,13 @@ namespace birthData.Tests
         public void KundliDrawsEachChartStyleShowsSignificatorsAndRotates()
         {
             var horoscope = Horoscope();
-            var kundli = Assert.IsType<kund>(horoscope.CurrentPage);
+            var kundli = Assert.IsType<kund>(Ui.Run(() => horoscope.CurrentPage));
             Ui.Until(() => Texts(kundli).Contains("Rohini-3"), "the planet table");
             var chart = Ui.Descendants(kundli).OfType<NorthChart1>().Single();
             var table = Ui.Descendants(kundli).OfType<PlanetPositions>().Single();
             Assert.Equal(5, chart.SignOfHouse(1));
 
-            Ui.Find<CheckBox>(table, "chkboxSign").IsChecked = true;
+            Ui.Run(() => Ui.Find<CheckBox>(table, "chkboxSign").IsChecked = true);
             Ui.Until(() => Texts(table).Any(t => t.StartsWith("+")), "the significators");
             var house4 = Ui.Descendants(chart).OfType<StackLayout>().Single(s => s.ClassId == "4");
             Ui.Tap(house4);
@@ -102,10 +103,10 @@ namespace birthData.Tests
             Assert.Equal(3, table.rotate);
 
             Models.clsAppSettings.ChartStyle = Models.chartstyle.South;
-            horoscope.setPage();
+            Ui.Run(() => horoscope.setPage());
             Ui.Until(() => Ui.Descendants(kundli).OfType<SouthChart>().Any(), "the South chart");
             Models.clsAppSettings.ChartStyle = Models.chartstyle.Bangla;
-            horoscope.setPage();
+            Ui.Run(() => horoscope.setPage());
             Ui.Until(() => Ui.Descendants(kundli).OfType<BanglaChart>().Any(), "the Bangla chart");
         }
 
@@ -113,8 +114,8 @@ namespace birthData.Tests
         public void DashaDrillsDownStepsAndSearchesByPlanets()
         {
             var horoscope = Horoscope();
-            Ui.Find<Picker>(horoscope, "pkrPage").SelectedIndex = 6;
-            var page = (pgDasha)horoscope.CurrentPage;
+            Ui.Run(() => Ui.Find<Picker>(horoscope, "pkrPage").SelectedIndex = 6);
+            var page = (pgDasha)Ui.Run(() => horoscope.CurrentPage);
             Ui.Until(() => Ui.Find<ScrollView>(page, "scroll").Content is DashaView, "the dasha table");
             var view = (DashaView)Ui.Find<ScrollView>(page, "scroll").Content;
 
@@ -132,10 +133,13 @@ namespace birthData.Tests
 
             Ui.Tap(Ui.Descendants(view).OfType<ImageButton>().Single(b => (b.Source as FileImageSource)?.File == "searchicon.png"));
             Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is popupDashaSearch, "the search popup");
-            var search = (popupDashaSearch)PopupNavigation.Instance.PopupStack.Last();
-            Ui.Find<RadioButton>(search, "rbtnDasha").IsChecked = true;
-            Ui.Find<Picker>(search, "pkrDs1").SelectedItem = "Venus";
-            Ui.Find<Picker>(search, "pkrDs2").SelectedItem = "Mars";
+            var search = Ui.Run(() => (popupDashaSearch)PopupNavigation.Instance.PopupStack.Last());
+            Ui.Run(() =>
+            {
+                Ui.Find<RadioButton>(search, "rbtnDasha").IsChecked = true;
+                Ui.Find<Picker>(search, "pkrDs1").SelectedItem = "Venus";
+                Ui.Find<Picker>(search, "pkrDs2").SelectedItem = "Mars";
+            });
             Ui.TapText(search, "Search");
             Ui.Until(() => Column(view, "AD")[0] == "Ve" && Column(view, "MD")[0] == "Ve", "the Venus periods");
         }
@@ -144,38 +148,38 @@ namespace birthData.Tests
         public void QuickKundliStepsTheBirthTimeAndRecomputes()
         {
             var horoscope = Horoscope();
-            Ui.Find<Picker>(horoscope, "pkrPage").SelectedIndex = 4;
-            Ui.Tap(Ui.Descendants(horoscope.CurrentPage).OfType<QuickShow>().Single(), "imgicon");
+            Ui.Run(() => Ui.Find<Picker>(horoscope, "pkrPage").SelectedIndex = 4);
+            Ui.Tap(Ui.Descendants(Ui.Run(() => horoscope.CurrentPage)).OfType<QuickShow>().Single(), "imgicon");
             Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is popQuickKundli, "the quick kundli");
-            var quick = (popQuickKundli)PopupNavigation.Instance.PopupStack.Last();
+            var quick = Ui.Run(() => (popQuickKundli)PopupNavigation.Instance.PopupStack.Last());
             Assert.StartsWith("Meera 15/8/1990 10:30:0", Ui.Find<Label>(quick, "lblname").Text);
             double moon = clsAstroCalc.pp[2];
 
             Ui.Tap(Ui.Descendants(quick).OfType<Button>().First(b => b.ClassId == "1" && b.Text == "+"));
-            Ui.Until(() => clsAstroCalc.currentBirthdta.Date == "16", "the next day's chart");
+            Ui.Until(() => clsAstroCalc.pp[2] != moon && Ui.Find<Label>(quick, "lblname").Text.StartsWith("Meera 16/8/1990"), "the next day's chart");
+            Assert.Equal("16", clsAstroCalc.currentBirthdta.Date);
             Assert.InRange(clsAstroCalc.pp[2] - moon, 11, 16);
-            Assert.StartsWith("Meera 16/8/1990", Ui.Find<Label>(quick, "lblname").Text);
         }
 
         [Fact]
         public void ShareSendsTheChartImageAndTheDailyTextWithTheSavedHeader()
         {
             var horoscope = Horoscope();
-            var settings = new birthData_Lordenex.Pages.pgHeaderFooterStng();
-            Screen.Current.Application.MainPage.Navigation.PushAsync(settings).Wait();
-            Ui.Find<CheckBox>(settings, "cbHeader").IsChecked = true;
+            var settings = Ui.Run(() => new birthData_Lordenex.Pages.pgHeaderFooterStng());
+            Ui.Run(() => Screen.Current.Application.MainPage.Navigation.PushAsync(settings));
+            Ui.Run(() => Ui.Find<CheckBox>(settings, "cbHeader").IsChecked = true);
             Ui.Type(settings, "entryHLine2", " - Pandit Ram Lal");
             Ui.Tap(settings, "btnSave");
             Ui.Until(() => Screen.Current.Application.MainPage.Navigation.NavigationStack.Last() == horoscope, "the settings saved");
             int before = Share.Requests.Count;
 
-            Ui.Find<Picker>(horoscope, "pkrPage").SelectedIndex = 1;
-            ((IMenuItemController)horoscope.ToolbarItems.Single(t => t.Text == "Share")).Activate();
+            Ui.Run(() => Ui.Find<Picker>(horoscope, "pkrPage").SelectedIndex = 1);
+            Ui.Run(() => ((IMenuItemController)horoscope.ToolbarItems.Single(t => t.Text == "Share")).Activate());
             Ui.Until(() => Share.Requests.Count > before, "the chart image");
             var image = Assert.IsType<ShareFileRequest>(Share.Requests.Last());
             Assert.Equal(new byte[] { 0xFF, 0xD8 }, System.IO.File.ReadAllBytes(image.File.FullPath).Take(2));
 
-            ((IMenuItemController)horoscope.ToolbarItems.Single(t => t.Text.StartsWith("Daily Panchang"))).Activate();
+            Ui.Run(() => ((IMenuItemController)horoscope.ToolbarItems.Single(t => t.Text.StartsWith("Daily Panchang"))).Activate());
             Ui.Until(() => Share.Requests.Last() is ShareTextRequest, "the daily text");
             string text = ((ShareTextRequest)Share.Requests.Last()).Text;
             Assert.StartsWith("Kundli Chakra - Pandit Ram Lal", text);

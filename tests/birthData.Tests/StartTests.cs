@@ -19,7 +19,7 @@ namespace birthData.Tests
             var activity = (Activity)Activator.CreateInstance(launcher);
             int before = Dialog.Shown.Count;
 
-            activity.PerformCreate(null);
+            Ui.Run(() => activity.PerformCreate(null));
 
             var dialog = Assert.IsType<AlertDialog>(Assert.Single(Dialog.Shown.Skip(before)));
             Assert.Equal("Please Update the APP from Play Store", dialog.Title);
@@ -28,31 +28,31 @@ namespace birthData.Tests
             Assert.True(dialog.IsShowing);
             Assert.True(App.blnAppExpried);
             Assert.IsType<App>(Xamarin.Forms.Application.Current);
-            Assert.NotNull(Screen.Current.TopPage);
+            Assert.NotNull(AppHost.Top);
         }
 
         [Fact]
         public void WithoutLoginTheRefusedTrialOpensTheLoginPage()
         {
             AppHost.Init();
-            var app = AppHost.Load(new App());
+            AppHost.Load(() => new App());
 
-            Assert.IsType<loginuser>(Screen.Current.TopPage);
+            Assert.IsType<loginuser>(AppHost.Top);
         }
 
         [Fact]
         public void APushedPageReceivesItsAppearing()
         {
             AppHost.Init();
-            var app = AppHost.Load(new App());
+            var app = AppHost.Load(() => new App());
             var page = new ContentPage();
             bool appeared = false;
             page.Appearing += (s, e) => appeared = true;
 
-            app.MainPage.Navigation.PushAsync(page).Wait();
+            Ui.Run(() => app.MainPage.Navigation.PushAsync(page));
 
-            Assert.True(appeared);
-            Assert.Same(page, Screen.Current.TopPage);
+            Ui.Until(() => appeared, "the page's Appearing");
+            Assert.Same(page, AppHost.Top);
         }
     }
 }

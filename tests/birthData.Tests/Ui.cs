@@ -5,19 +5,29 @@ using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 
 namespace birthData.Tests
 {
-    /// <summary>What a user does on a page: find a named control, type, tap; and waiting for the app to answer.</summary>
+    /// <summary>
+    /// What a user does on a page: find a named control, type, tap; and waiting for the app to answer. All of it
+    /// runs on the app's UI thread, as the device's input does.
+    /// </summary>
     public static class Ui
     {
-        public static T Find<T>(Element root, string name) where T : Element
-            => (T)((Element)root).FindByName(name) ?? throw new InvalidOperationException(name + " not found");
+        public static void Run(Action action) => UiThread.Invoke(action);
 
-        public static void Type(Element root, string name, string text) => Find<InputView>(root, name).Text = text;
+        public static T Run<T>(Func<T> function) => UiThread.Invoke(function);
+
+        public static T Find<T>(Element root, string name) where T : Element
+            => Run(() => (T)root.FindByName(name)) ?? throw new InvalidOperationException(name + " not found");
+
+        public static void Type(Element root, string name, string text) => Run(() => Find<InputView>(root, name).Text = text);
 
         /// <summary>A tap: a button's click, or the tap gesture of the view or of the nearest view around it that has one.</summary>
-        public static void Tap(View view)
+        public static void Tap(View view) => Run(() => TapNow(view));
+
+        static void TapNow(View view)
         {
             if (view is IButtonController button)
             {
@@ -35,27 +45,26 @@ namespace birthData.Tests
         public static T Field<T>(object page, string name)
             => (T)page.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
 
-        public static System.Collections.Generic.IEnumerable<Element> Descendants(Element e)
-            => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+        /// <summary>The element and every element under it, as they are now.</summary>
+        public static System.Collections.Generic.List<Element> Descendants(Element e) => Run(() => All(e).ToList());
+
+        static System.Collections.Generic.IEnumerable<Element> All(Element e)
+            => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
 
         /// <summary>A tap on the button, or on the tappable element around the label, with that text.</summary>
         public static void TapText(Element root, string text)
         {
-            Element found = Descendants(root).First(e => (e as Label)?.Text == text || (e as Button)?.Text == text);
-            while (!(found is IButtonController) && !(found is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
-                found = found.Parent;
-            Tap((View)found);
+            Tap((View)Descendants(root).First(e => (e as Label)?.Text == text || (e as Button)?.Text == text));
         }
 
         /// <summary>A tap on the row of a list that shows that item.</summary>
         public static void TapRow(ListView list, object item)
         {
-            int index = list.ItemsSource.Cast<object>().ToList().IndexOf(item);
-            ((IListViewController)list).NotifyRowTapped(index, null);
+            Run(() => ((IListViewController)list).NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(item), null));
         }
 
         /// <summary>The cell a list makes for its row.</summary>
-        public static Cell RowCell(ListView list, int index) => ((ITemplatedItemsView<Cell>)list).TemplatedItems[index];
+        public static Cell RowCell(ListView list, int index) => Run(() => ((ITemplatedItemsView<Cell>)list).TemplatedItems[index]);
 
         /// <summary>Waits (up to 20 s) until the condition holds (the app may still be building what it reads).</summary>
         public static void Until(Func<bool> condition, string what)
@@ -73,7 +82,7 @@ namespace birthData.Tests
         {
             try
             {
-                return condition();
+                return Run(condition);
             }
             catch (InvalidOperationException)
             {
