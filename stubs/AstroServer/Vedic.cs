@@ -236,9 +236,64 @@ namespace AstroServer
             };
         }
 
+        static readonly string[] houseMatters = { "self and health", "wealth and family", "courage and siblings", "home and mother", "children and learning", "enemies and illness", "marriage and partners", "longevity and secrets", "fortune and religion", "career and status", "gains and friends", "expenses and foreign lands" };
+        static readonly string[] remedies =
+        {
+            "", "Offer water to the rising Sun; respect your father.", "Keep silver with you; respect your mother; offer milk.",
+            "Donate red lentils on Tuesdays; keep brothers close.", "Feed green fodder to cows; wear green on Wednesdays.",
+            "Offer yellow sweets on Thursdays; respect teachers.", "Donate white clothes on Fridays; keep yourself clean.",
+            "Serve the poor and labourers; donate black sesame on Saturdays.", "Donate blue cloth; keep a silver square with you.",
+            "Feed dogs; donate a blanket to a temple.", "Help the elderly; avoid sudden ventures.", "Keep calm; meditate by water.",
+        };
+
+        /// <summary>
+        /// Common/getGrahPhal: for planets 1 to 11, "i-Grahphal" (its effects, from its sign and house) and
+        /// "i-Upaay" (its remedies), each a JSON array of texts.
+        /// </summary>
+        public static Dictionary<string, string> GrahPhal(Chart chart)
+        {
+            var result = new Dictionary<string, string>();
+            for (int p = 1; p <= 11; p++)
+            {
+                int house = (chart.Sign(p) - chart.Sign(0) + 12) % 12;
+                string strength = chart.Sign(p) == new[] { -1, 0, 1, 9, 5, 3, 11, 6, 1, 7, -1, -1 }[p] ? "strong (exalted)" : chart.Speed[p] < 0 && p != 8 && p != 9 ? "retrograde" : "steady";
+                var effects = new[]
+                {
+                    Planets[p] + " in " + Signs[chart.Sign(p)] + ", in the " + (house + 1) + Suffix(house + 1) + " house: it acts on " + houseMatters[house] + ".",
+                    "Its influence is " + strength + "; its lord is " + Planets[SignLord[chart.Sign(p)]] + ".",
+                };
+                result[p + "-Grahphal"] = Newtonsoft.Json.JsonConvert.SerializeObject(effects);
+                result[p + "-Upaay"] = Newtonsoft.Json.JsonConvert.SerializeObject(new[] { remedies[p] });
+            }
+            return result;
+        }
+
+        static string Suffix(int n) => n == 1 ? "st" : n == 2 ? "nd" : n == 3 ? "rd" : "th";
+
+        /// <summary>The rising sign through a day at a place: each sign with the local times it rises and sets.</summary>
+        public static List<Dictionary<string, string>> DailyLagna(JToken bd)
+        {
+            DateTime day = new DateTime(int.Parse(Store.Text(bd, "Year")), int.Parse(Store.Text(bd, "Month")), int.Parse(Store.Text(bd, "Date")));
+            var rows = new List<Dictionary<string, string>>();
+            DateTime from = day;
+            int sign = ChartAtLocal(day, bd).Sign(0);
+            for (DateTime t = day.AddMinutes(2); t <= day.AddDays(1); t = t.AddMinutes(2))
+            {
+                int now = ChartAtLocal(t, bd).Sign(0);
+                if (now == sign && t < day.AddDays(1))
+                    continue;
+                rows.Add(new Dictionary<string, string> { ["Rashi"] = sign.ToString(), ["Start"] = from.ToString("HH:mm"), ["End"] = t.ToString("HH:mm") });
+                from = t;
+                sign = now;
+            }
+            return rows;
+        }
+
         public static void Map(WebApplication app)
         {
             app.MapPost("/panchang/getPanchangDetails", async (HttpRequest request) => Store.Json(Panchang(await Store.Body(request))));
+            app.MapPost("/panchang/getDailyLagna", async (HttpRequest request) => Store.Json(DailyLagna(await Store.Body(request))));
+            app.MapPost("/Common/getGrahPhal", async (HttpRequest request) => Store.Json(GrahPhal(Chart.Of(await Store.Body(request)))));
             app.MapPost("/panchang/hora", async (HttpRequest request) => Store.Json(Hora(await Store.Body(request))));
             app.MapPost("/Horo/getMaitri", async (HttpRequest request) => Store.Json(Maitri(Chart.Of(await Store.Body(request)))));
             app.MapPost("/AvakhdaChakra/getAvakhda", async (HttpRequest request) => Store.Json(Avakhada(Chart.Of(await Store.Body(request)))));

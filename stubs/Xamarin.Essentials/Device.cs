@@ -251,6 +251,38 @@ namespace Xamarin.Essentials
             => Task.FromResult(PermissionStatus.Granted);
     }
 
+    public enum SensorSpeed { Default = 0, UI = 1, Game = 2, Fastest = 3 }
+
+    public class CompassData
+    {
+        public CompassData(double heading) => HeadingMagneticNorth = heading;
+
+        public double HeadingMagneticNorth { get; }
+    }
+
+    public class CompassChangedEventArgs : EventArgs
+    {
+        public CompassChangedEventArgs(CompassData reading) => Reading = reading;
+
+        public CompassData Reading { get; }
+    }
+
+    /// <summary>Device stand-in for the compass: it reports Heading (degrees from magnetic north; 0 unless set) once started.</summary>
+    public static class Compass
+    {
+        public static double Heading { get; set; }
+        public static bool IsMonitoring { get; private set; }
+        public static event EventHandler<CompassChangedEventArgs> ReadingChanged;
+
+        public static void Start(SensorSpeed speed)
+        {
+            IsMonitoring = true;
+            ReadingChanged?.Invoke(null, new CompassChangedEventArgs(new CompassData(Heading)));
+        }
+
+        public static void Stop() => IsMonitoring = false;
+    }
+
     public static class Platform
     {
         public static void Init(object activity, object bundle) { }

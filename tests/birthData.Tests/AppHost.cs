@@ -52,6 +52,8 @@ namespace birthData.Tests
                 Gen_Classes.clsLanguage.languagelst = new System.Collections.Generic.List<Gen_Classes.Language>();
                 Models.clsAppSettings.DefaultLanguage = Models.language.English;
                 Models.clsAppSettings.ChartStyle = Models.chartstyle.North;
+                Models.clsAppSettings.ShowUraNepPlu = false;
+                Models.clsAppSettings.Ayanamsha = (int)Models.Ayanamsa.ayanNCLahari;
                 AstroClasses.clsAstroCalc.pp = null;
                 Gen_Classes.clsWartime.DecryptKey = null;
                 Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;

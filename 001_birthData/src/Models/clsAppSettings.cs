@@ -5,7 +5,7 @@ namespace birthData.Models
 {
     /// <summary>
     /// The app's settings. The statics are what the pages read; an instance is what is saved as JSON
-    /// under Preferences "AppSettings" (the planet colours as hex strings, Ascendant first).
+    /// under Preferences "AppSettings" (the settings and the planet colours as hex strings, Ascendant first).
     /// </summary>
     public class clsAppSettings
     {
@@ -22,5 +22,13 @@ namespace birthData.Models
         public static Color[] arrColor = defaultColors.Select(Color.FromHex).ToArray();
 
         public string[] arrcolor { get; set; } = (string[])defaultColors.Clone();
+
+        // What is saved besides the colours: the current settings, which a loaded copy makes current again.
+        public chartstyle chartStyle { get => ChartStyle; set => ChartStyle = value; }
+        public language defaultLanguage { get => DefaultLanguage; set => DefaultLanguage = value; }
+        public int ayanamsha { get => Ayanamsha; set => Ayanamsha = value; }
+        public ShortName shortName { get => plShortname; set => plShortname = value; }
+        public bool showUraNepPlu { get => ShowUraNepPlu; set => ShowUraNepPlu = value; }
+        public bool trueRahuKetu { get => rahuketu; set => rahuketu = value; }
     }
 }

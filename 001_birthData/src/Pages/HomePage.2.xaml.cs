@@ -223,9 +223,7 @@ namespace birthData.Pages
         }
         void LoadApplicationSettings()
         {
-            // The stored settings are removed first, so the check below always fails and defaults
-            // from a new clsAppSettings are always used.
-            Preferences.Remove("AppSettings");
+            // The settings saved on the settings page, else the defaults of a new clsAppSettings.
             clsAppSettings settings;
             if (!Xamarin.Essentials.Preferences.ContainsKey("AppSettings"))
             {

@@ -380,8 +380,7 @@ namespace birthData.Pages
             var jsonarray = JObject.Parse(dynObj.ToString());
             var line = Header;
             line += "🌞🌞🌞🌞🌞🌞🌞🌞\n";
-            // Place is written twice, followed by Country.
-            line += dob + bd.Place + ", " + bd.Place + ", " + bd.Country;
+            line += dob + bd.Place + ", " + bd.City + ", " + bd.Country + "\n";
             line += "------------ *" + clsLanguage.getLanguageString("Panchang") + "* -----------\n";
             line += clsLanguage.getLanguageString("Vikram Samvat") + ":        " +
                     clsLanguage.getLanguageString((string) jsonarray.SelectToken("Vikram_Samvat")) + "\n";
