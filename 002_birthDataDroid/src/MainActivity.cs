@@ -29,7 +29,7 @@ namespace birthData.Droid
     /// and the screen stays in portrait.
     /// </summary>
     [Activity(Label = "Kundli Chakra 2023", Icon = "@drawable/appiconkc", Theme = "@style/MainTheme", MainLauncher = true, ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation, ScreenOrientation = ScreenOrientation.Portrait)]
-    public class MainActivity : global::Xamarin.Forms.Platform.Android.FormsAppCompatActivity
+    public class MainActivity : global::Xamarin.Forms.Platform.Android.FormsAppCompatActivity, Com.Razorpay.IPaymentResultListener
     {
         /// <summary>
         /// This must be assigned before askQuestion runs, because it is used there without a null
@@ -137,6 +137,17 @@ namespace birthData.Droid
 
         }
 
+
+        /// <summary>Razorpay's answer to a checkout (see RazorPayment).</summary>
+        public void OnPaymentSuccess(string razorpayPaymentID)
+        {
+            askQuestion(true, razorpayPaymentID, question.orderid);
+        }
+
+        public void OnPaymentError(int code, string response)
+        {
+            askQuestion(false, null, question.orderid);
+        }
 
         private void askQuestion(bool paymentStatus, string paymentid, string orderid)
         {

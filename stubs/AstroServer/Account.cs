@@ -151,6 +151,23 @@ namespace AstroServer
                 "<span class=\"htlgb\"><div class=\"IQ1z0d\"><span class=\"htlgb\">" + storeVersion + "</span></div></span></div></body></html>",
                 "text/html"));
 
+            // Asking a question: its price, the subjects and questions offered, and the question itself (kept).
+            app.MapPost("/askQuestion/AskAmt", () => Store.Json(new Dictionary<string, string> { ["AskAmnt"] = "500", ["DiscountAmnt"] = "400" }));
+            app.MapPost("/askQuestion/getCategories", () => Store.Json(new[]
+            {
+                new { subjecteng = "Career", topics = new[] { new { topiceng = "When will I get a job?" }, new { topiceng = "Is business good for me?" } } },
+                new { subjecteng = "Marriage", topics = new[] { new { topiceng = "When will I marry?" }, new { topiceng = "How will my married life be?" } } },
+                new { subjecteng = "Health", topics = new[] { new { topiceng = "How will my health be this year?" } } },
+            }));
+            app.MapPost("/askQuestion/ask", async (HttpRequest request) =>
+            {
+                var body = await Store.Body(request);
+                if (string.IsNullOrWhiteSpace(Store.Text(body, "msg")))
+                    return Results.Text("false");
+                store.Update<List<JToken>>("questions", questions => { questions.Add(body); return questions; });
+                return Results.Text("true");
+            });
+
             // For tests: the version the store page reports.
             app.MapPost("/standin/storeversion", (string version) =>
             {

@@ -197,13 +197,20 @@ namespace birthData.Tests
         }
 
         [Fact]
-        public void SendMessageChecksItsFieldsThenSends()
+        public void SendMessageOpensTheTermsChecksItsFieldsThenSends()
         {
             SignedInHome(out _);
             var page = Ui.Run(() => new SendMessage());
             Ui.Run(() => Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(page));
             Ui.Until(() => Screen.Current.TopPage == page, "the send-message page");
             var send = FindSend(page);
+            Ui.TapText(page, "terms and conditions");
+            Ui.Until(() => Screen.Current.TopPage is DisplayWebView, "the terms page");
+            var terms = (DisplayWebView)AppHost.Top;
+            Assert.Equal("Terms And Condition", terms.Title);
+            Assert.Equal("https://astro-site.example/terms", ((UrlWebViewSource)Ui.Find<WebView>(terms, "webView").Source).Url);
+            Ui.Run(() => terms.Navigation.PopAsync());
+            Ui.Until(() => Screen.Current.TopPage == page, "back on the message");
 
             Ui.Tap(send);
             Assert.True(Ui.Toasted("Please Check Terms and Condition"));

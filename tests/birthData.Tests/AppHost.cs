@@ -64,6 +64,12 @@ namespace birthData.Tests
         public static void FirstAppearanceDone(Pages.HomePage home)
             => Ui.Until(() => !Ui.Find<ActivityIndicator>(home, "activity").IsRunning, "the home page's first appearance");
 
+        /// <summary>The exceptions the app let through since Init.</summary>
+        public static Exception[] Crashes()
+        {
+            lock (UiThread.Crashes) return UiThread.Crashes.ToArray();
+        }
+
         /// <summary>The page the user sees.</summary>
         public static Page Top => UiThread.Invoke(() => Screen.Current.TopPage);
 

@@ -34,6 +34,12 @@ namespace birthData.Pages
         public AskQuestions()
         {
             InitializeComponent();
+            // The view is built in code: its named parts are registered so that FindByName finds them.
+            var names = new Xamarin.Forms.Internals.NameScope();
+            foreach (var field in GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance))
+                if (field.GetValue(this) is Element element)
+                    ((Xamarin.Forms.Internals.INameScope)names).RegisterName(field.Name, element);
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, names);
             BindingContext = vm;
             
         }
@@ -81,7 +87,7 @@ namespace birthData.Pages
             if (AstroClasses.clsAstroCalc.currentBirthdta != null)
             {
                 vm.ask.place = AstroClasses.clsAstroCalc.currentBirthdta.Place;
-                vm.ask.country = AstroClasses.clsAstroCalc.currentBirthdta.TransitCountry;
+                vm.ask.country = AstroClasses.clsAstroCalc.currentBirthdta.Country;
                 entLatt.Text = AstroClasses.clsAstroCalc.currentBirthdta.Lattitude;
                 entLong.Text = AstroClasses.clsAstroCalc.currentBirthdta.Longitude;
                 btnsearchplace.Text = AstroClasses.clsAstroCalc.currentBirthdta.Place + ", " + AstroClasses.clsAstroCalc.currentBirthdta.City + ", " + AstroClasses.clsAstroCalc.currentBirthdta.Country;
