@@ -55,6 +55,8 @@ namespace birthData.Tests
                 Models.clsAppSettings.ShowUraNepPlu = false;
                 Models.clsAppSettings.Ayanamsha = (int)Models.Ayanamsa.ayanNCLahari;
                 AstroClasses.clsAstroCalc.pp = null;
+                AstroClasses.clsAstroCalc.currentBirthdta = null;
+                AstroClasses.clsAstroCalc.lagnachart = null;
                 Gen_Classes.clsWartime.DecryptKey = null;
                 Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
             }
