@@ -207,12 +207,17 @@ namespace Xamarin.Forms.Platform.Android
                 Show(Application.MainPage);
         }
 
-        /// <summary>Marks the page (and the pages it holds) platform-enabled and sends it Appearing.</summary>
+        /// <summary>
+        /// Marks the page (its views, and the pages it holds) platform-enabled, lays it out on the screen as a
+        /// renderer would, and sends it Appearing.
+        /// </summary>
         public void Show(Page page)
         {
             if (page == null)
                 return;
             Enable(page);
+            if (page.Width <= 0)
+                page.Layout(new Rectangle(0, 0, Device.Info.ScaledScreenSize.Width, Device.Info.ScaledScreenSize.Height));
             page.SendAppearing();
         }
 
@@ -220,10 +225,11 @@ namespace Xamarin.Forms.Platform.Android
 
         void Enable(Page page)
         {
-            page.IsPlatformEnabled = true;
+            EnableViews(page);
             AttachRenderers(page);
             if (hooked.Add(page))
             {
+                page.DescendantAdded += (s, e) => { if (e.Element is VisualElement view && !(view is Page)) view.IsPlatformEnabled = true; };
                 if (page is NavigationPage navigation)
                 {
                     var controller = (INavigationPageController)navigation;
@@ -244,6 +250,15 @@ namespace Xamarin.Forms.Platform.Android
             }
             if (page is IPageContainer<Page> pages && pages.CurrentPage != null)
                 Enable(pages.CurrentPage);
+        }
+
+        static void EnableViews(Element element)
+        {
+            if (element is VisualElement view)
+                view.IsPlatformEnabled = true;
+            foreach (var child in ((IElementController)element).LogicalChildren.ToList())
+                if (!(child is Page))
+                    EnableViews(child);
         }
 
         /// <summary>Gives each view that has a custom renderer (ExportRenderer) its renderer, once.</summary>

@@ -120,8 +120,6 @@ namespace Rg.Plugins.Popup.Services
 
             public async Task PopAllAsync(bool animate = true)
             {
-                if (stack.Count == 0)
-                    throw new IndexOutOfRangeException("No Page in PopupStack");
                 foreach (var page in stack.AsEnumerable().Reverse().ToList())
                     await RemovePageAsync(page, animate);
             }

@@ -12,6 +12,14 @@ namespace birthData.AstroClasses
 
         public Dictionary<string, string> getKaalSarp(double[] pp) => throw new NotImplementedException("Kaal Sarp: predictions issue");
 
-        public static void getDailyPredictionres() => throw new NotImplementedException("daily prediction: numerology issue");
+        /// <summary>Today's, this month's, this year's and tomorrow's numerology readings of the input into Properties["DailyPrediction"].</summary>
+        public static void getDailyPredictionres()
+        {
+            var input = Gen_Classes.clsGen.getNumeroData();
+            input.MyAPIKey = clsApi.MyAPIKey;
+            string reply = clsApi.serializeData("numero/getDailyPrediction", input);
+            if (reply.StartsWith("["))
+                Xamarin.Forms.Application.Current.Properties["DailyPrediction"] = reply;
+        }
     }
 }

@@ -198,6 +198,12 @@ namespace birthData.Pages
             // Any other result leaves the home page as it is.
             if(result=="save")
             {
+                dd.Name = bdnumronumro.name;
+                dd.Date = bdnumronumro.dd;
+                dd.Month = bdnumronumro.mm;
+                dd.Year = bdnumronumro.yy;
+                dd.gender = bdnumronumro.gender == "Male" ? "0" : "1";
+                Application.Current.Properties["NumerologyInput"] = dd;
                 clsPredictions.getDailyPredictionres();
                 Navigation.PushAsync(new tabPrediction());
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -29,6 +30,7 @@ namespace birthData.Pages.Numerology
                     bdshort data2 = (bdshort)Application.Current.Properties["NumerologyInput"];
 
                     List<clsnumprediction> ls2 = JsonConvert.DeserializeObject<List<clsnumprediction>>(data);
+                    lbltext.Text = string.Join("\n", ls2.Where(x => x.id.Contains("qd")).Select(x => x.prediction));
                 }
                 catch (Exception )
                 {

@@ -36,9 +36,7 @@ namespace birthData.Pages.Numerology
 
                     foreach (var v in res.ToList())
                     {
-                        // Each match overwrites the text, so only the last matching prediction is
-                        // displayed.
-                        lbltext.Text = v.prediction + "\n";
+                        lbltext.Text += v.prediction + "\n";
                     }
                 }
                 catch (Exception)

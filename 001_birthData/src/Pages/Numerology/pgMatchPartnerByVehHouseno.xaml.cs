@@ -82,10 +82,8 @@ namespace birthData.Pages.Numerology
         }
         string getCompatibleRes(int no)
         {
-            // The friendly and unfriendly tables are indexed from zero, so the reduced number is
-            // shifted down by one; a result of 0 would ask for index -1.
-            string friendlyNOs = clsNumerology.getFriendlyNums(no - 1);
-            string nonfriendlyNos = clsNumerology.getUNFriendlyNums(no - 1);
+            string friendlyNOs = clsNumerology.getFriendlyNums(no);
+            string nonfriendlyNos = clsNumerology.getUNFriendlyNums(no);
             // Matching is a substring test on lblBNo.Text, so it depends on appear() having set
             // the label first and on the birth number being a single digit; a two-digit value
             // could match inside another number.

@@ -32,7 +32,7 @@ namespace birthData.Pages.Numerology
             }
             catch (Exception)
             {
-                Gen_Classes.clsNumerology.getnumPRedictionres();
+                AstroClasses.clsPredictions.getDailyPredictionres();
             }
             try
             {

@@ -29,9 +29,7 @@ namespace birthData.Pages.Numerology
 
                     foreach (var n in JsonConvert.DeserializeObject<List<birthData.Models.clsnumprediction>>(preddata).Where(x => x.id.Contains("importantyears")).ToList())
                     {
-                        // Each match replaces the label text, so only the last entry whose id
-                        // contains "importantyears" is shown.
-                        lbltext.Text = n.prediction + "\n"; ;
+                        lbltext.Text += n.prediction + "\n";
                     }
                 }
                 catch (Exception)
