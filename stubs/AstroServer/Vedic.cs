@@ -236,7 +236,7 @@ namespace AstroServer
             };
         }
 
-        static readonly string[] houseMatters = { "self and health", "wealth and family", "courage and siblings", "home and mother", "children and learning", "enemies and illness", "marriage and partners", "longevity and secrets", "fortune and religion", "career and status", "gains and friends", "expenses and foreign lands" };
+        internal static readonly string[] houseMatters = { "self and health", "wealth and family", "courage and siblings", "home and mother", "children and learning", "enemies and illness", "marriage and partners", "longevity and secrets", "fortune and religion", "career and status", "gains and friends", "expenses and foreign lands" };
         static readonly string[] remedies =
         {
             "", "Offer water to the rising Sun; respect your father.", "Keep silver with you; respect your mother; offer milk.",
@@ -268,7 +268,7 @@ namespace AstroServer
             return result;
         }
 
-        static string Suffix(int n) => n == 1 ? "st" : n == 2 ? "nd" : n == 3 ? "rd" : "th";
+        internal static string Suffix(int n) => n == 1 ? "st" : n == 2 ? "nd" : n == 3 ? "rd" : "th";
 
         /// <summary>The rising sign through a day at a place: each sign with the local times it rises and sets.</summary>
         public static List<Dictionary<string, string>> DailyLagna(JToken bd)

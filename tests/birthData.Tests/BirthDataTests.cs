@@ -63,7 +63,7 @@ namespace birthData.Tests
 
             Enter(popup, "Meera", "15", "8", "1990");
             Ui.Tap(popup, "btnOk");
-            Ui.Until(() => Screen.Current.TopPage is Pages.LalKitab.lalKitabtabbed, "the Lal Kitab page");
+            Ui.Until(() => Screen.Current.Application.MainPage.Navigation.NavigationStack.LastOrDefault() is Pages.LalKitab.lalKitabtabbed, "the Lal Kitab page");
             Assert.Equal(26, clsAstroCalc.pp.Length);
             Assert.Equal(10, clsAstroCalc.lagnachart.Count);
             Assert.Equal("Meera", clsAstroCalc.currentBirthdta.Name);

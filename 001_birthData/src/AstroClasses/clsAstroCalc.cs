@@ -102,7 +102,7 @@ namespace birthData.AstroClasses
             return result;
         }
 
-        static string dms(double longitude)
+        internal static string dms(double longitude)
         {
             double inSign = longitude % 30;
             int totalSeconds = (int)Math.Round(inSign * 3600);

@@ -116,7 +116,7 @@ namespace birthData.Pages
 				var Upaay = JsonConvert.DeserializeObject<List<string>>(json[i + "-" + "Upaay"]);
 				((Label)FindByName("lblpl" + (i))).Text = pn[i];
 				if (Garahpal.Any(x => !string.IsNullOrEmpty(x)))
-					((Label)FindByName("lbl1Grhph" + (i))).Text += string.Join("\n", Garahpal);
+					((Label)FindByName("lbl1Grhph" + (i))).Text = string.Join("\n", Garahpal);
 				if (Upaay.Any(x => !string.IsNullOrEmpty(x)))
 					((Label)FindByName("lblRemedy" + (i))).Text = string.Join("\n-", Upaay);
 			}

@@ -106,15 +106,13 @@ namespace birthData.ContentViews.Lalkitab
 					{
 						setLabel("Yes", i + 1, 6);
 					}
-					// Unlike the other lookups this indexes by house, not house - 1, so these
-					// tables must hold an entry at index 12.
-					if (clsLalkitab.arrrashineechGrah[house].Contains(i))
+					if (clsLalkitab.arrrashineechGrah[house - 1].Contains(i))
 					{
 						setLabel("Deb.", i + 1, 7);
 					}
 					// Exalted is written to the same cell as debilitated; if both match, two
 					// labels overlap in column 7.
-					if (clsLalkitab.arrrashiucchGrah[house].Contains(i))
+					if (clsLalkitab.arrrashiucchGrah[house - 1].Contains(i))
 					{
 						setLabel("Exal.", i + 1, 7);
 					}

@@ -57,7 +57,7 @@ namespace birthData.ContentViews.LalKitab
                 setLabel(grhparpakkeghar, i + 1, 3);
                 int[] rshiEx = clsLalkitab.arrrashiucchGrah[i];
                 setLabel(rshiEx, i + 1, 4);
-                int[] rarshidebh = clsLalkitab.arrrashiMalikGrah[i];
+                int[] rarshidebh = clsLalkitab.arrrashineechGrah[i];
                 setLabel(rarshidebh, i + 1, 5);
                 int fortObj = clsLalkitab.arrKismat[i];
                 // This shows a single planet, not a list. Without addcolor the name goes through

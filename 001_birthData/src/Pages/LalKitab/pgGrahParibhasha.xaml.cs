@@ -13,10 +13,7 @@ namespace birthData.Pages.LalKitab
     public partial class pgGrahParibhasha : ContentPage
     {
 
-        /// <summary>
-        /// appear is only read here and never set to true, so every OnAppearing repeats the request
-        /// and rebuilds nothing new on the page.
-        /// </summary>
+        /// <summary>Set after the first load, so returning to the page does not add the cards again.</summary>
         bool appear = false;
         string[] arrplnames;
         birthdata bd;
@@ -35,6 +32,7 @@ namespace birthData.Pages.LalKitab
         {
             if (appear == false)
             {
+                appear = true;
                 bd = clsAstroCalc.currentBirthdta;
                 string json = clsApi.PostApijson("Lalkitab/getParibhasha",
                     JsonConvert.SerializeObject(bd), "http://api.example/");
@@ -65,7 +63,7 @@ namespace birthData.Pages.LalKitab
                         // ends processing of the remaining sections.
                         string p1 = arrplnames[Convert.ToInt32(andheGrahdta[0, 1])];
                         string p2 = arrplnames[Convert.ToInt32(andheGrahdta[0, 2])];
-                        addTevaDetails("Andhe Grah" + p1 + " - " + p2, andheGrahdta[0, 3]);
+                        addTevaDetails("Andhe Grah " + p1 + " - " + p2, andheGrahdta[0, 3]);
                     }
                     string[,] ratandhgrahDta = JsonConvert.DeserializeObject<string[,]>(ratandhgrah);
                     if (ratandhgrahDta[0, 0] == "true")
@@ -73,7 +71,7 @@ namespace birthData.Pages.LalKitab
                         string p1 = arrplnames[Convert.ToInt32(ratandhgrahDta[0, 1])];
                         string p2 = arrplnames[Convert.ToInt32(ratandhgrahDta[0, 2])];
 
-                        addTevaDetails("Ratandh Grah" + p1 + " - " + p2, ratandhgrahDta[0, 3]);
+                        addTevaDetails("Ratandh Grah " + p1 + " - " + p2, ratandhgrahDta[0, 3]);
                     }
                     string[,] dharmigrahData = JsonConvert.DeserializeObject<string[,]>(dharmigrah);
                     if (dharmigrahData[0, 0] == "true")
@@ -86,13 +84,12 @@ namespace birthData.Pages.LalKitab
                     string[,] dharmitevaData = JsonConvert.DeserializeObject<string[,]>(dharmiteva);
                     if (dharmitevaData[0, 0] == "true")
                     {
-                        // This branch is gated by the dharmiteva flag but builds its card from the
-                        // ratandh grah data.
-                        string p1 = arrplnames[Convert.ToInt32(ratandhgrahDta[0, 1])];
-                        string p2 = arrplnames[Convert.ToInt32(ratandhgrahDta[0, 2])];
+                        string p1 = arrplnames[Convert.ToInt32(dharmitevaData[0, 1])];
+                        string p2 = arrplnames[Convert.ToInt32(dharmitevaData[0, 2])];
 
-                        addTevaDetails("Ratandh Teva" + p1 + " - " + p2, ratandhgrahDta[0, 3]);
+                        addTevaDetails("Dharmi Teva " + p1 + " - " + p2, dharmitevaData[0, 3]);
                     }
+                    stkmain.Children.Add(new ContentViews.Lalkitab.planetposLalkitab(data, clsAstroCalc.lagnachart, ""));
                 }
                 catch (Exception)
                 {
@@ -100,10 +97,7 @@ namespace birthData.Pages.LalKitab
             }
         }
 
-        /// <summary>
-        /// Builds a card with a heading and optional body text; the frame is not added to any
-        /// layout here.
-        /// </summary>
+        /// <summary>Adds a card with a heading and optional body text to the page.</summary>
         void addTevaDetails(string heading, string text)
         {
             var frame = new Frame { HasShadow = true };
@@ -116,6 +110,7 @@ namespace birthData.Pages.LalKitab
             // A null or empty text gives a heading-only card.
             if(!string.IsNullOrEmpty(text))
             stk.Children.Add(new Label { Text = text,  HorizontalOptions = LayoutOptions.CenterAndExpand });
+            stkmain.Children.Add(frame);
         }
     }
 }

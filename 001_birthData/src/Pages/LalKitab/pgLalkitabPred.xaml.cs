@@ -53,8 +53,8 @@ namespace birthData.Pages.LalKitab {
             }
             Dictionary<string, string> dictLalkitabPreds = JsonConvert.DeserializeObject<Dictionary<string, string>>(allPrediction);
             // Keys are planet indexes as strings; each must parse as an integer or Convert.ToInt32
-            // throws. The sort compares the strings again, so "10" orders before "2".
-            foreach (var item in  dictLalkitabPreds.OrderBy(x => Convert.ToInt32(x.Key).ToString()).ToDictionary(x => x.Key,x=>x.Value)) {
+            // throws. They are sorted as numbers, so "2" orders before "10".
+            foreach (var item in  dictLalkitabPreds.OrderBy(x => Convert.ToInt32(x.Key)).ToDictionary(x => x.Key,x=>x.Value)) {
                 addPlanetPredictions(item);
             }
         }

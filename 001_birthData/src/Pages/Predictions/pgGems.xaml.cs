@@ -71,7 +71,7 @@ namespace birthData.Pages.Predictions
                 var nl = pnames[Convert.ToInt32(s[2, 0])];
 
                 lblrashidetails.Text = "Sign of First House is " + rnames[Convert.ToInt32(s[0, 1])] + " and Its lord is " + fl + "\n\n" +
-                                       "Sign of Second House is " + rnames[Convert.ToInt32(s[1, 1])] + " and Its lord is " + sl + "\n\n" +
+                                       "Sign of Fifth House is " + rnames[Convert.ToInt32(s[1, 1])] + " and Its lord is " + sl + "\n\n" +
                                        "Sign of Ninth House is " + rnames[Convert.ToInt32(s[2, 1])] + " and Its lord is " + nl
                                        ;
 
