@@ -78,14 +78,14 @@ namespace AstroServer
             return (date.Date.AddHours(noon - h / 15), date.Date.AddHours(noon + h / 15));
         }
 
-        static void Place(JToken bd, out double latitude, out double longitude, out double zone)
+        internal static void Place(JToken bd, out double latitude, out double longitude, out double zone)
         {
             latitude = Chart.Sexagesimal(Store.Text(bd, "Lattitude"), out char ns) * (ns == 'S' ? -1 : 1);
             longitude = Chart.Sexagesimal(Store.Text(bd, "Longitude"), out char ew) * (ew == 'W' ? -1 : 1);
             zone = Chart.Sexagesimal(Store.Text(bd, "TimeZone"), out _);
         }
 
-        static Chart ChartAtLocal(DateTime local, JToken bd)
+        internal static Chart ChartAtLocal(DateTime local, JToken bd)
         {
             Place(bd, out double lat, out double lon, out double zone);
             int ayanamsa = int.TryParse(Store.Text(bd, "ayanmasa"), out int a) ? a : 256;

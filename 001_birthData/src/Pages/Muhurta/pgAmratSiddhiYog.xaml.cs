@@ -123,13 +123,12 @@ namespace birthData.Pages.Muhurta
                 }
               
                 var vish = amritsidhi.Count > 1 ? amritsidhi.ElementAt(1) : new List<Dictionary<string, DateTime>>();
-                // This check runs after the Amrit one, so when both lists have entries, only the
-                // Vish section stays visible.
+                // This check runs after the Amrit one, so when both lists have entries, both
+                // sections are shown.
                 if (vish.Count>0)
                 {
                     showResultInGrid(vish, gridVish);
                     lblNoResult.IsVisible = false;
-                    spAmritYog.IsVisible = false;
                     spVishYog.IsVisible = true;
                 }
                 if(vish.Count<=0 && amrit.Count <= 0)
@@ -147,7 +146,7 @@ namespace birthData.Pages.Muhurta
         /// empty dictionary would throw at ElementAt(0). Each key/value pair then gets its own row
         /// of two columns.
         /// </summary>
-        private void showResultInGrid(List<Dictionary<string, DateTime>> result,Grid grid)
+        internal static void showResultInGrid(List<Dictionary<string, DateTime>> result,Grid grid)
         {
             for (int i = 0; i < result.Count; i++)
             {
@@ -207,13 +206,15 @@ namespace birthData.Pages.Muhurta
 
         private void btnPrevious_Clicked(object sender, EventArgs e)
         {
-            // Changing the month does not reload the data. The user must press Show Yog again.
+            // Changing the month reloads the yogas of the new month.
             datePick.Date = datePick.Date.AddMonths(-1);
+            setData();
         }
 
         private void btnNext_Clicked(object sender, EventArgs e)
         {
             datePick.Date = datePick.Date.AddMonths(1);
+            setData();
         }
 
         private void btnSearchPlace_Clicked(object sender, EventArgs e)
