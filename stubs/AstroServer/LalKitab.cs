@@ -40,8 +40,8 @@ namespace AstroServer
             if (isManglik)
                 prediction.Add("Remedies: marry a Manglik partner, fast on Tuesdays and recite the Hanuman Chalisa.");
             lagna["Prediction"] = JsonConvert.SerializeObject(prediction);
-            // The app reads only entries 3 (lagna) and 4 (Moon); entry 0 is the chart itself.
-            return new List<List<Dictionary<string, string>>> { chart.LagnaChart(), new(), new(), new() { lagna }, new() { Result("Moon Chart", 2) } };
+            // pgManglikDosh reads entries 3 (lagna) and 4 (Moon); the match result reads the chart (0) and the planet rows (2).
+            return new List<List<Dictionary<string, string>>> { chart.LagnaChart(), new(), PlanetRows(chart), new() { lagna }, new() { Result("Moon Chart", 2) } };
         }
 
         /// <summary>numero/getNakphal: physical features, character, education, family and health of the Moon's nakshatra.</summary>

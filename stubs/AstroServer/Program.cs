@@ -32,6 +32,7 @@ Vedic.Map(app);
 Numerology.Map(app);
 LalKitab.Map(app);
 Muhurta.Map(app);
+Match.Map(app);
 
 using var smtp = Mail.Start(certificate, Path.Combine(data, "mail"));
 Console.WriteLine("astroserver: listening on 127.0.0.1:80, 443 and 587; data in " + data);

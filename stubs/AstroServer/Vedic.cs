@@ -31,7 +31,7 @@ namespace AstroServer
         static readonly string[] syllables = { "Chu Che Cho La", "Li Lu Le Lo", "A I U E", "O Va Vi Vu", "Ve Vo Ka Ki", "Ku Gha Ng Chha", "Ke Ko Ha Hi", "Hu He Ho Da", "Di Du De Do", "Ma Mi Mu Me", "Mo Ta Ti Tu", "Te To Pa Pi", "Pu Sha Na Tha", "Pe Po Ra Ri", "Ru Re Ro Ta", "Ti Tu Te To", "Na Ni Nu Ne", "No Ya Yi Yu", "Ye Yo Bha Bhi", "Bhu Dha Pha Dha", "Bhe Bho Ja Ji", "Ju Je Jo Gha", "Ga Gi Gu Ge", "Go Sa Si Su", "Se So Da Di", "Du Tha Jha Da", "De Do Cha Chi" };
         static readonly string[] paya = { "Gold", "Silver", "Copper", "Iron" };
         // Natural friendship [planet, other] for Sun..Ketu (1..9): 1 friend, 0 neutral, -1 enemy.
-        static readonly int[,] natural =
+        internal static readonly int[,] natural =
         {
             { 0, 1, 1, 0, 1, -1, -1, -1, 0 },
             { 1, 0, 0, 1, 0, 0, 0, 0, 0 },
@@ -297,28 +297,26 @@ namespace AstroServer
             app.MapPost("/panchang/hora", async (HttpRequest request) => Store.Json(Hora(await Store.Body(request))));
             app.MapPost("/Horo/getMaitri", async (HttpRequest request) => Store.Json(Maitri(Chart.Of(await Store.Body(request)))));
             app.MapPost("/AvakhdaChakra/getAvakhda", async (HttpRequest request) => Store.Json(Avakhada(Chart.Of(await Store.Body(request)))));
-            // The planet table (planetposition's pages): names, D:M:S, nakshatra and pad, and the KP lords.
-            app.MapPost("/horo/getPP", async (HttpRequest request) =>
-            {
-                var chart = Chart.Of(await Store.Body(request));
-                return Store.Json(Enumerable.Range(0, 10).Select(i =>
-                {
-                    double lon = chart.Longitude[i], span = 360.0 / 27;
-                    int nak = (int)(lon / span);
-                    return new Dictionary<string, string>
-                    {
-                        ["Planet"] = Planets[i],
-                        ["Rashi"] = Signs[(int)(lon / 30)],
-                        ["Degree"] = Chart.Dms(lon),
-                        ["SignLord"] = Planets[SignLord[(int)(lon / 30)]],
-                        ["Nakshatra"] = Nakshatras[nak],
-                        ["Pad"] = ((int)((lon - nak * span) / (span / 4)) + 1).ToString(),
-                        ["NakshatraLord"] = Planets[Chart.NakshatraLord[nak % 9]],
-                        ["SubLord"] = Planets[Chart.SubLord(lon, 1)],
-                        ["SubSubLord"] = Planets[Chart.SubLord(lon, 2)],
-                    };
-                }));
-            });
+            app.MapPost("/horo/getPP", async (HttpRequest request) => Store.Json(PlanetRows(Chart.Of(await Store.Body(request)))));
         }
+
+        /// <summary>The planet table (planetposition's pages): names, D:M:S, nakshatra and pad, and the KP lords.</summary>
+        public static List<Dictionary<string, string>> PlanetRows(Chart chart) => Enumerable.Range(0, 10).Select(i =>
+        {
+            double lon = chart.Longitude[i], span = 360.0 / 27;
+            int nak = (int)(lon / span);
+            return new Dictionary<string, string>
+            {
+                ["Planet"] = Planets[i],
+                ["Rashi"] = Signs[(int)(lon / 30)],
+                ["Degree"] = Chart.Dms(lon),
+                ["SignLord"] = Planets[SignLord[(int)(lon / 30)]],
+                ["Nakshatra"] = Nakshatras[nak],
+                ["Pad"] = ((int)((lon - nak * span) / (span / 4)) + 1).ToString(),
+                ["NakshatraLord"] = Planets[Chart.NakshatraLord[nak % 9]],
+                ["SubLord"] = Planets[Chart.SubLord(lon, 1)],
+                ["SubSubLord"] = Planets[Chart.SubLord(lon, 2)],
+            };
+        }).ToList();
     }
 }

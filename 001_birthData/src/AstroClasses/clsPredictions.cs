@@ -8,7 +8,14 @@ namespace birthData.AstroClasses
     /// <summary>Predictions the app derives from the chart (gems, Kaal Sarp) and the names by nakshatra.</summary>
     public class clsPredictions
     {
-        public static List<nakbyname> lstNakByNames = new List<nakbyname>();
+        /// <summary>Names by the nakshatra (1-27) and rashi (1-12) of their first syllable, "m" boys and "f" girls.</summary>
+        public static List<nakbyname> lstNakByNames = new[]
+        {
+            ("Chetan", "m", 1, 1), ("Lata", "f", 1, 1), ("Vikas", "m", 4, 2), ("Vimla", "f", 4, 2), ("Kamal", "m", 5, 3), ("Kavya", "f", 5, 3),
+            ("Harish", "m", 7, 3), ("Hema", "f", 8, 4), ("Mohan", "m", 11, 5), ("Meera", "f", 10, 5), ("Ravi", "m", 14, 7), ("Rekha", "f", 15, 7),
+            ("Naresh", "m", 17, 8), ("Neha", "f", 17, 8), ("Bharat", "m", 19, 9), ("Bhavna", "f", 19, 9), ("Gopal", "m", 24, 11), ("Gita", "f", 23, 10),
+            ("Deepak", "m", 27, 12), ("Divya", "f", 25, 12),
+        }.Select((n, i) => new nakbyname { ID = (i + 1).ToString(), engcharacter = n.Item1, gender = n.Item2, nakshatrano = n.Item3.ToString(), rashino = n.Item4.ToString() }).ToList();
 
         // The stone of each planet's lord (index: planet 1 Sun .. 7 Saturn) and what the stone of the 1st, 5th and 9th lord is for.
         static readonly string[] stones = { "", "Ruby", "Pearl", "Red Coral", "Emerald", "Yellow Sapphire", "Diamond", "Blue Sapphire" };

@@ -136,7 +136,7 @@ namespace birthData.Pages
                 MLongitude = bdfirst.Longitude,
                 MPlace = bdfirst.Place,
                 MWarTimeHour = bdfirst.WarTimeHour,
-                MWarTimeMin = bdfirst.WarTimeHour,
+                MWarTimeMin = bdfirst.WarTimeMin,
                 MWartimeSign = bdfirst.WartimeSign,
                 Mayanmasa = bdfirst.ayanmasa,
                 Mtruerahuketu = bdfirst.truerahuketu,
@@ -154,7 +154,7 @@ namespace birthData.Pages
                 FLongitude = bdSecond.Longitude,
                 FPlace = bdSecond.Place,
                 FWarTimeHour = bdSecond.WarTimeHour,
-                FWarTimeMin = bdSecond.WarTimeHour,
+                FWarTimeMin = bdSecond.WarTimeMin,
                 FWartimeSign = bdSecond.WartimeSign,
                 Fayanmasa = bdSecond.ayanmasa,
                 Ftruerahuketu = bdSecond.truerahuketu,
@@ -193,6 +193,10 @@ namespace birthData.Pages
         }
         async void btAddNewSecond_Clicked(System.Object sender, System.EventArgs e)
         {
+            // The slot of this button receives the result, entered on a fresh record (the popup
+            // edits its record in place, so the first person's must not be handed on).
+            index = lstSecondPerson.IndexOf(((Button)sender).CommandParameter.ToString());
+            popup.bd = null;
             popup.blnSecondPerson = true;
             chkPopResult();
         }
@@ -230,15 +234,20 @@ namespace birthData.Pages
         {
             string s = bd.Name + "  " + bd.Date + "/" + bd.Month + "/" + bd.Year + " " + bd.Hour + ":" + bd.Minutes + ":" + bd.Seconds + "\n";
             s += bd.Place + " " + bd.City + " " + bd.Country;
-            // The slot at index is replaced in place, and the record is inserted at the same index
-            // in birthdataVals. This keeps the displayed list aligned with the data list.
+            // The slot at index is replaced in place. Its record goes after the records of the
+            // filled slots above it, replacing the slot's old record if it had one, so the data
+            // list stays in the order of the filled slots.
+            int at = System.Linq.Enumerable.Count(System.Linq.Enumerable.Take(lstSecondPerson, index), x => x != "");
+            if (lstSecondPerson[index] == "")
+                birthdataVals.Insert(at, bd);
+            else
+                birthdataVals[at] = bd;
             lstSecondPerson.RemoveAt(index);
             lstSecondPerson.Insert(index, s);
             // Setting ItemsSource to null and back forces the CollectionView to redraw the
             // replaced text.
             cvSecondPerson.ItemsSource = null;
             cvSecondPerson.ItemsSource = lstSecondPerson;
-            birthdataVals.Insert(index, bd);
         }
         void btnOpen_Clicked(System.Object sender, System.EventArgs e)
         {

@@ -1,0 +1,99 @@
+using System;
+using System.Linq;
+using birthData.Pages;
+using birthData.Popups;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace birthData.Tests
+{
+    /// <summary>Match making of two birth records, and match by name.</summary>
+    public class MatchTests
+    {
+        static HomePage Home()
+        {
+            AppHost.Init();
+            var home = Ui.Run(() => new HomePage());
+            AppHost.Load(() => new Xamarin.Forms.Application { MainPage = new NavigationPage(home) });
+            AppHost.FirstAppearanceDone(home);
+            return home;
+        }
+
+        static T Top<T>() where T : Page
+        {
+            Ui.Until(() => Screen.Current.Application.MainPage.Navigation.NavigationStack.LastOrDefault() is T, typeof(T).Name);
+            return Ui.Run(() => (T)Screen.Current.Application.MainPage.Navigation.NavigationStack.Last());
+        }
+
+        static string[] Texts(Element root) => Ui.Descendants(root).OfType<Label>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t)).ToArray();
+
+        static void Enter(string name, string date, string month, string year)
+        {
+            Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is PopupBD, "the birth-data popup");
+            var popup = Ui.Run(() => (PopupBD)PopupNavigation.Instance.PopupStack.Last());
+            Ui.Type(popup, "entName", name);
+            foreach (var (field, value) in new[] { ("entDate", date), ("entMonth", month), ("entYear", year), ("entHour", "10"), ("entMinutes", "30"), ("entSeconds", "0") })
+                Ui.Type(popup, field, value);
+            Ui.Tap(popup, "btnOk");
+            Ui.Until(() => PopupNavigation.Instance.PopupStack.Count == 0, "the popup closed");
+        }
+
+        /// <summary>The "New" button of the slot that shows the text (the view a device makes for the row).</summary>
+        static Button SlotNew(matchMakingBD page, string slot) => Ui.Run(() =>
+        {
+            var cv = Ui.Find<CollectionView>(page, "cvSecondPerson");
+            var row = (View)cv.ItemTemplate.CreateContent();
+            row.BindingContext = slot;
+            row.Parent = cv;
+            return Ui.Descendants(row).OfType<Button>().Single(b => b.Text == "New");
+        });
+
+        [Fact]
+        public void MatchMakingPairsTheFirstPersonWithTheChosenSecond()
+        {
+            var home = Home();
+            Ui.Tap(Ui.Find<Label>(home, "lblmatch"));
+            var page = Top<matchMakingBD>();
+            Ui.Tap(page, "btnSubmit");
+            Ui.Until(() => AppHost.Alerts().Any(a => a.Message == "Select First Person's Data"), "the first person asked for");
+            Ui.Tap(page, "btAddNew");
+            Enter("Arjun", "15", "8", "1990");
+            Ui.Tap(page, "btnSubmit");
+            Ui.Until(() => AppHost.Alerts().Any(a => a.Message == "Select Second Person's Data"), "the second person asked for");
+            Ui.Tap(SlotNew(page, ""));
+            Enter("Meera", "3", "5", "1992");
+            Assert.StartsWith("Arjun  15/8/1990", Ui.Find<Label>(page, "lblFirstPerson").Text);
+            Ui.Tap(page, "btnSubmit");
+
+            var carousel = Top<MatchMakingcarousel>();
+            var charts = Ui.Run(() => (Matchmakingres1)carousel.Children[0]);
+            Ui.Until(() => Texts(charts).Any(t => t.StartsWith("Meera 03")), "both people's charts");
+            Assert.Contains(Texts(charts), t => t.StartsWith("Arjun 15"));
+            Ui.Run(() => carousel.CurrentPage = carousel.Children[1]);
+            // The guna milan of the two Moons.
+            Ui.Until(() => Texts(carousel.Children[1]).Any(t => t.StartsWith("Guna Milan:")), "the compatibility");
+        }
+
+        [Fact]
+        public void MatchByNameFiltersNamesAndShowsTheGunaMilan()
+        {
+            var home = Home();
+            Ui.TapText(home, "Match by Name");
+            var page = Top<pgMatchbyNak>();
+            Ui.Type(page, "ent1", "ra");
+            var boys = Ui.Find<ListView>(page, "listViewm");
+            Assert.Equal(new[] { "Ravi" }, Ui.Run(() => boys.ItemsSource.Cast<AstroClasses.nakbyname>().Select(n => n.engcharacter).ToArray()));
+            Ui.Run(() => boys.SelectedItem = boys.ItemsSource.Cast<object>().Single());
+            Ui.Type(page, "ent2", "NE");
+            var girls = Ui.Find<ListView>(page, "listViewf");
+            Ui.Run(() => girls.SelectedItem = girls.ItemsSource.Cast<object>().Single());
+            Ui.Tap(page, "btngetResult");
+            var result = Top<tabpageMatchbyname>();
+            // Ravi: Chitra in Libra; Neha: Anuradha in Scorpio.
+            Ui.Until(() => Texts(result).Any(t => t.StartsWith("Guna Milan:")), "the guna milan");
+            Assert.Contains(Texts(result), t => t.Contains("Bhakoot 0"));
+        }
+    }
+}
