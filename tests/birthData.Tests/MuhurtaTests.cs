@@ -82,5 +82,16 @@ namespace birthData.Tests
             texts = Texts(page);
             Assert.EndsWith("-2027", texts[Array.IndexOf(texts, "Diwali") + 1]);
         }
+
+        [Fact]
+        public void MuhurtaTilesNeedTheInternet()
+        {
+            var home = Home();
+            Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
+            Ui.Run(() => new clsConnectivity());
+            Ui.Tap(Ui.Find<Label>(home, "lblsarvarthsiddhi"));
+            Ui.Until(() => AppHost.Alerts().Any(a => a.Message == "Internet Required"), "the alert");
+            Assert.Same(home, AppHost.Top);
+        }
     }
 }
