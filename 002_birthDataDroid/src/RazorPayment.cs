@@ -23,7 +23,7 @@ namespace birthData.Droid
             checkout.SetKeyID("YOUR_RAZORPAY_KEY");
             checkout.Open(activity, new Dictionary<string, object>
             {
-                { "name", "Kundli Chakra" },
+                { "name", "birthData" },
                 { "description", "Ask a Question" },
                 { "currency", "INR" },
                 { "amount", (int)(payment.Amount * 100) },

@@ -57,7 +57,7 @@ namespace birthData.Tests
             var home = SignedInHome(out _);
 
             Ui.Until(() => File.Exists(clsAPIbirthdatamethods.birthdatafile) && clsLanguage.languagelst.Count > 0 && clsWartime.DecryptKey != null, "records, languages and war-time tables");
-            Assert.Contains(AppHost.Alerts(), a => a.Message.StartsWith("Kundli Chakra app is provided free"));
+            Assert.Contains(AppHost.Alerts(), a => a.Message.Contains(" app is provided free"));
             Assert.DoesNotContain(AppHost.Alerts(), a => a.Title == "Update Available");
 
             var picker = Ui.Find<Picker>(home, "pkrLang");

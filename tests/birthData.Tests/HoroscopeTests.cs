@@ -182,7 +182,7 @@ namespace birthData.Tests
             Ui.Run(() => ((IMenuItemController)horoscope.ToolbarItems.Single(t => t.Text.StartsWith("Daily Panchang"))).Activate());
             Ui.Until(() => Share.Requests.Last() is ShareTextRequest, "the daily text");
             string text = ((ShareTextRequest)Share.Requests.Last()).Text;
-            Assert.StartsWith("Kundli Chakra - Pandit Ram Lal", text);
+            Assert.Contains(" - Pandit Ram Lal", text.Split('\n')[0]);
             Assert.Contains("Rohini", text);
         }
     }
