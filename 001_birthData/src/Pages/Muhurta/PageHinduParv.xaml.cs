@@ -24,14 +24,7 @@ namespace birthData.Pages.Muhurta
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            placeList place = pgSarvarthSiddhiYog.getPlace();
-            bd.Lattitude = place.latitude + place.latsign;
-            bd.Longitude = place.longitude + place.longsign;
-            bd.Place = place.placename;
-            bd.City = place.cityname;
-            bd.Country = place.country;
-            bd.TimeZone = place.Timezone;
-            btnSearchPlace.Text = bd.Place + "," + bd.City + "," + bd.Country;
+            btnSearchPlace.Text = pgSarvarthSiddhiYog.setPlace(bd);
             setData();
         }
 

@@ -24,28 +24,32 @@ namespace birthData.Pages.Muhurta
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // The place searched last (searchplace type 3), else the transit place, else the default.
-            placeList place = getPlace();
+            btnSearchPlace.Text = setPlace(bd);
+        }
+
+        /// <summary>
+        /// Puts the place searched last (searchplace type 3), else the transit place, else the default,
+        /// into bd; returns its text for the place button.
+        /// </summary>
+        internal static string setPlace(birthdata bd)
+        {
+            placeList place;
+            if (Application.Current.Properties.ContainsKey("HoraPlace"))
+            {
+                place = (placeList)Application.Current.Properties["HoraPlace"];
+                Application.Current.Properties.Remove("HoraPlace");
+            }
+            else if (Preferences.ContainsKey("TransitPlace"))
+                place = JsonConvert.DeserializeObject<placeList>(Preferences.Get("TransitPlace", ""));
+            else
+                place = clsGen.GetDefaultPlace();
             bd.Lattitude = place.latitude + place.latsign;
             bd.Longitude = place.longitude + place.longsign;
             bd.Place = place.placename;
             bd.City = place.cityname;
             bd.Country = place.country;
             bd.TimeZone = place.Timezone;
-            btnSearchPlace.Text = bd.Place + "," + bd.City + "," + bd.Country;
-        }
-
-        internal static placeList getPlace()
-        {
-            if (Application.Current.Properties.ContainsKey("HoraPlace"))
-            {
-                var place = (placeList)Application.Current.Properties["HoraPlace"];
-                Application.Current.Properties.Remove("HoraPlace");
-                return place;
-            }
-            if (Preferences.ContainsKey("TransitPlace"))
-                return JsonConvert.DeserializeObject<placeList>(Preferences.Get("TransitPlace", ""));
-            return clsGen.GetDefaultPlace();
+            return bd.Place + "," + bd.City + "," + bd.Country;
         }
 
         void setData()
