@@ -62,6 +62,23 @@ namespace birthData.Tests
             }
         }
 
+        /// <summary>A fresh start on the home page (no login screen), after its first appearance.</summary>
+        public static Pages.HomePage Home()
+        {
+            Init();
+            var home = Ui.Run(() => new Pages.HomePage());
+            Load(() => new Application { MainPage = new NavigationPage(home) });
+            FirstAppearanceDone(home);
+            return home;
+        }
+
+        /// <summary>Waits until the page on top of the navigation stack is a T (a tabbed or carousel page itself, not its current child).</summary>
+        public static T Pushed<T>() where T : Page
+        {
+            Ui.Until(() => Screen.Current.Application.MainPage.Navigation.NavigationStack.LastOrDefault() is T, typeof(T).Name);
+            return Ui.Run(() => (T)Screen.Current.Application.MainPage.Navigation.NavigationStack.Last());
+        }
+
         /// <summary>Waits until the home page has finished its first appearance (its loads, the update check).</summary>
         public static void FirstAppearanceDone(Pages.HomePage home)
             => Ui.Until(() => !Ui.Find<ActivityIndicator>(home, "activity").IsRunning, "the home page's first appearance");

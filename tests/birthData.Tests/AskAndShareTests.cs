@@ -60,10 +60,7 @@ namespace birthData.Tests
         [Fact]
         public void ShareAboutAndContact()
         {
-            AppHost.Init();
-            var home = Ui.Run(() => new HomePage());
-            AppHost.Load(() => new Xamarin.Forms.Application { MainPage = new NavigationPage(home) });
-            AppHost.FirstAppearanceDone(home);
+            var home = AppHost.Home();
 
             Ui.TapText(home, "Ask Question");
             Ui.Until(() => Screen.Current.TopPage is loginuser, "the login page for a signed-out user");

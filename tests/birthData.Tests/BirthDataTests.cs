@@ -21,14 +21,11 @@ namespace birthData.Tests
     {
         static HomePage Home(bool signedIn)
         {
+            if (!signedIn)
+                return AppHost.Home();
             AppHost.Init();
-            if (signedIn)
-            {
-                Preferences.Set("LoginCredential", StandIn.Login(StandIn.NewUser()));
-                AppHost.Load(() => new App());
-            }
-            else
-                AppHost.Load(() => new Xamarin.Forms.Application { MainPage = new NavigationPage(new HomePage()) });
+            Preferences.Set("LoginCredential", StandIn.Login(StandIn.NewUser()));
+            AppHost.Load(() => new App());
             Ui.Until(() => Screen.Current.TopPage is HomePage, "the home page");
             var home = (HomePage)AppHost.Top;
             AppHost.FirstAppearanceDone(home);
@@ -63,7 +60,7 @@ namespace birthData.Tests
 
             Enter(popup, "Meera", "15", "8", "1990");
             Ui.Tap(popup, "btnOk");
-            Ui.Until(() => Screen.Current.Application.MainPage.Navigation.NavigationStack.LastOrDefault() is Pages.LalKitab.lalKitabtabbed, "the Lal Kitab page");
+            AppHost.Pushed<Pages.LalKitab.lalKitabtabbed>();
             Assert.Equal(26, clsAstroCalc.pp.Length);
             Assert.Equal(10, clsAstroCalc.lagnachart.Count);
             Assert.Equal("Meera", clsAstroCalc.currentBirthdta.Name);

@@ -19,10 +19,7 @@ namespace birthData.Tests
         /// <summary>The home page, and the chart of 15 Aug 1990, 10:30, New Delhi entered through the SPS tile.</summary>
         static HomePage HomeWithChart()
         {
-            AppHost.Init();
-            var home = Ui.Run(() => new HomePage());
-            AppHost.Load(() => new Xamarin.Forms.Application { MainPage = new NavigationPage(home) });
-            AppHost.FirstAppearanceDone(home);
+            var home = AppHost.Home();
             Ui.Tap(Ui.Find<Label>(home, "lblsps"));
             Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is PopupBD, "the birth-data popup");
             var popup = Ui.Run(() => (PopupBD)PopupNavigation.Instance.PopupStack.Last());

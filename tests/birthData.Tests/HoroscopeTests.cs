@@ -22,10 +22,7 @@ namespace birthData.Tests
         /// <summary>The horoscope of 15 Aug 1990, 10:30, New Delhi, entered through the horoscope tile.</summary>
         static horoscopePage Horoscope()
         {
-            AppHost.Init();
-            var home = Ui.Run(() => new HomePage());
-            AppHost.Load(() => new Xamarin.Forms.Application { MainPage = new NavigationPage(home) });
-            AppHost.FirstAppearanceDone(home);
+            var home = AppHost.Home();
             Ui.Tap(Ui.Find<Label>(home, "lblhoro"));
             Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is PopupBD, "the birth-data popup");
             var popup = Ui.Run(() => (PopupBD)PopupNavigation.Instance.PopupStack.Last());
@@ -33,8 +30,7 @@ namespace birthData.Tests
             foreach (var (field, value) in new[] { ("entDate", "15"), ("entMonth", "8"), ("entYear", "1990"), ("entHour", "10"), ("entMinutes", "30"), ("entSeconds", "0") })
                 Ui.Type(popup, field, value);
             Ui.Tap(popup, "btnOk");
-            Ui.Until(() => Screen.Current.Application.MainPage.Navigation.NavigationStack.LastOrDefault() is horoscopePage, "the horoscope");
-            return Ui.Run(() => (horoscopePage)Screen.Current.Application.MainPage.Navigation.NavigationStack.Last());
+            return AppHost.Pushed<horoscopePage>();
         }
 
         static IEnumerable<string> Texts(Element root) => Ui.Descendants(root).OfType<Label>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t));

@@ -12,21 +12,6 @@ namespace birthData.Tests
     /// <summary>Match making of two birth records, and match by name.</summary>
     public class MatchTests
     {
-        static HomePage Home()
-        {
-            AppHost.Init();
-            var home = Ui.Run(() => new HomePage());
-            AppHost.Load(() => new Xamarin.Forms.Application { MainPage = new NavigationPage(home) });
-            AppHost.FirstAppearanceDone(home);
-            return home;
-        }
-
-        static T Top<T>() where T : Page
-        {
-            Ui.Until(() => Screen.Current.Application.MainPage.Navigation.NavigationStack.LastOrDefault() is T, typeof(T).Name);
-            return Ui.Run(() => (T)Screen.Current.Application.MainPage.Navigation.NavigationStack.Last());
-        }
-
         static string[] Texts(Element root) => Ui.Descendants(root).OfType<Label>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t)).ToArray();
 
         static void Enter(string name, string date, string month, string year)
@@ -53,9 +38,9 @@ namespace birthData.Tests
         [Fact]
         public void MatchMakingPairsTheFirstPersonWithTheChosenSecond()
         {
-            var home = Home();
+            var home = AppHost.Home();
             Ui.Tap(Ui.Find<Label>(home, "lblmatch"));
-            var page = Top<matchMakingBD>();
+            var page = AppHost.Pushed<matchMakingBD>();
             Ui.Tap(page, "btnSubmit");
             Ui.Until(() => AppHost.Alerts().Any(a => a.Message == "Select First Person's Data"), "the first person asked for");
             Ui.Tap(page, "btAddNew");
@@ -67,7 +52,7 @@ namespace birthData.Tests
             Assert.StartsWith("Arjun  15/8/1990", Ui.Find<Label>(page, "lblFirstPerson").Text);
             Ui.Tap(page, "btnSubmit");
 
-            var carousel = Top<MatchMakingcarousel>();
+            var carousel = AppHost.Pushed<MatchMakingcarousel>();
             var charts = Ui.Run(() => (Matchmakingres1)carousel.Children[0]);
             Ui.Until(() => Texts(charts).Any(t => t.StartsWith("Meera 03")), "both people's charts");
             Assert.Contains(Texts(charts), t => t.StartsWith("Arjun 15"));
@@ -79,9 +64,9 @@ namespace birthData.Tests
         [Fact]
         public void MatchByNameFiltersNamesAndShowsTheGunaMilan()
         {
-            var home = Home();
+            var home = AppHost.Home();
             Ui.TapText(home, "Match by Name");
-            var page = Top<pgMatchbyNak>();
+            var page = AppHost.Pushed<pgMatchbyNak>();
             Ui.Type(page, "ent1", "ra");
             var boys = Ui.Find<ListView>(page, "listViewm");
             Assert.Equal(new[] { "Ravi" }, Ui.Run(() => boys.ItemsSource.Cast<AstroClasses.nakbyname>().Select(n => n.engcharacter).ToArray()));
@@ -90,7 +75,7 @@ namespace birthData.Tests
             var girls = Ui.Find<ListView>(page, "listViewf");
             Ui.Run(() => girls.SelectedItem = girls.ItemsSource.Cast<object>().Single());
             Ui.Tap(page, "btngetResult");
-            var result = Top<tabpageMatchbyname>();
+            var result = AppHost.Pushed<tabpageMatchbyname>();
             // Ravi: Chitra in Libra; Neha: Anuradha in Scorpio.
             Ui.Until(() => Texts(result).Any(t => t.StartsWith("Guna Milan:")), "the guna milan");
             Assert.Contains(Texts(result), t => t.Contains("Bhakoot 0"));

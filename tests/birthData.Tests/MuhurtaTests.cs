@@ -12,15 +12,6 @@ namespace birthData.Tests
     /// <summary>Muhurta: Amrit Siddhi and Vish yoga, Sarvartha Siddhi yoga and the Hindu festivals, for a month or year at a place.</summary>
     public class MuhurtaTests
     {
-        static HomePage Home()
-        {
-            AppHost.Init();
-            var home = Ui.Run(() => new HomePage());
-            AppHost.Load(() => new Xamarin.Forms.Application { MainPage = new NavigationPage(home) });
-            AppHost.FirstAppearanceDone(home);
-            return home;
-        }
-
         static string[] Texts(Element root) => Ui.Descendants(root).OfType<Label>().Where(l => l.IsVisible).Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t)).ToArray();
 
         static T Open<T>(HomePage home, string tile) where T : Page
@@ -33,7 +24,7 @@ namespace birthData.Tests
         [Fact]
         public void AmritSiddhiShowsBothYogasOfTheMonthAndTheNextMonthOnNext()
         {
-            var home = Home();
+            var home = AppHost.Home();
             var page = Open<pgAmratSiddhiYog>(home, "lblamratsiddhi");
             Assert.Equal("New Delhi,New Delhi,India", Ui.Find<Button>(page, "btnSearchPlace").Text);
             Ui.Run(() => Ui.Find<DatePicker>(page, "datePick").Date = new DateTime(2024, 8, 1));
@@ -52,7 +43,7 @@ namespace birthData.Tests
         [Fact]
         public void SarvarthSiddhiForASearchedPlace()
         {
-            var home = Home();
+            var home = AppHost.Home();
             var page = Open<pgSarvarthSiddhiYog>(home, "lblsarvarthsiddhi");
             Ui.Tap(page, "btnSearchPlace");
             Ui.Until(() => Screen.Current.TopPage is searchplace place && ((ListView)place.FindByName("lstPlaces")).ItemsSource != null, "the place list");
@@ -69,7 +60,7 @@ namespace birthData.Tests
         [Fact]
         public void HinduFestivalsOfTheYearAndTheNext()
         {
-            var home = Home();
+            var home = AppHost.Home();
             var page = Open<PageHinduParv>(home, "lblHinduParv");
             Ui.Until(() => Texts(page).Contains("Diwali"), "the festivals");
             while (Ui.Find<Label>(page, "lblYear").Text != "2026")
@@ -86,7 +77,7 @@ namespace birthData.Tests
         [Fact]
         public void MuhurtaTilesNeedTheInternet()
         {
-            var home = Home();
+            var home = AppHost.Home();
             Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
             Ui.Run(() => new clsConnectivity());
             Ui.Tap(Ui.Find<Label>(home, "lblsarvarthsiddhi"));

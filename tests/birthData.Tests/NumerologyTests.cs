@@ -17,15 +17,6 @@ namespace birthData.Tests
     /// <summary>Numerology: the report, the daily readings, partner and number matching, and the Lo-Shu grids.</summary>
     public class NumerologyTests
     {
-        static HomePage Home()
-        {
-            AppHost.Init();
-            var home = Ui.Run(() => new HomePage());
-            AppHost.Load(() => new Xamarin.Forms.Application { MainPage = new NavigationPage(home) });
-            AppHost.FirstAppearanceDone(home);
-            return home;
-        }
-
         /// <summary>Fills the open bdShortInput with Ravi Kumar, 22/1/1990 and saves it.</summary>
         static void EnterRavi(string tileOrNull = null)
         {
@@ -46,7 +37,7 @@ namespace birthData.Tests
         [Fact]
         public void ReportTabsShowTheReadingsOfTheNameAndDate()
         {
-            var home = Home();
+            var home = AppHost.Home();
             Ui.Tap(Ui.Find<Label>(home, "lblpred"));
             EnterRavi();
             Ui.Until(() => Screen.Current.TopPage is Character, "the report");
@@ -63,7 +54,7 @@ namespace birthData.Tests
         [Fact]
         public void DailyMonthlyAndYearlyReadingsOfTheEditedInput()
         {
-            var home = Home();
+            var home = AppHost.Home();
             Ui.TapText(home, "Daily & Monthly Prediction");
             EnterRavi();
             Ui.Until(() => Screen.Current.TopPage is pgDailyPred, "the daily reading");
@@ -83,7 +74,7 @@ namespace birthData.Tests
 
         static HomePage HomeWithInput()
         {
-            var home = Home();
+            var home = AppHost.Home();
             Ui.Run(() => Xamarin.Forms.Application.Current.Properties["NumerologyInput"] = new bdshort { Name = "Ravi Kumar", Date = "22", Month = "1", Year = "1990", gender = "0" });
             return home;
         }

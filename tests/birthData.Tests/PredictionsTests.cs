@@ -22,10 +22,7 @@ namespace birthData.Tests
         /// <summary>A home tile that asks for birth data first: 15 Aug 1990, 10:30, New Delhi, entered in its popup.</summary>
         static HomePage HomeThroughPopup(string tile, int month = 8, int year = 1990)
         {
-            AppHost.Init();
-            var home = Ui.Run(() => new HomePage());
-            AppHost.Load(() => new Xamarin.Forms.Application { MainPage = new NavigationPage(home) });
-            AppHost.FirstAppearanceDone(home);
+            var home = AppHost.Home();
             Ui.Tap(Ui.Find<Label>(home, tile));
             EnterMeera(month, year);
             return home;
@@ -41,12 +38,6 @@ namespace birthData.Tests
             Ui.Tap(popup, "btnOk");
         }
 
-        static T Top<T>() where T : Page
-        {
-            Ui.Until(() => Screen.Current.Application.MainPage.Navigation.NavigationStack.LastOrDefault() is T, typeof(T).Name);
-            return Ui.Run(() => (T)Screen.Current.Application.MainPage.Navigation.NavigationStack.Last());
-        }
-
         static string[] Texts(Element root) => Ui.Descendants(root).OfType<Label>().Select(l => l.Text ?? string.Concat(l.FormattedText?.Spans.Select(s => s.Text) ?? new string[0])).Where(t => !string.IsNullOrEmpty(t)).ToArray();
 
         static ImageButton TitleIcon(Page page, string file)
@@ -56,7 +47,7 @@ namespace birthData.Tests
         public void CarouselShowsEachReadingEditsAndReadsAloud()
         {
             HomeThroughPopup("lblhoroPred");
-            var carousel = Top<PredictionCarosl>();
+            var carousel = AppHost.Pushed<PredictionCarosl>();
             var picker = Ui.Find<Picker>(carousel, "pkrPage");
             Assert.Equal(5, picker.Items.Count);
             // Virgo rising, Mars in Aries (8th), Moon in Rohini: Manglik; planets on both sides of Rahu and Ketu.
@@ -91,11 +82,11 @@ namespace birthData.Tests
 
             Ui.Run(() => picker.SelectedIndex = 0);
             Ui.Tap(carousel.Children[0], "manglikPred");
-            var detail = Top<manglikPrediction>();
+            var detail = AppHost.Pushed<manglikPrediction>();
             Assert.Contains("Mars in the 1st, 2nd, 4th, 7th, 8th or 12th house", Ui.Find<Label>(detail, "lbldes").Text);
             Ui.Run(() => detail.Navigation.PopAsync());
             Ui.Tap(carousel.Children[0], "btnAsknow");
-            Top<loginuser>();
+            AppHost.Pushed<loginuser>();
         }
 
         [Fact]
@@ -120,7 +111,7 @@ namespace birthData.Tests
         {
             // 15 Dec 2020: Jupiter with Saturn in Capricorn, a dharmi teva.
             var home = HomeThroughPopup("lblLalkitab", 12, 2020);
-            var tabs = Top<lalKitabtabbed>();
+            var tabs = AppHost.Pushed<lalKitabtabbed>();
             var houses = Ui.Run(() => (pgLalkitabhosuePos)tabs.Children[0]);
             Ui.Until(() => Ui.Descendants(houses).OfType<Label>().Any(l => Grid.GetRow(l) == 1 && Grid.GetColumn(l) == 5), "the house table");
             // The debilitated column of the 1st house (Aries) holds Saturn, not its owner Mars.
@@ -131,14 +122,14 @@ namespace birthData.Tests
             Ui.Run(() => home.Navigation.PopAsync());
 
             Ui.Tap(Ui.Find<Label>(home, "lblLalkitabvershphal"));
-            var varsh = Top<pgLalkitabVarshphal>();
+            var varsh = AppHost.Pushed<pgLalkitabVarshphal>();
             Ui.Until(() => Texts(varsh).Contains("Varsh Kundli 2020"), "the first year's kundli");
             Ui.Tap(Ui.Descendants(varsh).OfType<ImageButton>().Single(b => (b.Source as FileImageSource)?.File == "next.png"));
             Ui.Until(() => Texts(varsh).Contains("Varsh Kundli 2021"), "the next year's kundli");
             Ui.Run(() => home.Navigation.PopAsync());
 
             Ui.Tap(Ui.Find<Label>(home, "lblgrahpribhasha"));
-            var paribhasha = Top<pgGrahParibhasha>();
+            var paribhasha = AppHost.Pushed<pgGrahParibhasha>();
             Ui.Until(() => Texts(paribhasha).Any(t => t.StartsWith("Dharmi Teva Jupiter - Saturn")), "the dharmi teva card");
             Assert.Single(Ui.Descendants(paribhasha).OfType<planetposLalkitab>());
         }
