@@ -38,10 +38,11 @@ namespace AstroServer
                 for (var t = rise; t < next; t = t.AddMinutes(20))
                     samples.Add(t);
                 samples.Add(next);
-                int from = samples.FindIndex(t => holds(t));
+                var held = samples.Select(holds).ToList();
+                int from = held.IndexOf(true);
                 if (from < 0)
                     continue;
-                int to = samples.FindIndex(from, t => !holds(t));
+                int to = held.IndexOf(false, from);
                 days.Add(new Dictionary<string, DateTime>
                 {
                     ["Start"] = from == 0 ? rise : Edge(samples[from - 1], samples[from], holds),
