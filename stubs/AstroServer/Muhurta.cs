@@ -85,7 +85,7 @@ namespace AstroServer
                 // A tithi that begins and ends between two sunrises counts on the second day.
                 // Days since the new moon, at about 12 degrees of elongation a day; the Sun moves a degree a day.
                 int month = ((int)(Chart.Norm(chart.Longitude[1] - (tithi - 1) * 0.98) / 30) + 1) % 12;
-                foreach (var f in festivals.Where(f => f.month == month && (f.tithi == tithi || (f.tithi > lastTithi && f.tithi <= upTo)) && !found.Any(x => x.name == f.name)))
+                foreach (var f in festivals.Where(f => f.month == month && (f.tithi == tithi || (f.tithi > lastTithi ? f.tithi : f.tithi + 30) <= upTo) && !found.Any(x => x.name == f.name)))
                     found.Add((day, f.name));
                 if (lastSun >= 0 && lastSun < 270 && chart.Longitude[1] >= 270)
                     found.Add((day, "Makar Sankranti"));
