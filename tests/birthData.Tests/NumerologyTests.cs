@@ -65,6 +65,16 @@ namespace birthData.Tests
                 Ui.Run(() => tabs.CurrentPage = tabs.Children[i]);
                 Ui.Until(() => Texts(tabs.Children[i]).Any(t => t.StartsWith("Your number is")), "reading " + i);
             }
+            // The title bar's edit icon: another date gives another yearly number.
+            var year = Ui.Find<Label>(tabs.Children[2], "lblRes").Text;
+            Ui.Tap(Icon(NavigationPage.GetTitleView(tabs), "editiconWhite.png"));
+            Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is bdShortInput, "the edit popup");
+            var popup = Ui.Run(() => (bdShortInput)PopupNavigation.Instance.PopupStack.Last());
+            Assert.Equal("Ravi Kumar", Ui.Find<Entry>(popup, "entName").Text);
+            Ui.Type(popup, "entDD", "23");
+            Ui.Tap(popup, "btnSave");
+            Ui.Until(() => Ui.Find<Label>(tabs.Children[2], "lblRes").Text != year, "the edited reading");
+            Assert.Equal("23", ((bdshort)Xamarin.Forms.Application.Current.Properties["NumerologyInput"]).Date);
         }
 
         static ImageButton Icon(Element root, string file, int which = 0)
@@ -139,16 +149,16 @@ namespace birthData.Tests
         }
 
         [Fact]
-        public void LoShuGridAndMatchingShowMissingAndFulfilledNumbers()
+        public void LoShuGridAndMatchingOnANewDeviceShowMissingAndFulfilledNumbers()
         {
-            var home = HomeWithInput();
+            // No numerology input yet: both pages work from the default one, Arun Mehta 1/1/2000.
+            var home = AppHost.Home();
             Ui.TapText(home, "Lo-Shu");
             Ui.Until(() => Screen.Current.TopPage is pgLoshuGrid, "the Lo-Shu grid");
             var grid = (pgLoshuGrid)AppHost.Top;
             Ui.Until(() => Texts(grid).Any(t => t.StartsWith("Missing Numbers")), "the grid filled");
-            // 22/1/1990 has 1, 2, 9: missing 3 to 8.
-            Assert.Contains("Missing Numbers 3,4,5,6,7,8", Texts(grid));
-            Assert.Contains("22", Texts(grid));
+            // 1/1/2000 has 1 and 2: missing 3 to 9.
+            Assert.Contains("Missing Numbers 3,4,5,6,7,8,9", Texts(grid));
             Ui.Run(() => home.Navigation.PopAsync());
 
             Ui.TapText(home, "Lo-Shu Matching");
@@ -166,10 +176,11 @@ namespace birthData.Tests
             Ui.Until(() => Ui.Find<Button>(match, "btnyear1").Text == "1987", "the partner's year");
             Ui.Run(() => { Ui.Find<Button>(match, "btnDate1").Text = "3"; Ui.Find<Button>(match, "btnMonth1").Text = "5"; });
             Ui.TapText(match, "Show Report");
-            // 3/5/1987 has 1, 3, 5, 7, 8, 9: it fulfils 3, 5, 7 and 8 of the first person's missing numbers.
-            Ui.Until(() => Texts(match).Contains("No Fulfilled by Partner Asha: 3,5,7,8"), "what the partner fulfils");
-            // Ravi Kumar has the 2 that Asha lacks.
-            Assert.Contains("No Fulfilled by Partner Ravi Kumar: 2", Texts(match));
+            Assert.Equal("Arun Mehta", Ui.Find<Entry>(match, "EntName").Text);
+            // 3/5/1987 has 1, 3, 5, 7, 8, 9: it fulfils 3, 5, 7, 8 and 9 of the first person's missing numbers.
+            Ui.Until(() => Texts(match).Contains("No Fulfilled by Partner Asha: 3,5,7,8,9"), "what the partner fulfils");
+            // Arun Mehta has the 2 that Asha lacks.
+            Assert.Contains("No Fulfilled by Partner Arun Mehta: 2", Texts(match));
             Assert.Equal(2, Ui.Descendants(match).OfType<Loshugrid>().Count());
         }
     }

@@ -177,7 +177,7 @@ namespace birthData.Pages
         }
         private void loshu_matching_Tapped(System.Object sender, System.EventArgs e)
         {
-            clsGen.getNumeroData();
+            Application.Current.Properties["NumerologyInput"] = clsGen.getNumeroData();
             Navigation.PushAsync(new birthData.Pages.Numerology.pgCompatibilityPArtner());
         }
         private async void dailymonthly_Tapped(object sender, EventArgs e)

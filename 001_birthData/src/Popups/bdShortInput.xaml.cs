@@ -28,8 +28,8 @@ namespace birthData.Popups
         public string name { get; set; }
         /// <summary>"Male" or "Female".</summary>
         public string gender { get; set; }
-        /// <summary>The saved date as dd/mm/yyyy.</summary>
-        public string DOB { get; private set; }
+        /// <summary>The date as dd/mm/yyyy: the one given until Save changes it.</summary>
+        public string DOB => dd + "/" + mm + "/" + yy;
         /// <summary>False until the popup has shown the values it was given.</summary>
         public bool appear { get; set; }
 
@@ -68,8 +68,24 @@ namespace birthData.Popups
             mm = entMM.Text;
             yy = entYY.Text;
             gender = rbtnFemale.IsChecked ? "Female" : "Male";
-            DOB = dd + "/" + mm + "/" + yy;
             await close("save");
+        }
+
+        /// <summary>Edits the numerology input in this popup; on Save stores it and gives it, else null.</summary>
+        public static async Task<Models.bdshort> editNumerologyInput()
+        {
+            var input = clsGen.getNumeroData();
+            var popup = new bdShortInput { dd = input.Date, mm = input.Month, yy = input.Year, name = input.Name, gender = input.gender };
+            await PopupNavigation.Instance.PushAsync(popup);
+            if (await popup.PopupClosedTask != "save")
+                return null;
+            input.Name = popup.name;
+            input.Date = popup.dd;
+            input.Month = popup.mm;
+            input.Year = popup.yy;
+            input.gender = popup.gender == "Male" ? "0" : "1";
+            Xamarin.Forms.Application.Current.Properties["NumerologyInput"] = input;
+            return input;
         }
 
         async void btnCancel_Clicked(object sender, EventArgs e) => await close("cancel");

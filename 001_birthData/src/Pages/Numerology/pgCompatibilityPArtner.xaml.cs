@@ -30,8 +30,7 @@ namespace birthData.Pages.Numerology
         protected override void OnAppearing()
         {
             var t = DateTime.Now;
-            // Throws if NumerologyInput was never saved; the cast assumes a bdshort was stored
-            // there.
+            // The Lo-Shu Matching tile stores NumerologyInput before it opens this page.
             numero = (bdshort)Application.Current.Properties["NumerologyInput"];
             EntName.Text = numero.Name;
             btnDate.Text = numero.Date;

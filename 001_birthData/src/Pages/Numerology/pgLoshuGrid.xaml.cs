@@ -2,7 +2,6 @@ using birthData.ContentViews;
 using birthData.Gen_Classes;
 using birthData.Models;
 using birthData.Popups;
-using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -40,18 +39,9 @@ namespace birthData.Pages.Numerology
 
         async void btnEdit_Clicked(object sender, EventArgs e)
         {
-            var input = clsGen.getNumeroData();
-            var popup = new bdShortInput { dd = input.Date, mm = input.Month, yy = input.Year, name = input.Name, gender = input.gender };
-            await PopupNavigation.Instance.PushAsync(popup);
-            if (await popup.PopupClosedTask != "save")
-                return;
-            input.Name = popup.name;
-            input.Date = popup.dd;
-            input.Month = popup.mm;
-            input.Year = popup.yy;
-            input.gender = popup.gender == "Male" ? "0" : "1";
-            Application.Current.Properties["NumerologyInput"] = input;
-            show(input);
+            var input = await bdShortInput.editNumerologyInput();
+            if (input != null)
+                show(input);
         }
     }
 }

@@ -18,7 +18,12 @@ namespace birthData.Pages.Predictions
 
         async void btnEditBirthData_Clicked(object sender, EventArgs e)
         {
-
+            if (await Popups.bdShortInput.editNumerologyInput() == null)
+                return;
+            AstroClasses.clsPredictions.getDailyPredictionres();
+            pg2.appearPage();
+            pg4.appearPage();
+            pg3.appearPage();
         }
         void imgHome_Tapped(System.Object sender, System.EventArgs e)
         {
