@@ -55,11 +55,13 @@ namespace birthData.Tests
                 [typeof(pgSudarshanChakra)] = t => t.Contains("As") && t.Contains("Mo"),
                 [typeof(pgYoginiDasha)] = t => t.Any(x => x.StartsWith("Period:")),
             };
+            var shown = new Dictionary<Type, string[]>();
             for (int i = 0; i < 10; i++)
             {
                 Ui.Run(() => picker.SelectedIndex = i);
                 var page = Ui.Run(() => horoscope.CurrentPage);
                 Ui.Until(() => expected[page.GetType()](Texts(page).ToArray()), "the values of " + page.GetType().Name);
+                shown[page.GetType()] = Texts(page).ToArray();
             }
 
             var arrows = Ui.Descendants(NavigationPage.GetTitleView(horoscope)).OfType<ImageButton>().ToList();
@@ -76,6 +78,13 @@ namespace birthData.Tests
             Ui.Type(popup, "entYear", "1991");
             Ui.Tap(popup, "btnOk");
             Ui.Until(() => Texts(horoscope.CurrentPage).Contains("15 August 1991 10:30:00"), "the reloaded page");
+            // Avakhada, Sudarshan chakra and Yogini dasha, seen before the edit, show the new birth, each once.
+            foreach (var i in new[] { 3, 8, 9 })
+            {
+                Ui.Run(() => picker.SelectedIndex = i);
+                var page = Ui.Run(() => horoscope.CurrentPage);
+                Ui.Until(() => Texts(page).Count() == shown[page.GetType()].Length && !Texts(page).SequenceEqual(shown[page.GetType()]), "the new birth on " + page.GetType().Name);
+            }
         }
 
         static string[] Column(DashaView view, string prefix) => Enumerable.Range(1, 9).Select(i => Ui.Field<Label>(view, "lbl" + prefix + i).Text).ToArray();

@@ -119,6 +119,7 @@ namespace birthData.Tests
             Ui.Run(() => tabs.CurrentPage = tabs.Children[1]);
             Ui.Until(() => Texts(tabs.Children[1]).Length == 18, "nine planet cards");
             Assert.Equal(new[] { "Sun", "Moon", "Mars" }, Texts(tabs.Children[1]).Where((t, i) => i % 2 == 0).Take(3));
+            var predictions = Texts(tabs.Children[1]);
             Ui.Run(() => home.Navigation.PopAsync());
 
             Ui.Tap(Ui.Find<Label>(home, "lblLalkitabvershphal"));
@@ -132,6 +133,18 @@ namespace birthData.Tests
             var paribhasha = AppHost.Pushed<pgGrahParibhasha>();
             Ui.Until(() => Texts(paribhasha).Any(t => t.StartsWith("Dharmi Teva Jupiter - Saturn")), "the dharmi teva card");
             Assert.Single(Ui.Descendants(paribhasha).OfType<planetposLalkitab>());
+            Ui.Run(() => home.Navigation.PopAsync());
+
+            // Another birth through the Horoscope tile: the predictions are those of the new chart.
+            Ui.Tap(Ui.Find<Label>(home, "lblhoro"));
+            EnterMeera(8, 1990);
+            AppHost.Pushed<horoscopePage>();
+            Ui.Run(() => home.Navigation.PopAsync());
+            Ui.Tap(Ui.Find<Label>(home, "lblLalkitab"));
+            tabs = AppHost.Pushed<lalKitabtabbed>();
+            Ui.Run(() => tabs.CurrentPage = tabs.Children[1]);
+            Ui.Until(() => Texts(tabs.Children[1]).Length == 18, "nine planet cards");
+            Assert.NotEqual(predictions, Texts(tabs.Children[1]));
         }
     }
 }

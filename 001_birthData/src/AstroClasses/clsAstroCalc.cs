@@ -12,7 +12,18 @@ namespace birthData.AstroClasses
     /// </summary>
     public class clsAstroCalc
     {
-        public static birthdata currentBirthdta;
+        static birthdata current;
+        /// <summary>The birth data of the current chart; a new one drops the Lal Kitab predictions cached for the old one.</summary>
+        public static birthdata currentBirthdta
+        {
+            get => current;
+            set
+            {
+                current = value;
+                Xamarin.Forms.Application.Current?.Properties.Remove("allPrediction");
+                Xamarin.Forms.Application.Current?.Properties.Remove("combinationPrediction");
+            }
+        }
         /// <summary>Raw sidereal longitudes by planet index; null while no chart has been computed.</summary>
         public static double[] pp;
         /// <summary>House cusps.</summary>

@@ -128,6 +128,9 @@ namespace birthData.Pages
             pageMaitri.appear = false;
             pageDasha.appear = false;
             pageAntar.appear = false; 
+            pageAvkahda.appear = false;
+            pgSudarshan.appear = false;
+            pageYogini.appear = false;
             if (CurrentPage is pgBasicDetails)
             {
                 pageBasicDetails.setData();
@@ -163,6 +166,10 @@ namespace birthData.Pages
             else if (CurrentPage is pgSudarshanChakra)
             {
                 pgSudarshan.setData();
+            }
+            else if (CurrentPage is pgYoginiDasha)
+            {
+                pageYogini.setData();
             }
         }
 

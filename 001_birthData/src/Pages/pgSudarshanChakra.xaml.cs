@@ -16,7 +16,7 @@ namespace birthData.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class pgSudarshanChakra : ContentPage
     {
-        bool appear = false;
+        public bool appear = false;
         private string[] arrplanets;
         private string[] arrRashi;
         private string[] arrnak;
@@ -32,8 +32,8 @@ namespace birthData.Pages
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // setData runs only on the first appearance, so coming back to the page does not add a
-            // second set of detail labels.
+            // setData runs on the first appearance, and again once setPage clears appear for a new
+            // birth.
             if (appear == false)
             { 
                 setData();
@@ -96,6 +96,8 @@ namespace birthData.Pages
                 setData(chart, CrntMoonRashino, "M");
                 setData(chart, CrntSunRashino, "S");
 
+                foreach (var old in griddetails.Children.Where(c => Grid.GetRow(c) > 0).ToList())
+                    griddetails.Children.Remove(old);
                 // The first argument is the detail-grid row (row 0 holds the headers); the last
                 // indexes arrplFull for the name, 0 to 2 for ascendant, Sun and Moon.
                 setDetailsofPlanets(1, ascRw, 0);

@@ -20,8 +20,14 @@ namespace birthData.Pages.DashaPages
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            if (!appear)
+                setData();
+        }
+
+        public void setData()
+        {
             var bd = clsAstroCalc.currentBirthdta;
-            if (appear || bd == null || clsAstroCalc.pp == null)
+            if (bd == null || clsAstroCalc.pp == null)
                 return;
             var birth = new DateTime(Convert.ToInt32(bd.Year), Convert.ToInt32(bd.Month), Convert.ToInt32(bd.Date), Convert.ToInt32(bd.Hour), Convert.ToInt32(bd.Minutes), Convert.ToInt32(bd.Seconds));
             var dasha = new Dasavimyogini(clsAstroCalc.pp[2], birth);
