@@ -197,8 +197,12 @@ namespace Xamarin.Forms.Platform.Android
 
         void OnApplicationChanging(object sender, PropertyChangingEventArgs e)
         {
-            if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage))
-                Hide(Application.MainPage);
+            if (e.PropertyName != nameof(Xamarin.Forms.Application.MainPage))
+                return;
+            // A new MainPage replaces the whole page model, as on Android: the modal pages go with the old one.
+            modalStack.ForEach(Hide);
+            modalStack.Clear();
+            Hide(Application.MainPage);
         }
 
         void OnApplicationChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

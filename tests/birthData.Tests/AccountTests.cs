@@ -179,6 +179,13 @@ namespace birthData.Tests
             Ui.Tap(setNew, "btnSubmit");
             Ui.Until(() => Ui.Toasted("Password Changed Successfully"), "the password change");
             Assert.StartsWith("{", StandIn.Login(email, "fresh99"));
+
+            // The login page shown over the first one logs in, and the user sees the home page.
+            var again = Assert.IsType<loginuser>(AppHost.Top);
+            Ui.Type(again, "entEmail", email);
+            Ui.Type(again, "entPassword", "fresh99");
+            Ui.Tap(again, "btnlogin");
+            Ui.Until(() => Screen.Current.TopPage is HomePage, "the home page");
         }
 
         [Fact]
