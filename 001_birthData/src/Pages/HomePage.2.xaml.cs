@@ -182,31 +182,12 @@ namespace birthData.Pages
         }
         private async void dailymonthly_Tapped(object sender, EventArgs e)
         {
-            bdshort dd = clsGen.getNumeroData();
-
-            bdShortInput bdnumronumro = new Popups.bdShortInput()
-            {
-                dd = dd.Date,
-                mm = dd.Month,
-                yy = dd.Year,
-                name = dd.Name,
-                gender = dd.gender
-            };           
-            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(bdnumronumro);
-            string result = await bdnumronumro.PopupClosedTask;
             // Daily predictions are computed and opened only when the popup closes with "save".
             // Any other result leaves the home page as it is.
-            if(result=="save")
-            {
-                dd.Name = bdnumronumro.name;
-                dd.Date = bdnumronumro.dd;
-                dd.Month = bdnumronumro.mm;
-                dd.Year = bdnumronumro.yy;
-                dd.gender = bdnumronumro.gender == "Male" ? "0" : "1";
-                Application.Current.Properties["NumerologyInput"] = dd;
-                clsPredictions.getDailyPredictionres();
-                Navigation.PushAsync(new tabPrediction());
-            }
+            if (await bdShortInput.editNumerologyInput() == null)
+                return;
+            clsPredictions.getDailyPredictionres();
+            Navigation.PushAsync(new tabPrediction());
         }
         private void settigns_Tapped(System.Object sender, System.EventArgs e)
         {
