@@ -21,9 +21,9 @@ namespace birthData
 {
     public class clsApi
     {
-        public const string rootUrl_KPS = "http://astro.horoscope-service.example/";
+        public const string rootUrl_KPS = "https://astro.horoscope-service.example/";
         
-        public const string rootUrl_bd = "http://api.horoscope-service.example/";
+        public const string rootUrl_bd = "https://api.horoscope-service.example/";
         public const string appkey = "YOUR_APP_KEY";
         public static string MyAPIKey = "YOUR_MY_API_KEY";
         public static string clientid_bd = "YOUR_CLIENT_ID";
@@ -107,7 +107,7 @@ namespace birthData
             login.logoutdate = new DateTime(dt.Year, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second);
             login.sessionid = clsGen.sessionid;
             login.exitType = blnExitType;
-            string nextPageUrl = "http://api.horoscope-service.example/loginregister/changeSessionStatus";
+            string nextPageUrl = "https://api.horoscope-service.example/loginregister/changeSessionStatus";
             string response = webResponsePost(JsonConvert.SerializeObject(login), nextPageUrl);
             return response;
         }
@@ -123,7 +123,7 @@ namespace birthData
             List<birthdata> data1 = JsonConvert.DeserializeObject<List<birthdata>>(resultContent);
             return data1;
         }
-        public static string PostApijson(string url, string postData, string rooturl= "http://api.horoscope-service.example/")
+        public static string PostApijson(string url, string postData, string rooturl= "https://api.horoscope-service.example/")
         {
             string resp = "";
             try
@@ -267,7 +267,7 @@ namespace birthData
         {
             var requestObj = new { appKey = appkey, cryptoKey = "YOUR_CRYPTO_KEY" };
             string postData = JsonConvert.SerializeObject(requestObj);
-            string nextPageUrl = "http://api.horoscope-service.example/auth/authapp";
+            string nextPageUrl = "https://api.horoscope-service.example/auth/authapp";
             string response = webResponsePost(postData, nextPageUrl);
 
             string[] erobj = chkErrstatus(response);

@@ -35,6 +35,8 @@ namespace birthData.Tests
             Assert.False(string.IsNullOrEmpty(clsGen.sessionid));
             Ui.Until(() => Ui.Find<Label>(home, "email").Text == email, "the user panel");
             Assert.Equal("Asha Rao", Ui.Find<Label>(home, "usrname").Text);
+            // The stored password and the device's details went over https, as did the home page's loads.
+            Assert.Empty(AppHost.PlainHttp());
         }
 
         [Fact]
@@ -64,7 +66,7 @@ namespace birthData.Tests
             Ui.Run(() => picker.SelectedIndex = 1);
             Assert.Equal("Horoscope (Hindi)", Ui.Find<Label>(home, "lblhoro").Text);
 
-            StandIn.Post("http://play.google.com/standin/storeversion?version=9.9", "");
+            StandIn.Post("https://play.google.com/standin/storeversion?version=9.9", "");
             try
             {
                 Ui.Run(() => { home.SendDisappearing(); home.SendAppearing(); });
@@ -73,7 +75,7 @@ namespace birthData.Tests
             }
             finally
             {
-                StandIn.Post("http://play.google.com/standin/storeversion?version=" + AppInfo.VersionString, "");
+                StandIn.Post("https://play.google.com/standin/storeversion?version=" + AppInfo.VersionString, "");
             }
         }
 
@@ -116,6 +118,7 @@ namespace birthData.Tests
             Assert.Equal(email, clsGen.getLoginCredential().Email);
             Assert.False(string.IsNullOrEmpty(clsGen.Token));
             Assert.True(clsGen.isUserLogin);
+            Assert.Empty(AppHost.PlainHttp());
         }
 
         [Fact]
@@ -186,6 +189,7 @@ namespace birthData.Tests
             Ui.Type(again, "entPassword", "fresh99");
             Ui.Tap(again, "btnlogin");
             Ui.Until(() => Screen.Current.TopPage is HomePage, "the home page");
+            Assert.Empty(AppHost.PlainHttp());
         }
 
         [Fact]

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -18,6 +20,9 @@ namespace birthData.Tests
     public static class AppHost
     {
         static readonly object gate = new object();
+        static readonly List<Uri> sent = new List<Uri>();
+
+        static AppHost() => DiagnosticListener.AllListeners.Subscribe(new Requests());
 
         /// <summary>Forms on the Android stand-in, with an empty device: no preferences, files or popups.</summary>
         public static void Init()
@@ -44,6 +49,7 @@ namespace birthData.Tests
                         PopupNavigation.Instance.PopAsync();
                 });
                 lock (UiThread.Crashes) UiThread.Crashes.Clear();
+                lock (sent) sent.Clear();
                 lock (Screen.Current.Alerts) Screen.Current.Alerts.Clear();
                 lock (Android.Widget.Toast.Shown) Android.Widget.Toast.Shown.Clear();
                 Gen_Classes.clsGen.isUserLogin = false;
@@ -87,6 +93,34 @@ namespace birthData.Tests
         public static Exception[] Crashes()
         {
             lock (UiThread.Crashes) return UiThread.Crashes.ToArray();
+        }
+
+        /// <summary>
+        /// The requests sent since Init over plain http, other than the trial check's (which stays as it is).
+        /// </summary>
+        public static string[] PlainHttp()
+        {
+            lock (sent) return sent.Where(u => u.Scheme == "http" && !u.AbsolutePath.EndsWith("/TrialMode")).Select(u => u.ToString()).ToArray();
+        }
+
+        /// <summary>Keeps the address of every request the process sends (WebRequest and HttpClient both report it).</summary>
+        class Requests : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+        {
+            public void OnNext(DiagnosticListener listener)
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                    listener.Subscribe(this);
+            }
+
+            public void OnNext(KeyValuePair<string, object> e)
+            {
+                if (e.Key == "System.Net.Http.Request" && e.Value.GetType().GetProperty("Request")?.GetValue(e.Value) is System.Net.Http.HttpRequestMessage request)
+                    lock (sent) sent.Add(request.RequestUri);
+            }
+
+            public void OnCompleted() { }
+
+            public void OnError(Exception error) { }
         }
 
         /// <summary>The page the user sees.</summary>

@@ -189,6 +189,7 @@ namespace birthData.Tests
             string text = ((ShareTextRequest)Share.Requests.Last()).Text;
             Assert.Contains(" - Pandit Ram Lal", text.Split('\n')[0]);
             Assert.Contains("Rohini", text);
+            Assert.Empty(AppHost.PlainHttp());
         }
     }
 }

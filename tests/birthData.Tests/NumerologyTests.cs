@@ -49,6 +49,7 @@ namespace birthData.Tests
                 Ui.Until(() => Texts(report.Children[tab]).Any(t => t.Contains(text)), "tab " + tab);
             }
             Assert.Contains(Texts(report.Children[4]), t => t.Contains("Lucky colours: blue") && t.Contains("Also favourable"));
+            Assert.Empty(AppHost.PlainHttp());
         }
 
         [Fact]

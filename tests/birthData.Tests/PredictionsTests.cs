@@ -68,6 +68,8 @@ namespace birthData.Tests
                 Ui.Until(() => Texts(page).Any(t => t.Contains(expected[i].text)), expected[i].page.Name);
             }
             Assert.Contains(Texts(carousel.Children[2]), t => t.Contains("Sign of Fifth House is Capricorn and Its lord is Saturn"));
+            // The birth data went to the readings' services over https.
+            Assert.Empty(AppHost.PlainHttp());
 
             Ui.Tap(TitleIcon(carousel, "play.png"));
             Ui.Until(() => TextToSpeech.Spoken.Any(t => t.StartsWith("Sun in Cancer")), "the Grah Phal read aloud");

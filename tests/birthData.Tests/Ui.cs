@@ -110,11 +110,11 @@ namespace birthData.Tests
         public static string NewUser(string password = "secret1")
         {
             string email = "u" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@mail.example";
-            Post("http://api.horoscope-service.example/loginregister/register", new { Name = "Asha Rao", Email = email, Phone = "9876543210", password });
+            Post("https://api.horoscope-service.example/loginregister/register", new { Name = "Asha Rao", Email = email, Phone = "9876543210", password });
             return email;
         }
 
         public static string Login(string email, string password = "secret1")
-            => Post("http://api.horoscope-service.example/loginregister/login", new { Email = email, password });
+            => Post("https://api.horoscope-service.example/loginregister/login", new { Email = email, password });
     }
 }

@@ -69,7 +69,7 @@ namespace birthData.Pages
         {
             bd = JsonConvert.DeserializeObject<birthdata>(App.Current.Properties["bd"].ToString());
             var str = JsonConvert.SerializeObject(new bdshort {Name=bd.Name,Date=bd.Date,Month=bd.Month,Year=bd.Year,Hour=bd.Hour,Minutes=bd.Minutes,Seconds=bd.Seconds,Lattitude=bd.Lattitude,Longitude=bd.Longitude,TimeZone=bd.TimeZone, MyAPIKey = clsApi.MyAPIKey }); 
-            var res = clsApi.webResponsePost(str, "http://astro.example/Horo/getAspects");
+            var res = clsApi.webResponsePost(str, "https://astro.example/Horo/getAspects");
             return JsonConvert.DeserializeObject<string[,]>(res);
         }
 

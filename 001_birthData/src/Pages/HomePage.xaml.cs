@@ -359,7 +359,7 @@ namespace birthData.Pages
             // Without a stored DBupdateDate, the languages are always loaded.
             if (Preferences.ContainsKey("DBupdateDate"))
             {
-                string uplt = clsApi.PostApijson("gen/getupdateinfo", JsonConvert.SerializeObject(new clsValidateUser()), "http://api.astro-service.example/");
+                string uplt = clsApi.PostApijson("gen/getupdateinfo", JsonConvert.SerializeObject(new clsValidateUser()), "https://api.astro-service.example/");
               
                 try
                 {

@@ -176,7 +176,7 @@ namespace birthData.Pages
 
             // The reply must be a JSON list of 2-D string arrays, which is what setData indexes.
             // Any failure of the post or of parsing is passed up to setData.
-            return JsonConvert.DeserializeObject<List<string[,]>>(clsApi.webResponsePost(srb, "http://astro.service.example/Horo/getMaitri"));
+            return JsonConvert.DeserializeObject<List<string[,]>>(clsApi.webResponsePost(srb, "https://astro.service.example/Horo/getMaitri"));
 
 
         }

@@ -14,7 +14,7 @@ namespace birthData.Pages
     {
         public MatchMakingcarousel(List<birthdata> birthdataVals, birthdata bd1)
         {
-            Application.Current.Properties["MatchMakinResult"] = clsApi.PostApijson("match/getMatchMaking", Application.Current.Properties["bdMM"].ToString(), "http://api.example/");
+            Application.Current.Properties["MatchMakinResult"] = clsApi.PostApijson("match/getMatchMaking", Application.Current.Properties["bdMM"].ToString(), "https://api.example/");
             InitializeComponent();
         }
     }

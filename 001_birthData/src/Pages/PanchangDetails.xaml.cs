@@ -38,7 +38,7 @@ namespace birthData.Pages
             var bd = AstroClasses.clsAstroCalc.currentBirthdta;
             if (bd == null || !Gen_Classes.clsGen.NetConnected)
                 return;
-            string reply = clsApi.PostApijson("panchang/getPanchangDetails?lang=" + (int)clsAppSettings.DefaultLanguage, JsonConvert.SerializeObject(bd), "http://horoscope-api.example/");
+            string reply = clsApi.PostApijson("panchang/getPanchangDetails?lang=" + (int)clsAppSettings.DefaultLanguage, JsonConvert.SerializeObject(bd), "https://horoscope-api.example/");
             if (clsApi.chkErrstatus(reply)[0] == "0")
                 return;
             var values = JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, string>>(reply);

@@ -29,7 +29,7 @@ namespace birthData.Pages
                 if (!clsGen.CheckPropertiesContains("bd"))
                     clsGen.setDefaultBirthdata();
                 activity.IsRunning = true;
-                string reply = clsApi.PostApijson("Common/getGrahPhal?lang=" + (int)clsAppSettings.DefaultLanguage, JsonConvert.SerializeObject(clsGen.getCurrnetbirthdata()), "http://astro.service.example/");
+                string reply = clsApi.PostApijson("Common/getGrahPhal?lang=" + (int)clsAppSettings.DefaultLanguage, JsonConvert.SerializeObject(clsGen.getCurrnetbirthdata()), "https://astro.service.example/");
                 activity.IsRunning = false;
                 if (clsApi.chkErrstatus(reply)[0] != "1" || !reply.StartsWith("{"))
                 {

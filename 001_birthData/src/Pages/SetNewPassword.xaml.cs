@@ -47,7 +47,7 @@ namespace birthData.Pages
                 Email = entEmailId.Text,
                 password = NewPassword.Text
             };
-            var response = clsApi.webResponsePost(JsonConvert.SerializeObject(user), "http://api.horoscope-service.example/loginregister/changepass");
+            var response = clsApi.webResponsePost(JsonConvert.SerializeObject(user), "https://api.horoscope-service.example/loginregister/changepass");
             activity.IsRunning = false;
             if (response.Contains("Successfull"))
             {

@@ -488,7 +488,7 @@ namespace birthData.Pages
 
         private void getStartupVals(birthdata bd)
         {
-            string apires = clsApi.PostApijson("Horo/getbasicval", JsonConvert.SerializeObject(bd), "http://astro.astro-service.example/");
+            string apires = clsApi.PostApijson("Horo/getbasicval", JsonConvert.SerializeObject(bd), "https://astro.astro-service.example/");
             Dictionary<string, string> dict = JsonConvert.DeserializeObject<Dictionary<string, string>>(apires);
             AstroClasses.clsAstroCalc.setBasicValues(bd, dict);
         }
@@ -502,7 +502,7 @@ namespace birthData.Pages
         private async Task<bool> chkWartime()
         {
             string result = clsApi.PostApijson("wt/chkwt?dd="+bd.Date+"&mm="+bd.Month+"&yy="+bd.Year+"&hh="+bd.Hour+"&min="+bd.Minutes+
-                "&ss="+bd.Seconds+"&Countryname="+bd.Country+"&place="+bd.Place,"" ,"http://api.astro-service.example/");
+                "&ss="+bd.Seconds+"&Countryname="+bd.Country+"&place="+bd.Place,"" ,"https://api.astro-service.example/");
 
             Dictionary<string, string> dict = JsonConvert.DeserializeObject<Dictionary<string, string>>(result);
             try

@@ -365,7 +365,7 @@ namespace birthData.Pages
             // The language setting is sent as its integer enum value in the query string, so the
             // server gets text already in the user's language.
             var res = clsApi.PostApijson("panchang/getPanchangDetails?lang=" + (int) clsAppSettings.DefaultLanguage,
-                jsonData, "http://horoscope-api.example/");
+                jsonData, "https://horoscope-api.example/");
             // A first status element of "0" ends the share silently, with no message shown to the
             // user.
             if (clsApi.chkErrstatus(res)[0] == "0")
@@ -437,7 +437,7 @@ namespace birthData.Pages
             line += "\n\n";
 
             res = clsApi.PostApijson("panchang/hora?lang=" + (int) clsAppSettings.DefaultLanguage, jsonData,
-                "http://horoscope-api.example/");
+                "https://horoscope-api.example/");
 
             // The hora reply is a two-dimensional string array. In each row, column 0 holds a
             // planet index into names and column 1 holds the time text.
@@ -485,7 +485,7 @@ namespace birthData.Pages
             jsonData = JsonConvert.SerializeObject(bd);
             res = clsApi.PostApijson(
                 "AvakhdaChakra/getAvakhda?lang=" + (int) clsAppSettings.DefaultLanguage, jsonData,
-                "http://horoscope-api.example/");
+                "https://horoscope-api.example/");
             // If the avakhda reply cannot be parsed, the whole summary is dropped, even though the
             // earlier sections are already built.
             try

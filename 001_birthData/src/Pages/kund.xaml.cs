@@ -237,7 +237,7 @@ namespace birthData.Pages
             var json = JsonConvert.SerializeObject(bd);
             // Settings are sent as integer enum values in the query string, and the birth details
             // go in the JSON body.
-            return clsApi.PostApijson("Horo/getppPage?lang=" + ((int)clsAppSettings.DefaultLanguage).ToString() + "&shortname=" + ((int)clsAppSettings.plShortname).ToString() + "&showuranepplu=" + clsAppSettings.ShowUraNepPlu.ToString() + "&blnretnum=true", json, "http://horoscope-api.example/");
+            return clsApi.PostApijson("Horo/getppPage?lang=" + ((int)clsAppSettings.DefaultLanguage).ToString() + "&shortname=" + ((int)clsAppSettings.plShortname).ToString() + "&showuranepplu=" + clsAppSettings.ShowUraNepPlu.ToString() + "&blnretnum=true", json, "https://horoscope-api.example/");
         }
 
         private void imgHome_Tapped(object sender, EventArgs e)

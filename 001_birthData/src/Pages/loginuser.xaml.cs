@@ -66,7 +66,7 @@ namespace birthData.Pages
                 objdetails.appkey = @"YOUR_APP_KEY";
                 objdetails.logindate = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second); 
                 objdetails.device_id = DependencyService.Get<IServiceIMEI>().getImei();
-                string webResponse = clsApi.webResponsePost(JsonConvert.SerializeObject(objdetails), "http://api.birthrecords.example/loginregister/login?makelogEntry=true");
+                string webResponse = clsApi.webResponsePost(JsonConvert.SerializeObject(objdetails), "https://api.birthrecords.example/loginregister/login?makelogEntry=true");
 
                 if (String.IsNullOrEmpty(webResponse))
                 {

@@ -24,7 +24,7 @@ namespace birthData.Pages
             // Throws unless the "bdMM" JSON was stored beforehand.
             bdMM = JsonConvert.DeserializeObject<Models.clsBirthdataMM>(Application.Current.Properties["bdMM"].ToString());
             string param = JsonConvert.SerializeObject(bdMM);
-            var res = JsonConvert.DeserializeObject<Dictionary<string, string>>(clsApi.PostApijson("match/getCompatible", param, "http://api.example/"));
+            var res = JsonConvert.DeserializeObject<Dictionary<string, string>>(clsApi.PostApijson("match/getCompatible", param, "https://api.example/"));
             // Throws when the reply lacks a "result" key.
             lblCompatibilityResult.Text = res["result"];
         }

@@ -36,7 +36,7 @@ namespace birthData.Pages
                 return;
             }
             activity.IsRunning = true;
-            string reply = clsApi.PostApijson("AvakhdaChakra/getAvakhda?lang=" + (int)clsAppSettings.DefaultLanguage, JsonConvert.SerializeObject(clsAstroCalc.currentBirthdta), "http://horoscope-api.example/");
+            string reply = clsApi.PostApijson("AvakhdaChakra/getAvakhda?lang=" + (int)clsAppSettings.DefaultLanguage, JsonConvert.SerializeObject(clsAstroCalc.currentBirthdta), "https://horoscope-api.example/");
             activity.IsRunning = false;
             if (clsApi.chkErrstatus(reply)[0] == "0")
                 return;

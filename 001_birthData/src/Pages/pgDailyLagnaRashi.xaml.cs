@@ -45,7 +45,7 @@ namespace birthData.Pages
                 Date = day.Day.ToString(), Month = day.Month.ToString(), Year = day.Year.ToString(), Hour = "0", Minutes = "0", Seconds = "0",
                 Lattitude = place.latitude + place.latsign, Longitude = place.longitude + place.longsign, TimeZone = place.Timezone, ayanmasa = clsAppSettings.Ayanamsha,
             };
-            string reply = clsApi.PostApijson("panchang/getDailyLagna", JsonConvert.SerializeObject(bd), "http://horoscope-api.example/");
+            string reply = clsApi.PostApijson("panchang/getDailyLagna", JsonConvert.SerializeObject(bd), "https://horoscope-api.example/");
             if (clsApi.chkErrstatus(reply)[0] != "1" || !reply.StartsWith("["))
             {
                 await DisplayAlert(clsGen.appname, "Internet Required", "Ok");

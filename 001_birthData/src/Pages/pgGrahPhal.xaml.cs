@@ -128,7 +128,7 @@ namespace birthData.Pages
 		string getResult(birthdata bd)
 		{
 			string json = JsonConvert.SerializeObject(bd);
-			string resul = clsApi.PostApijson("Common/getGrahPhal?lang=" + (int)clsAppSettings.DefaultLanguage, json, "http://astro.service.example/");
+			string resul = clsApi.PostApijson("Common/getGrahPhal?lang=" + (int)clsAppSettings.DefaultLanguage, json, "https://astro.service.example/");
 			return resul;
 
 		}

@@ -123,7 +123,7 @@ namespace birthData.Pages
             var part = "match/getMatchpp?lang=" + ((int)clsAppSettings.DefaultLanguage).ToString() + "&shortname=" + ((int)clsAppSettings.plShortname).ToString()
                 + "&showuranepplu=" + clsAppSettings.ShowUraNepPlu.ToString() + "&blnretnum=true";
 
-            return clsApi.PostApijson(part, bj, "http://charts.example/");
+            return clsApi.PostApijson(part, bj, "https://charts.example/");
         }
         private void manglikPred_Clicked(object sender, EventArgs e)
         {

@@ -189,7 +189,7 @@ namespace birthData.Pages
                 await Task.Run(() =>
                 {
                     //From the api method will return the result as json object and store it in string varaible
-                    string strres = clsApi.PostApijson("match/getMatchbyName?rashino1=" + person1.rashino + "&rashino2=" + person2.rashino + "&nakno1=" + person1.nakshatrano + "&nakno2=" + person2.nakshatrano, "", "http://api.astrology.example/");
+                    string strres = clsApi.PostApijson("match/getMatchbyName?rashino1=" + person1.rashino + "&rashino2=" + person2.rashino + "&nakno1=" + person1.nakshatrano + "&nakno2=" + person2.nakshatrano, "", "https://api.astrology.example/");
                     dictres = JsonConvert.DeserializeObject<Dictionary<string, string>>(strres);
                     resultsuccess = true;
                 });

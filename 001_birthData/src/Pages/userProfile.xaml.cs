@@ -104,7 +104,7 @@ namespace birthData.Pages
 
             await startindicator();
             logindetails.password = entNewpassword.Text;
-            var result = clsApi.webResponsePost(JsonConvert.SerializeObject(logindetails), "http://api.service.example/loginregister/changepass");
+            var result = clsApi.webResponsePost(JsonConvert.SerializeObject(logindetails), "https://api.service.example/loginregister/changepass");
             stopindicator();
             if (result.Equals("Successfull"))
             {

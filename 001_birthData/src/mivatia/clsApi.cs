@@ -14,8 +14,8 @@ namespace mivatia
     internal class clsApi
     {
         public static string MyAPIKey = "YOUR_API_KEY";
-        public const string rootUrl_KPS = "http://astro-service.example/";
-        private const string rootUrl = "http://api-service.example/";
+        public const string rootUrl_KPS = "https://astro-service.example/";
+        private const string rootUrl = "https://api-service.example/";
         public static string clientid_bd = "YOUR_CLIENT_ID";
         public static string secretkey_bd = "YOUR_SECRET_KEY";
 
@@ -43,7 +43,7 @@ namespace mivatia
             return JsonConvert.DeserializeObject<List<birthdata>>(await (await client.PostAsync(url, httpContent)).Content.ReadAsStringAsync());
         }
 
-        public static string PostApijson(string url, string postData, string rooturl = "http://api-service.example/")
+        public static string PostApijson(string url, string postData, string rooturl = "https://api-service.example/")
         {
             string responseFromServer = "";
             try

@@ -12,7 +12,7 @@ namespace mivatia
         public static string save_bd = "bd/saveupdate";
         public static string delete_bd = "bd/Del";
         public static string getAll_bd = "bd/getall";
-        public const string rootUrl = "http://astro-service.example/";
-        public const string rootUrl_bd = "http://api-service.example/";
+        public const string rootUrl = "https://astro-service.example/";
+        public const string rootUrl_bd = "https://api-service.example/";
     }
 }

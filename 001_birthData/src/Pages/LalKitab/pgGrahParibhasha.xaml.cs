@@ -35,7 +35,7 @@ namespace birthData.Pages.LalKitab
                 appear = true;
                 bd = clsAstroCalc.currentBirthdta;
                 string json = clsApi.PostApijson("Lalkitab/getParibhasha",
-                    JsonConvert.SerializeObject(bd), "http://api.example/");
+                    JsonConvert.SerializeObject(bd), "https://api.example/");
                 try
                 {
                     // The response is a flat JSON object of string values; each value is itself a

@@ -41,7 +41,7 @@ namespace birthData.Pages.LalKitab {
             // service is called only when that key is absent.
             if (!clsGen.CheckPropertiesContains("allPrediction")) {
 
-                var response = clsApi.PostApijson("Pred/getLalkitabPred?lang=" + ((int)clsAppSettings.DefaultLanguage).ToString(), JsonConvert.SerializeObject(bd), "http://api.example/");
+                var response = clsApi.PostApijson("Pred/getLalkitabPred?lang=" + ((int)clsAppSettings.DefaultLanguage).ToString(), JsonConvert.SerializeObject(bd), "https://api.example/");
                 var item=JsonConvert.DeserializeObject<Dictionary<string, string>>(response);
                 allPrediction = item["allPrediction"];
                 var combinationPrediction = item["combinationPrediction"];

@@ -37,7 +37,7 @@ namespace birthData.Pages.Muhurta
             bd.Month = "1";
             bd.Year = year.ToString();
             bd.ayanmasa = clsAppSettings.Ayanamsha;
-            string result = clsApi.PostApijson("Muhurta/hinduparv?lang=" + ((int)clsAppSettings.DefaultLanguage).ToString(), JsonConvert.SerializeObject(bd), "http://api.example/");
+            string result = clsApi.PostApijson("Muhurta/hinduparv?lang=" + ((int)clsAppSettings.DefaultLanguage).ToString(), JsonConvert.SerializeObject(bd), "https://api.example/");
             var parv = clsApi.chkErrstatus(result)[0] == "1" ? JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(result) : new List<Dictionary<string, string>>();
             foreach (var day in parv)
             {

@@ -97,7 +97,7 @@ namespace birthData.Pages.Muhurta
                 await Task.Run(() =>
                 {
                     var jsoncontent = JsonConvert.SerializeObject(bd);
-                    string result = clsApi.PostApijson("Muhurta/amratsiddhi" + "?lang=" + ((int)clsAppSettings.DefaultLanguage).ToString(), jsoncontent, "http://api.example/");
+                    string result = clsApi.PostApijson("Muhurta/amratsiddhi" + "?lang=" + ((int)clsAppSettings.DefaultLanguage).ToString(), jsoncontent, "https://api.example/");
                     // The reply is parsed only when chkErrstatus reports "1". For any other
                     // status, amritsidhi stays empty and "No Result Found" is shown.
                     if (clsApi.chkErrstatus(result)[0] == "1")

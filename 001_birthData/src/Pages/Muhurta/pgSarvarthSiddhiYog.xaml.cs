@@ -60,7 +60,7 @@ namespace birthData.Pages.Muhurta
             bd.Month = datePick.Date.Month.ToString();
             bd.Year = datePick.Date.Year.ToString();
             bd.ayanmasa = clsAppSettings.Ayanamsha;
-            string result = clsApi.PostApijson("Muhurta/sarvarthsiddhi?lang=" + ((int)clsAppSettings.DefaultLanguage).ToString(), JsonConvert.SerializeObject(bd), "http://api.example/");
+            string result = clsApi.PostApijson("Muhurta/sarvarthsiddhi?lang=" + ((int)clsAppSettings.DefaultLanguage).ToString(), JsonConvert.SerializeObject(bd), "https://api.example/");
             var days = clsApi.chkErrstatus(result)[0] == "1" ? JsonConvert.DeserializeObject<List<Dictionary<string, DateTime>>>(result) : new List<Dictionary<string, DateTime>>();
             pgAmratSiddhiYog.showResultInGrid(days, gridYog);
             lblNoResult.IsVisible = days.Count == 0;

@@ -87,7 +87,7 @@ namespace birthData.Pages.Numerology
         {
             try
             {
-                string resultstr = clsApi.PostApijson($"numero/getNakphal?lang={(int)clsAppSettings.DefaultLanguage}", postdta, "http://api.example/");
+                string resultstr = clsApi.PostApijson($"numero/getNakphal?lang={(int)clsAppSettings.DefaultLanguage}", postdta, "https://api.example/");
                 // The service must return a JSON string array of at least five items; fewer, or a
                 // parse or network failure, throws, is swallowed below and leaves the labels as
                 // they were.

@@ -47,7 +47,7 @@ namespace birthData_Lordenex.Pages
                 Place = place.placename, Country = place.country, Lattitude = place.latitude + place.latsign, Longitude = place.longitude + place.longsign,
                 TimeZone = place.Timezone, ayanmasa = clsAppSettings.Ayanamsha,
             };
-            string reply = clsApi.PostApijson("panchang/hora?lang=" + (int)clsAppSettings.DefaultLanguage, JsonConvert.SerializeObject(bd), "http://horoscope-api.example/");
+            string reply = clsApi.PostApijson("panchang/hora?lang=" + (int)clsAppSettings.DefaultLanguage, JsonConvert.SerializeObject(bd), "https://horoscope-api.example/");
             if (clsApi.chkErrstatus(reply)[0] != "1" || !reply.StartsWith("["))
             {
                 await DisplayAlert(clsGen.appname, "Internet Required", "Ok");
