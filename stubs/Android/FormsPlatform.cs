@@ -212,17 +212,17 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>
-        /// Marks the page (its views, and the pages it holds) platform-enabled, lays it out on the screen as a
-        /// renderer would, and sends it Appearing.
+        /// Marks the page (its views, and the pages it holds) platform-enabled, sends it Appearing and lays it out
+        /// on the screen, in a renderer's order (Appearing when it is attached, then its first layout).
         /// </summary>
         public void Show(Page page)
         {
             if (page == null)
                 return;
             Enable(page);
+            page.SendAppearing();
             if (page.Width <= 0)
                 page.Layout(new Rectangle(0, 0, Device.Info.ScaledScreenSize.Width, Device.Info.ScaledScreenSize.Height));
-            page.SendAppearing();
         }
 
         public void Hide(Page page) => page?.SendDisappearing();

@@ -19,15 +19,15 @@ namespace birthData.Tests
     /// <summary>The horoscope carousel and its pages, kundli, dasha, quick kundli and sharing.</summary>
     public class HoroscopeTests
     {
-        /// <summary>The horoscope of 15 Aug 1990, 10:30, New Delhi, entered through the horoscope tile.</summary>
-        static horoscopePage Horoscope()
+        /// <summary>The horoscope of 15 Aug 1990, 10:30 (or another date and time), New Delhi, entered through the horoscope tile.</summary>
+        static horoscopePage Horoscope(string date = "15", string month = "8", string hour = "10", string minutes = "30")
         {
             var home = AppHost.Home();
             Ui.Tap(Ui.Find<Label>(home, "lblhoro"));
             Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is PopupBD, "the birth-data popup");
             var popup = Ui.Run(() => (PopupBD)PopupNavigation.Instance.PopupStack.Last());
             Ui.Type(popup, "entName", "Meera");
-            foreach (var (field, value) in new[] { ("entDate", "15"), ("entMonth", "8"), ("entYear", "1990"), ("entHour", "10"), ("entMinutes", "30"), ("entSeconds", "0") })
+            foreach (var (field, value) in new[] { ("entDate", date), ("entMonth", month), ("entYear", "1990"), ("entHour", hour), ("entMinutes", minutes), ("entSeconds", "0") })
                 Ui.Type(popup, field, value);
             Ui.Tap(popup, "btnOk");
             return AppHost.Pushed<horoscopePage>();
@@ -147,6 +147,24 @@ namespace birthData.Tests
             });
             Ui.TapText(search, "Search");
             Ui.Until(() => Column(view, "AD")[0] == "Ve" && Column(view, "MD")[0] == "Ve", "the Venus periods");
+        }
+
+        [Fact]
+        public void SudarshanChakraKeepsTheAscendantInItsSignAndFitsItsGrid()
+        {
+            // Born at sunrise: the ascendant lies in the Sun's sign, the first box of the Sun's ring.
+            var horoscope = Horoscope("1", "1", "7", "30");
+            // Shown on its own, the page appears before its first layout, as on the device.
+            var page = Ui.Run(() => new pgSudarshanChakra());
+            Ui.Run(() => horoscope.Navigation.PushAsync(page));
+            Ui.Until(() => Texts(Ui.Find<FlexLayout>(page, "flxM1")).Any(), "the rings");
+            Assert.Contains(Ui.Descendants(Ui.Find<FlexLayout>(page, "flxS1")).OfType<Label>(), l => l.StyleId == "0");
+
+            // Once laid out, the diagonals (and the chart) take the grid's size.
+            var grid = Ui.Find<Grid>(page, "SunchartGrid");
+            var line = Ui.Find<Xamarin.Forms.Shapes.Line>(page, "line1");
+            Assert.True(grid.Width > 0);
+            Assert.Equal((grid.Width, grid.Height), Ui.Run(() => (line.X2, line.Y2)));
         }
 
         [Fact]

@@ -28,6 +28,13 @@ namespace birthData.Pages
             arrRashi = clsAstroCalc.getRashiNames(false);
             arrnak = clsAstroCalc.getNakNames();
             arrplFull = clsAstroCalc.getPlanetNames(false);
+            // The first appearance comes before layout; once the grid has its size, the lines and
+            // the chart are drawn again to fit it.
+            SunchartGrid.SizeChanged += (s, e) =>
+            {
+                if (appear)
+                    setData();
+            };
         }
         protected override void OnAppearing()
         {
@@ -166,13 +173,13 @@ namespace birthData.Pages
            
 
                     // The ascendant code "0" is forced into the first box of each ring, which
-                    // holds the Sun's or Moon's own sign, and removed from every other box even
-                    // where the chart row puts it there.
+                    // holds the Sun's or Moon's own sign, kept there when the chart row puts it
+                    // there too, and removed from every other box.
                     if (crnt == 1 && !lstplanets.Contains("0"))
                 {
                     lstplanets.Add("0");
                 }
-                else if (lstplanets.Contains("0"))
+                else if (crnt != 1 && lstplanets.Contains("0"))
                 {
                     lstplanets.Remove("0");
                 }
