@@ -53,6 +53,7 @@ namespace birthData
                         }
                         catch (Exception ex)
                         {
+                            MainPage = new NavigationPage(new loginuser(false));
                         }
                     }
                     else

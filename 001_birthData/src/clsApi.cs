@@ -301,8 +301,15 @@ namespace birthData
             {
                 if (ex.Status == WebExceptionStatus.ProtocolError)
                 {
-                    object new_response_jsonObj = JsonConvert.DeserializeObject(new StreamReader(ex.Response.GetResponseStream()).ReadToEnd());
-                    return new_response_jsonObj.ToString();
+                    // An error body that is not JSON, or is empty, gives "".
+                    try
+                    {
+                        object new_response_jsonObj = JsonConvert.DeserializeObject(new StreamReader(ex.Response.GetResponseStream()).ReadToEnd());
+                        return new_response_jsonObj.ToString();
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
                 else if (ex.Status == WebExceptionStatus.Timeout)
                 {

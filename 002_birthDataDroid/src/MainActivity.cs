@@ -196,9 +196,9 @@ namespace birthData.Droid
             {
                 var latestVersion = clsApi.GetAndroidStoreAppVersion();
                 var currentVersion = VersionTracking.CurrentVersion;
-                // Dots are stripped and the digits read as one integer, so "1.2.3" becomes 123.
-                var latest = Convert.ToInt32(latestVersion.Replace(".", ""));
-                var Current = Convert.ToInt32(currentVersion.Replace(".", ""));
+                // Versions are compared part by part, so "1.10" is newer than "1.9".
+                var latest = new Version(latestVersion);
+                var Current = new Version(currentVersion);
                 bool blnresult = true;
                 if (latest > Current)
                 {

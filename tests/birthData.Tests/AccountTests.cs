@@ -66,6 +66,11 @@ namespace birthData.Tests
             Ui.Run(() => picker.SelectedIndex = 1);
             Assert.Equal("Horoscope (Hindi)", Ui.Find<Label>(home, "lblhoro").Text);
 
+            // An older store version with more parts ("0.9.9" against "1.0") asks for no update.
+            StandIn.Post("https://play.google.com/standin/storeversion?version=0.9.9", "");
+            Ui.Run(() => { home.SendDisappearing(); home.SendAppearing(); });
+            Assert.DoesNotContain(AppHost.Alerts(), a => a.Title == "Update Available");
+
             StandIn.Post("https://play.google.com/standin/storeversion?version=9.9", "");
             try
             {
@@ -190,6 +195,31 @@ namespace birthData.Tests
             Ui.Tap(again, "btnlogin");
             Ui.Until(() => Screen.Current.TopPage is HomePage, "the home page");
             Assert.Empty(AppHost.PlainHttp());
+        }
+
+        [Fact]
+        public void ProfileChangesThePasswordAndTheNextChangeStartsFromIt()
+        {
+            SignedInHome(out string email);
+            foreach (var (current, next) in new[] { ("secret1", "fresh22"), ("fresh22", "fresh33") })
+            {
+                // The profile opens anew each time, from the stored credential.
+                var profile = Ui.Run(() => new userProfile());
+                Ui.Run(() => Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(profile));
+                int changed = Changes();
+                Ui.Type(profile, "entpassword", current);
+                Ui.Type(profile, "entNewpassword", next);
+                Ui.Type(profile, "entCnfrmpassword", next);
+                Ui.TapText(profile, "SAVE");
+                Ui.Until(() => Changes() == changed + 1, "the change to " + next);
+            }
+            Assert.StartsWith("{", StandIn.Login(email, "fresh33"));
+            Assert.Empty(AppHost.PlainHttp());
+
+            static int Changes()
+            {
+                lock (Android.Widget.Toast.Shown) return Android.Widget.Toast.Shown.Count(t => t == "Password Changed Successfully");
+            }
         }
 
         [Fact]

@@ -42,6 +42,11 @@ namespace birthData.Tests
                 Ui.Field<Picker>(page, "pkr1").SelectedItem = "Date of Marriage";
             });
             Assert.Equal(new[] { "Date of Marriage" }, vm.ask.lstEvents);
+            // A second event, then the first one changed: both rows' events are kept.
+            Ui.Run(() => Ui.Field<Picker>(page, "pkr2").SelectedItem = "Purchase of Vehicle");
+            Ui.Run(() => Ui.Field<Picker>(page, "pkr1").SelectedItem = "Joining of Service/Job");
+            Assert.Equal(new[] { "Joining of Service/Job", "Purchase of Vehicle" }, vm.ask.lstEvents);
+            Assert.Equal(2, vm.ask.lstEventsdt.Count);
 
             int opened = Checkout.Opened.Count;
             Ui.TapText(page, "Pay & Ask");

@@ -104,6 +104,8 @@ namespace birthData.Tests
             var places = Ui.Find<ListView>(AppHost.Top, "lstPlaces");
             Ui.TapRow(places, places.ItemsSource.Cast<placeList>().First(p => p.placename == "Mumbai"));
             Ui.Until(() => Screen.Current.TopPage == form && Ui.Field<Button>(form, "btnSearchPlace").Text.StartsWith("Mumbai"), "the chosen place");
+            // The place's zone meridian comes with its sign.
+            Assert.Equal(("82", "30", "E"), Ui.Run(() => (Ui.Field<Entry>(form, "entZone1").Text, Ui.Field<Entry>(form, "entZone2").Text, (string)Ui.Field<Picker>(form, "pkrzonesign").SelectedItem)));
 
             Ui.TapText(form, "Current Location");
             Ui.Until(() => AppHost.Alerts().Any(a => a.Message == "Current location is not available"), "the location alert");
@@ -114,7 +116,7 @@ namespace birthData.Tests
             Ui.Until(() => Screen.Current.TopPage is horoscopePage || Screen.Current.TopPage is kund, "the horoscope");
             Assert.Contains(AppHost.Alerts(), a => a.Message.StartsWith("War/Summer Time Correction found"));
             var bd = Ui.Run(() => clsGen.getCurrnetbirthdata());
-            Assert.Equal(("1", "+", "Mohan", "Mumbai"), (bd.WarTimeHour, bd.WartimeSign, bd.FatherName, bd.Place));
+            Assert.Equal(("1", "+", "Mohan", "Mumbai", "82.30E"), (bd.WarTimeHour, bd.WartimeSign, bd.FatherName, bd.Place, bd.Zone));
             Assert.NotNull(clsAstroCalc.pp);
             Assert.Equal("1944", clsAstroCalc.currentBirthdta.Year);
         }
@@ -158,6 +160,12 @@ namespace birthData.Tests
             Ui.Run(() => nav.PushAsync(new openBirthdata("")));
             Ui.Until(() => Screen.Current.TopPage is openBirthdata page && page.catbd.Count == 2, "both records listed after the sync");
             var open = (openBirthdata)AppHost.Top;
+            // Sync Now runs in the background; the list it refills is changed on the UI thread.
+            var listedOffTheUiThread = false;
+            open.catbd.CollectionChanged += (s, e) => listedOffTheUiThread |= !UiThread.IsCurrent;
+            Ui.TapText(NavigationPage.GetTitleView(open), "Sync Now");
+            Ui.Until(() => AppHost.Alerts().Any(a => a.Title == "Sync Now") && !Ui.Find<ActivityIndicator>(open, "activity").IsRunning && open.catbd.Count == 2, "the sync");
+            Assert.False(listedOffTheUiThread);
             var asha = Ui.Run(() => open.catbd.IndexOf(open.catbd.Single(r => r.Name == "Asha")));
             var delete = Ui.Descendants(((ViewCell)Ui.RowCell(Ui.Find<ListView>(open, "lstFiles"), asha)).View).OfType<ImageButton>().Single();
             Ui.Tap(delete);
@@ -168,10 +176,18 @@ namespace birthData.Tests
             dev.Userid = user.Userid;
             StandIn.Post("https://api.birthrecords.example/bd/Del", new[] { dev });
             Ui.Run(() => nav.PopAsync());
-            Ui.Run(() => nav.PushAsync(new openBirthdata("")));
+            var reopened = Ui.Run(() => new openBirthdata(""));
+            Ui.Run(() => nav.PushAsync(reopened));
             Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is birthData_Lordenex.Popups.deleteConfirmation, "the delete request");
-            Ui.Tap(Ui.Find<Button>(Ui.Run(() => PopupNavigation.Instance.PopupStack.Last()), "btnConfirm"));
-            Ui.Until(() => !clsGen.getExistingbdList().Any(r => r.Name == "Dev"), "the confirmed deletion");
+            // While the request is asked, the page lists nothing it would have to take back.
+            System.Threading.Thread.Sleep(300);
+            Assert.Empty(Ui.Run(() => reopened.catbd.ToList()));
+            var confirm = Ui.Find<Button>(Ui.Run(() => PopupNavigation.Instance.PopupStack.Last()), "btnConfirm");
+            Ui.Tap(confirm);
+            Ui.Tap(confirm);
+            Ui.Until(() => !clsGen.getExistingbdList().Any(r => r.Name == "Dev") && !Ui.Find<ActivityIndicator>(reopened, "activity").IsRunning, "the confirmed deletion");
+            Assert.Empty(Ui.Run(() => reopened.catbd.ToList()));
+            Assert.Empty(AppHost.Crashes());
         }
     }
 }

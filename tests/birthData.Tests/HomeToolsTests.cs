@@ -52,7 +52,12 @@ namespace birthData.Tests
             Ui.Run(() => home.Navigation.PopAsync());
 
             var western = Open<Test.Testpage>(home, "Western Chart");
-            Assert.Single(Ui.Descendants(western).OfType<westernChart>());
+            var wheel = Ui.Descendants(western).OfType<westernChart>().Single();
+            // Laid out as the screen does, the planets that share a sign sit side by side at its place, inside the wheel.
+            Ui.Run(() => wheel.Layout(new Rectangle(0, 0, 350, 350)));
+            var shared = Ui.Descendants(wheel).OfType<FlexLayout>().Where(f => f.Children.Count > 1).ToList();
+            Assert.NotEmpty(shared);
+            Assert.All(shared, f => Assert.All(f.Children, p => Assert.Equal((f.Margin.Left, f.Margin.Top), Ui.Run(() => (f.X + p.X, f.Y + p.Y)))));
             Ui.Run(() => home.Navigation.PopAsync());
 
             var hora = Open<birthData_Lordenex.Pages.pageHora>(home, "Hora");

@@ -150,6 +150,49 @@ namespace birthData.Tests
         }
 
         [Fact]
+        public void DashaSearchChecksTheDateAndFindsNothingBeforeTheBirth()
+        {
+            var horoscope = Horoscope();
+            Ui.Run(() => Ui.Find<Picker>(horoscope, "pkrPage").SelectedIndex = 7);
+            var page = (pgAntarDasha)Ui.Run(() => horoscope.CurrentPage);
+            Ui.Until(() => Ui.Find<ScrollView>(page, "scroll").Content is DashaView, "the antar dasha table");
+            var view = (DashaView)Ui.Find<ScrollView>(page, "scroll").Content;
+            Ui.Tap(Ui.Descendants(view).OfType<ImageButton>().Single(b => (b.Source as FileImageSource)?.File == "searchicon.png"));
+            Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is popupDashaSearch, "the search popup");
+            var search = Ui.Run(() => (popupDashaSearch)PopupNavigation.Instance.PopupStack.Last());
+            var dateview = Ui.Find<DateTimePicker.Date>(search, "dateview");
+            var monthview = Ui.Find<DateTimePicker.Month>(search, "Monthview");
+            var yearview = Ui.Find<DateTimePicker.Year>(search, "yearview");
+            int invalid() => AppHost.Alerts().Count(a => a.Message == "Invalid Date");
+
+            // 29 February 2024, then the year 2023 chosen alone: the date is refused.
+            Ui.Tap(search, "btnyear");
+            Ui.TapText(yearview, "2024");
+            Ui.Tap(search, "btnDate");
+            Ui.TapText(dateview, "29");
+            Ui.TapText(monthview, "FEB");
+            Ui.Until(() => yearview.IsVisible, "the year picker");
+            Assert.Equal(0, invalid());
+            Ui.TapText(yearview, "2023");
+            Ui.Until(() => invalid() == 1 && dateview.IsVisible, "the invalid-date alert");
+
+            // 1 January 1960, before the birth: searched twice, the table stays as it was.
+            var antar = Column(view, "AD");
+            Ui.TapText(dateview, "1");
+            Ui.TapText(monthview, "JAN");
+            Ui.Until(() => yearview.IsVisible, "the year picker");
+            while (!Ui.Descendants(yearview).OfType<Button>().Any(b => b.Text == "1960"))
+                Ui.Tap(Ui.Descendants(yearview).OfType<ImageButton>().First());
+            Ui.TapText(yearview, "1960");
+            Ui.TapText(search, "Search");
+            Ui.TapText(search, "Search");
+            Ui.Until(() => PopupNavigation.Instance.PopupStack.Count == 0, "the popup closed");
+            Ui.Run(() => { });
+            Assert.Empty(AppHost.Crashes());
+            Assert.Equal(antar, Column(view, "AD"));
+        }
+
+        [Fact]
         public void SudarshanChakraKeepsTheAscendantInItsSignAndFitsItsGrid()
         {
             // Born at sunrise: the ascendant lies in the Sun's sign, the first box of the Sun's ring.

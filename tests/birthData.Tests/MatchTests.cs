@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using birthData.Pages;
 using birthData.Popups;
+using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -34,6 +35,56 @@ namespace birthData.Tests
             row.Parent = cv;
             return Ui.Descendants(row).OfType<Button>().Single(b => b.Text == "New");
         });
+
+        [Fact]
+        public void TheTwoPersonFormKeepsItsEntriesAndStoresOnlyRealDates()
+        {
+            AppHost.Home();
+            var record = new Models.birthdata { Name = "Arjun", Date = "5", Month = "6", Year = "1988", Hour = "7", Minutes = "45", Seconds = "0", gender = "Male", Lattitude = "26.55N", Longitude = "75.49E", TimeZone = "5.30" };
+            var properties = Ui.Run(() => Xamarin.Forms.Application.Current.Properties);
+            properties["SelectedBirthData"] = JsonConvert.SerializeObject(record);
+            var page = Ui.Run(() => new match());
+            Ui.Run(() => Screen.Current.Application.MainPage.Navigation.PushAsync(page));
+            Ui.Until(() => Ui.Field<Entry>(page, "EntMName").Text == "Arjun", "the selected record");
+            Ui.Run(() =>
+            {
+                Ui.Field<Entry>(page, "EntMName").Text = "Arjun K";
+                Ui.Field<TimePicker>(page, "Ftime").Time = new TimeSpan(6, 15, 0);
+            });
+
+            // A place searched for the first person: coming back keeps the edited name and time.
+            Ui.Tap(Ui.Field<Button>(page, "btnSearchPlaceMale"));
+            Ui.Until(() => Screen.Current.TopPage is searchplace place && ((ListView)place.FindByName("lstPlaces")).ItemsSource != null, "the place list");
+            var places = Ui.Find<ListView>(AppHost.Top, "lstPlaces");
+            Ui.TapRow(places, places.ItemsSource.Cast<Models.placeList>().First(p => p.placename == "Pune"));
+            Ui.Until(() => Screen.Current.TopPage == page && Ui.Field<Entry>(page, "EntMPlace").Text.StartsWith("Pune"), "the chosen place");
+            Assert.Equal("Arjun K", Ui.Field<Entry>(page, "EntMName").Text);
+            Assert.Equal(new TimeSpan(6, 15, 0), Ui.Run(() => Ui.Field<TimePicker>(page, "Ftime").Time));
+
+            // A record opened for the first person afterwards keeps its own coordinates.
+            properties["SelectedBirthDataMale"] = JsonConvert.SerializeObject(record);
+            Ui.Run(() => { page.SendDisappearing(); page.SendAppearing(); });
+            Assert.Equal("26.55N", Ui.Field<Entry>(page, "entLattMale").Text);
+
+            // 31 April for the second person is refused and nothing is stored; 30 April is stored.
+            foreach (var day in new[] { "31", "30" })
+            {
+                Ui.Tap(Ui.Field<Button>(page, "btnDateFemale"));
+                Ui.TapText(Ui.Field<DateTimePicker.Date>(page, "dateviewFemale"), day);
+                Ui.Until(() => Ui.Field<DateTimePicker.Month>(page, "MonthviewFemale").IsVisible, "the month picker");
+                Ui.TapText(Ui.Field<DateTimePicker.Month>(page, "MonthviewFemale"), "APR");
+                Ui.Until(() => Ui.Field<DateTimePicker.Year>(page, "yearviewFemale").IsVisible, "the year picker");
+                Ui.TapText(Ui.Field<DateTimePicker.Year>(page, "yearviewFemale"), "2000");
+                Ui.TapText(page, "Submit");
+                if (day == "31")
+                {
+                    Ui.Until(() => AppHost.Alerts().Any(a => a.Message == "Invalid Date"), "the invalid-date alert");
+                    Assert.False(Ui.Run(() => properties.ContainsKey("bdMM")));
+                }
+            }
+            Ui.Until(() => properties.ContainsKey("bdMM"), "the pair stored");
+            Assert.Contains("\"FDate\":\"30\"", (string)properties["bdMM"]);
+        }
 
         [Fact]
         public void MatchMakingPairsTheFirstPersonWithTheChosenSecond()

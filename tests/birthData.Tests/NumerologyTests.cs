@@ -53,6 +53,26 @@ namespace birthData.Tests
         }
 
         [Fact]
+        public void TheNameAndDateFormKeepsTheGenderAndRefusesAnImpossibleDate()
+        {
+            AppHost.Home();
+            Ui.Run(() => Xamarin.Forms.Application.Current.Properties["NumerologyInput"] = new bdshort { Name = "Meera Rao", Date = "3", Month = "5", Year = "1992", gender = "1" });
+            var page = Ui.Run(() => new numerology());
+            Ui.Run(() => Screen.Current.Application.MainPage.Navigation.PushAsync(page));
+            Ui.Until(() => Ui.Find<Entry>(page, "EntName").Text == "Meera Rao", "the last report's input");
+            Assert.True(Ui.Find<RadioButton>(page, "rbtnFeMale").IsChecked);
+
+            // 31, then February, then a year: choosing the year checks the date.
+            Ui.Tap(page, "btnDate");
+            Ui.TapText(Ui.Find<DateTimePicker.Date>(page, "dateview"), "31");
+            Ui.Until(() => Ui.Find<DateTimePicker.Month>(page, "Monthview").IsVisible, "the month picker");
+            Ui.TapText(Ui.Find<DateTimePicker.Month>(page, "Monthview"), "FEB");
+            Ui.Until(() => Ui.Find<DateTimePicker.Year>(page, "yearview").IsVisible, "the year picker");
+            Ui.TapText(Ui.Find<DateTimePicker.Year>(page, "yearview"), "2000");
+            Ui.Until(() => AppHost.Alerts().Any(a => a.Message == "Invalid Date") && Ui.Find<DateTimePicker.Date>(page, "dateview").IsVisible, "the invalid-date alert");
+        }
+
+        [Fact]
         public void DailyMonthlyAndYearlyReadingsOfTheEditedInput()
         {
             var home = AppHost.Home();

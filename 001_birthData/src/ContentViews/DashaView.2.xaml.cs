@@ -40,8 +40,8 @@ namespace birthData.ContentViews
             string Edate = "";
          
 
-            // dt must fall inside one of the nine mahadashas. Otherwise index stays -1 and
-            // indexing antarDasha with it throws IndexOutOfRangeException.
+            // dt must fall inside one of the nine mahadashas. Otherwise index stays -1 and the
+            // table stays as it was.
             for (int i = 0; i < 9; i++)
             {
                 Edate = mahaDasha[i, 1];
@@ -60,6 +60,8 @@ namespace birthData.ContentViews
                 // the start of its first antardasha.
                 sdate = Edate;
             }
+            if (index < 0)
+                return;
 
             //find Antardasha Index 
 
@@ -136,8 +138,8 @@ namespace birthData.ContentViews
             string Edate = "";
 
 
-            // As in FindPrtyAntarDasha, a dt outside every period leaves index at -1, and the next
-            // lookup throws.
+            // As in FindPrtyAntarDasha, a dt outside every period leaves index at -1, and the table
+            // stays as it was.
             for (int i = 0; i < 9; i++)
             {
                 Edate = mahaDasha[i, 1];
@@ -148,6 +150,8 @@ namespace birthData.ContentViews
                 }
                 sdate = Edate;
             }
+            if (index < 0)
+                return;
 
             //find Antardasha Index 
 
@@ -212,13 +216,13 @@ namespace birthData.ContentViews
            
             lstboxview.Clear();
             
-            // A span of 7 covers every table column. Callers pass k + 1, so data rows start at
+            // A span of 6 covers every table column. Callers pass k + 1, so data rows start at
             // grid row 1.
             BoxView r = new BoxView() { Color = Color.FromHex("#e7ff89")};
             lstboxview.Add(r);
             Grid.SetRow(r, i);
             Grid.SetColumn(r, 0);
-            Grid.SetColumnSpan(r, 7);
+            Grid.SetColumnSpan(r, 6);
             mainGrid.Children.Add(r);
             // Lowering the box sends it behind the labels already in the grid, so the row text
             // stays readable.

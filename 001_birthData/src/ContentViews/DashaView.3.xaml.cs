@@ -162,7 +162,7 @@ namespace birthData.ContentViews
                     VerticalOptions = LayoutOptions.StartAndExpand
                 };
                 Grid.SetRow(horizontalLine, row);
-                Grid.SetColumnSpan(horizontalLine, 7);
+                Grid.SetColumnSpan(horizontalLine, 6);
                 mainGrid.Children.Add(horizontalLine);
             }
 

@@ -748,7 +748,9 @@ namespace birthData.ContentViews
                 // At i = 8 this reads row 9, so mahaDasha needs at least ten rows.
                 ende = Convert.ToDateTime(mahaDasha[i + 1, 1]);
             }
-            // If no period contains dtfind, dshaIndex stays -1 and indexing below fails.
+            // A date that no period contains (before the birth) leaves the table as it was.
+            if (dshaIndex < 0)
+                return;
             var dshaIndex1 = getDashaPLName(Convert.ToInt16(mahaDasha[dshaIndex, 0]));
             // The first antar starts at the start of the maha period found.
             string strStart = startMD.ToString("dd-MM-yyyy");

@@ -182,8 +182,7 @@ namespace birthData.ContentViews
         }
 
         /// <summary>
-        /// Every label gets the same margin from p, so wrapping inside the FlexLayout alone
-        /// separates planets in one sign.
+        /// The FlexLayout is placed at p, and the planets of one sign wrap inside it side by side.
         /// </summary>
         private void DrawPlanetsText(List<string> lst, Point p, double angle, double textSize, int rotate = 0)
         {
@@ -194,7 +193,7 @@ namespace birthData.ContentViews
                 Wrap = FlexWrap.Wrap,
                 MinimumHeightRequest = 50,
                 MinimumWidthRequest = 50,
-
+                Margin = new Thickness(p.X, p.Y, 0, 0)
             }; ;
 
             foreach (string item in lst)
@@ -204,8 +203,7 @@ namespace birthData.ContentViews
                     Text = arrplanets[Convert.ToInt16(item)],
                     FontSize = textSize + zoomfont,
                     HorizontalOptions = LayoutOptions.Start,
-                    VerticalOptions = LayoutOptions.Start,
-                    Margin = new Thickness(p.X, p.Y, 0, 0)
+                    VerticalOptions = LayoutOptions.Start
                 };
 
                 flex.Children.Add(label);

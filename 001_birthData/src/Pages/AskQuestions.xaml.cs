@@ -146,18 +146,16 @@ namespace birthData.Pages
                 vm.ask.gender = 1;
         }
         /// <summary>
-        /// Rebuilds both event lists from rows 1 through j, where j is the ClassId of the control
-        /// that changed. For example, "3" reads rows 1, 2 and 3 and drops anything stored for row
-        /// 4. A ClassId that is not a number makes Convert.ToInt32 throw.
+        /// Rebuilds both event lists from all four rows, whichever row j (the ClassId of the
+        /// control that changed) is, so a change in row 1 keeps the events of rows 2 to 4.
         /// </summary>
         void setEvents(string j)
         {
-            var no = Convert.ToInt32(j) + 1;
             // Both lists are cleared and refilled together so each event name keeps the same index
             // as its date.
             vm.ask.lstEvents.Clear();
             vm.ask.lstEventsdt.Clear();
-            for (int i = 1; i < no; i++)
+            for (int i = 1; i <= 4; i++)
             {
                 Picker pkr = (Picker)FindByName("pkr" + i);
                 DatePicker dpkr = (DatePicker)FindByName("dpkr" + i);

@@ -212,11 +212,10 @@ namespace birthData.Pages
               
 
                 string appv = VersionTracking.CurrentVersion;
-                // Versions are compared as dotted strings with the dots removed. For example,
-                // store "1.2.4" becomes 124 and device "1.2.3" becomes 123, so the prompt appears.
+                // Versions are compared part by part, so store "1.10" is newer than device "1.9".
                 // Any exception here is swallowed and no prompt is shown.
-                short srnum = Convert.ToInt16(serverv.Replace(".", ""));
-                int deviceversionnum = Convert.ToInt16(appv.Replace(".", ""));
+                Version srnum = new Version(serverv);
+                Version deviceversionnum = new Version(appv);
                 bool status = true;
                 if (srnum > deviceversionnum)
                 {

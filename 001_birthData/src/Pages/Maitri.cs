@@ -226,7 +226,14 @@ namespace birthData.Pages
             });
             // The fetch runs only after the old cells are cleared, so a failed request leaves the
             // planet headers in place with no stale values behind them.
-            lstres = GetResult();
+            try
+            {
+                lstres = GetResult();
+            }
+            catch (Exception)
+            {
+                return;
+            }
 
 
             for (int i = 1; i <= 9; i++)

@@ -116,7 +116,7 @@ namespace birthData.Pages
                             placeList pl = (placeList)Application.Current.Properties["selectedPlace"];
                             // Joining the value and the sign rebuilds the "28.40N" form that
                             // setLattLongValue parses.
-                            setLattLongValue(pl.latitude + pl.latsign, pl.longitude + pl.longsign, pl.zone);
+                            setLattLongValue(pl.latitude + pl.latsign, pl.longitude + pl.longsign, pl.zone + pl.zonesign);
                             bd.Place = pl.placename;
                             bd.Country = pl.country;
                             bd.TimeZone = pl.Timezone;
@@ -302,6 +302,7 @@ namespace birthData.Pages
             bd.gender = Gender;
             bd.Lattitude = entLatt1.Text + "." + entLatt2.Text + pkrLattSign.SelectedItem;
             bd.Longitude = entLongt1.Text + "." + entLong2.Text + pkrLongSign.SelectedItem;
+            bd.Zone = entZone1.Text + "." + entZone2.Text + pkrzonesign.SelectedItem;
             // These pickers must have a selection, or ToString throws on null.
             bd.WarTimeHour = pkrWtHours.SelectedItem.ToString();
             bd.WarTimeMin = pkrWtMin.SelectedItem.ToString();

@@ -438,10 +438,14 @@ namespace birthData.Pages
 
             res = clsApi.PostApijson("panchang/hora?lang=" + (int) clsAppSettings.DefaultLanguage, jsonData,
                 "https://horoscope-api.example/");
+            if (clsApi.chkErrstatus(res)[0] == "0")
+                return;
 
             // The hora reply is a two-dimensional string array. In each row, column 0 holds a
             // planet index into names and column 1 holds the time text.
             var hora = JsonConvert.DeserializeObject<string[,]>(res);
+            if (hora.GetLength(0) < 25)
+                return;
             line += "🌄 *" + clsLanguage.getLanguageString("Day Hora") + "* 🌄\n";
             // Rows 1 to 12 are the day horas and rows 13 to 24 the night horas. Row 0 is never
             // read, so the array needs at least 25 rows.

@@ -136,7 +136,7 @@ namespace birthData.Pages
                         }
                         
                     }
-                    catch (JsonReaderException)
+                    catch (Exception)
                     {
                         stopindicator();
                         DependencyService.Get<IToastMessage>().Show("Login Failed");

@@ -18,6 +18,7 @@ namespace birthData.Pages
     public partial class match : ContentPage
     {
         clsLanguage lang = new clsLanguage();
+        bool appeared;
         public match()
         {
             InitializeComponent();
@@ -33,8 +34,8 @@ namespace birthData.Pages
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // "SelectedBirthDataMale" is removed once it has been applied. "SelectedBirthData" is
-            // never removed here, so it refills the first person on every appearance.
+            // Each pending record is removed once it has been applied, so coming back to the page
+            // keeps the user's edits.
             if (Xamarin.Forms.Application.Current.Properties.ContainsKey("SelectedBirthDataMale"))
             {
                 birthData.Models.birthdata bd = JsonConvert.DeserializeObject<birthData.Models.birthdata>(Xamarin.Forms.Application.Current.Properties["SelectedBirthDataMale"].ToString());
@@ -45,10 +46,11 @@ namespace birthData.Pages
             {
                 birthData.Models.birthdata bd = JsonConvert.DeserializeObject<birthData.Models.birthdata>(Xamarin.Forms.Application.Current.Properties["SelectedBirthData"].ToString());
                 setEntryValuesFirstPerson(bd);
+                Xamarin.Forms.Application.Current.Properties.Remove("SelectedBirthData");
             }
-            else
+            else if (!appeared)
             {
-                // With no pending record, each appearance sets the time picker to the current
+                // With no pending record, the first appearance sets the time picker to the current
                 // clock time.
                 Mtime.Time = new TimeSpan(DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
             }
@@ -61,10 +63,11 @@ namespace birthData.Pages
                 setEntryValuesSecondPerson(bd);
                 Xamarin.Forms.Application.Current.Properties.Remove("SelectedBirthDataFemale");
             }
-            else
+            else if (!appeared)
             {
                 Ftime.Time = new TimeSpan(DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
             }
+            appeared = true;
         }
 
         private void setEntryValuesFirstPerson(birthData.Models.birthdata bd)
@@ -110,12 +113,12 @@ namespace birthData.Pages
             entLongFemale.Text = longitude;
         }
 
-        private void btnSubmit_Click(object sender, EventArgs e)
+        private async void btnSubmit_Click(object sender, EventArgs e)
         {
-            // Both checks are async void and are not awaited, so the pair below is stored whatever
-            // their outcome. An invalid date only raises the alert and reopens the day picker.
-            validatedateFeMale();
-            validatedateMale();
+            // The pair is stored only when both dates are valid. An invalid date raises the alert
+            // and reopens the day picker.
+            if (!await validatedateFeMale() || !await validatedateMale())
+                return;
             Xamarin.Forms.Application.Current.Properties["bdMM"] = JsonConvert.SerializeObject(getbdMM());
         }
 
@@ -216,8 +219,8 @@ namespace birthData.Pages
         private void ContentPage_Appearing(object sender, EventArgs e)
         {
             birthData.Models.placeList sp = new birthData.Models.placeList();
-            // The "spMale" and "spFemale" keys are never removed here, so each appearance applies
-            // the stored place again and replaces any edited coordinates, zone and place text.
+            // The "spMale" and "spFemale" keys are removed once applied, so a later appearance keeps
+            // the coordinates of a record opened since.
             if (Xamarin.Forms.Application.Current.Properties.ContainsKey("spMale"))
             {
                 sp = (birthData.Models.placeList)Application.Current.Properties["spMale"];
@@ -226,6 +229,7 @@ namespace birthData.Pages
                 entLongMale.Text = sp.longitude + sp.longsign;
                 entTimezoneMale.Text = sp.Timezone;
                 EntMPlace.Text = sp.placename + ", " + sp.country;
+                Application.Current.Properties.Remove("spMale");
             }
             if (Xamarin.Forms.Application.Current.Properties.ContainsKey("spFemale"))
             {
@@ -235,6 +239,7 @@ namespace birthData.Pages
                 entLongFemale.Text = sp.longitude + sp.longsign;
                 entTimezoneFemale.Text = sp.Timezone;
                 EntFPlace.Text = sp.placename + ", " + sp.country;
+                Application.Current.Properties.Remove("spFemale");
             }
         }
 
@@ -277,7 +282,7 @@ namespace birthData.Pages
         /// <summary>
         /// The date is valid only when all three button texts parse and form a real calendar date.
         /// </summary>
-        async void validatedateMale()
+        async Task<bool> validatedateMale()
         {
             try
             {
@@ -285,6 +290,7 @@ namespace birthData.Pages
                 // 2023, month 2, day 29. Text that is not a number makes Convert.ToInt32 throw as
                 // well.
                 DateTime validate = new DateTime(Convert.ToInt32(btnyearMale.Text), Convert.ToInt32(btnMonthMale.Text), Convert.ToInt32(btnDateMale.Text));
+                return true;
             }
             catch (Exception ex)
             {
@@ -294,14 +300,16 @@ namespace birthData.Pages
                 yearviewMale.IsVisible = false;
                 MonthviewMale.IsVisible = false;
                 dateviewMale.IsVisible = true;
+                return false;
             }
 
         }
-        async void validatedateFeMale()
+        async Task<bool> validatedateFeMale()
         {
             try
             {
                 DateTime validate = new DateTime(Convert.ToInt32(btnyearFemale.Text), Convert.ToInt32(btnMonthFemale.Text), Convert.ToInt32(btnDateFemale.Text));
+                return true;
             }
             catch (Exception ex)
             {
@@ -309,6 +317,7 @@ namespace birthData.Pages
                 yearviewFemale.IsVisible = false;
                 MonthviewFemale.IsVisible = false;
                 dateviewFemale.IsVisible = true;
+                return false;
             }
         }
         async void dateview_btnDateChangeMale(object sender, EventArgs e)
@@ -577,8 +586,10 @@ namespace birthData.Pages
 
                         // When backingFile is an absolute path, Path.Combine inside SaveData
                         // returns it unchanged and the folder argument has no effect.
-                        await SaveData(json, backingFile, birthdatafolder);
-                        await DisplayAlert("Saved", "Birthdata Saved", "Ok");
+                        if (await SaveData(json, backingFile, birthdatafolder))
+                            await DisplayAlert("Saved", "Birthdata Saved", "Ok");
+                        else
+                            await DisplayAlert("Kundli Chakra", "Unable to Save Birthdata", "Ok");
                     }
                 }
                 else
@@ -591,10 +602,10 @@ namespace birthData.Pages
             }
         }
 
-        public async Task SaveData(string Data, string filename, string folder)
+        public async Task<bool> SaveData(string Data, string filename, string folder)
         {
-            // Any exception from the write ends here, so the returned task always completes
-            // normally.
+            // Any exception from the write ends here; the result tells whether the record was
+            // written.
             try
             {
                 var destinationFolder = Path.Combine(folder, filename);
@@ -604,9 +615,10 @@ namespace birthData.Pages
                 {
                     await writer.WriteLineAsync(Data);
                 }
+                return true;
             }
             catch (Exception ex)
-            { }
+            { return false; }
         }
 
         private string CreateRandomId()

@@ -51,6 +51,8 @@ namespace birthData.Pages
 
                 {
                     numero = (bdshort)Application.Current.Properties["NumerologyInput"];
+                    // Gender is kept as a code: "1" is female.
+                    rbtnFeMale.IsChecked = numero.gender == "1";
                 }
                 else if (clsGen.CheckPropertiesContains("bd"))
                 {
@@ -163,9 +165,10 @@ namespace birthData.Pages
             var b = (Button)sender;
             dt.Year = b.Text;
             btnyear.Text = b.Text;
-            // Choosing a year ends the day, month and year sequence; this path hides the picker
-            // without running date validation, unlike the close buttons.
+            // Choosing a year ends the day, month and year sequence, so the date is validated here
+            // as the close buttons do.
             yearview.IsVisible = false;
+            CheckValidDateTime();
         }
 
         private void imgHome_Tapped(object sender, EventArgs e)

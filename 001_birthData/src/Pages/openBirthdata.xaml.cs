@@ -55,14 +55,15 @@ namespace birthData.Pages
                 await Task.Run(async () =>
                 {
                     // With no local file this is treated as a first run and the data is loaded.
-                    // Otherwise the local data is synced before both files are read back.
+                    // Otherwise the local data is synced, and its merge written, before both files are
+                    // read back.
                     if (!File.Exists(clsAPIbirthdatamethods.birthdatafile))
                     {
                         clsAPIbirthdatamethods.loadDataInFirstRun(userpref);
                     }
                     else
                     {
-                        syncNow(userpref);
+                        await syncNow(userpref);
                     }
                     lstfoldernames = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(clsAPIbirthdatamethods.birthdatafoldersfile));
                     lstbd = JsonConvert.DeserializeObject<List<birthdata>>(File.ReadAllText(clsAPIbirthdatamethods.birthdatafile));
@@ -84,7 +85,7 @@ namespace birthData.Pages
             }
         }
 
-        private async void syncNow(clsUserDetails userpref)
+        private async Task syncNow(clsUserDetails userpref)
         {
             // Offline, the sync is skipped and the local files stay as they are.
             if (!clsGen.NetConnected)
@@ -181,7 +182,8 @@ namespace birthData.Pages
                             userpref.lastSyncedDate = DateTime.Now;
                             if (selecteditem.Key != null)
                             {
-                                ReadFile(selecteditem.Key);
+                                // The sync runs off the main thread; the bound list is refilled on it.
+                                Device.BeginInvokeOnMainThread(() => ReadFile(selecteditem.Key));
                             }
                         }
                         catch (Exception) { }
@@ -273,9 +275,9 @@ namespace birthData.Pages
                 {
                     clsUserDetails userpref = clsGen.getLoginCredential();
                     startindicator();
-                    await Task.Run(() =>
+                    await Task.Run(async () =>
                     {
-                        syncNow(userpref);
+                        await syncNow(userpref);
                     });
                 }
                 catch { }

@@ -49,15 +49,9 @@ namespace birthData.Pages
 				if (!appear)
 				{
 					startindicator();
-					await Task.Run(() =>
-					{
-						// The network call inside setData runs on the main thread, since the
-						// labels it writes must be touched there.
-						Device.BeginInvokeOnMainThread(() =>
-						{
-							setData();
-						});
-					});
+					// The network call inside setData runs off the main thread; the labels it
+					// writes are touched on the main thread, and its errors end up in the catch.
+					await setData();
 					stopindicator();
 				}
 			}
@@ -99,12 +93,12 @@ namespace birthData.Pages
 				};
 			}
 		}
-		public void setData()
+		public async Task setData()
 		{
 			string[] pn = getPlanetNames();
 
 			var bdata = clsGen.getCurrnetbirthdata();
-			var GrahPhal = getResult(bdata);
+			var GrahPhal = await Task.Run(() => getResult(bdata));
 
 			var json = JsonConvert.DeserializeObject<Dictionary<string, string>>(GrahPhal);
 			// Runs for keys 1 to 11, one per planet card; the response must hold both "i-Grahphal"

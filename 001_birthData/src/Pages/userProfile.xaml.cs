@@ -108,8 +108,12 @@ namespace birthData.Pages
             stopindicator();
             if (result.Equals("Successfull"))
             {
+                Preferences.Set("LoginCredential", JsonConvert.SerializeObject(logindetails));
                 DependencyService.Get<IToastMessage>().Show("Password Changed Successfully");
             }
+            else
+                // The current password, checked above, stays in use.
+                logindetails.password = entpassword.Text;
            
         }
         private void imgHome_Tapped(object sender, EventArgs e)

@@ -192,10 +192,9 @@ namespace birthData.Popups
 
 			((IDictionary<string, object>)Application.Current.Properties)["DashaSearch"] = values;
 			blnSearch = true;
-			// This completes PopupClosedTask for whoever awaits the popup. SetResult throws if the
-			// task has already been completed, so a second date or dasha search on the same
-			// instance throws.
-			taskCompletionSource.SetResult("true");
+			// This completes PopupClosedTask for whoever awaits the popup. A second date or dasha
+			// search on the same instance, before it closes, leaves the result as it is.
+			taskCompletionSource.TrySetResult("true");
 		}
 
 		private void hidecombinationresut()
@@ -302,6 +301,7 @@ namespace birthData.Popups
 			Button btn = (Button)sender;
 			btnyear.Text = btn.Text;
 			hideAllDtPickers();
+			CheckValidDateTime();
 		}
 
 		private void yearview_btnPreviousChange(object sender, EventArgs e)

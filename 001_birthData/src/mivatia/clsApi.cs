@@ -125,7 +125,7 @@ namespace mivatia
                     try
                     {
                         StreamReader sr = new StreamReader(webex.Response.GetResponseStream());
-                        JsonConvert.DeserializeObject(sr.ReadToEnd());
+                        responseFromServer = JsonConvert.DeserializeObject(sr.ReadToEnd()).ToString();
                     }
                     catch (Exception)
                     {

@@ -8,6 +8,7 @@ using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 using birthData.Droid;
+using birthData.Gen_Classes;
 using birthData.Droid.CustomRender;
 using birthData.Render;
 using Plugin.CurrentActivity;
@@ -61,10 +62,11 @@ namespace birthData.Droid.CustomRender
         {
             try
             {
-                RequestStoragePermission();
-                // OpenOrCreate does not truncate, so a smaller image written over a larger
-                // existing file leaves its old trailing bytes.
-                FileStream os = new FileStream(path, FileMode.OpenOrCreate);
+                // The write waits for the user's answer, and goes ahead only with the permission.
+                if (!await clsGen.checkPermission())
+                    return;
+                // Create truncates an existing file, so a smaller image leaves no old bytes.
+                FileStream os = new FileStream(path, FileMode.Create);
                 bm.Compress(Bitmap.CompressFormat.Jpeg, 100, os);
                 os.Close();
             }

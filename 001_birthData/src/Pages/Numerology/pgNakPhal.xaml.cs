@@ -60,34 +60,27 @@ namespace birthData.Pages.Numerology
         public async void setData()
         {
             startindicator();
-            await Task.Run(() =>
-           {
-               Device.BeginInvokeOnMainThread(() =>
-               {
-                   // Runs on the main thread: the work is queued back to the UI thread, so the
-                   // network call below blocks it and stopindicator on line 76 can run before this
-                   // finishes.
-                   var lng = Application.Current.Properties["bd"].ToString();
-                   if (string.IsNullOrEmpty(lng))
-                   {
-                       Gen_Classes.clsGen.setDefaultBirthdata();
-                       lng = Application.Current.Properties["bd"].ToString();
-                   }
-                   // Deserializing and reserializing posts the stored details in the birthdata
-                   // shape.
-                   var d = JsonConvert.DeserializeObject<birthdata>(lng);
-                   var postdta = JsonConvert.SerializeObject(d);
-                   getResult(postdta);
-                   appear = true;
-               });
-           });
+            // Runs on the main thread; only the network call in getResult leaves it, so the
+            // indicator stays on until the labels are filled.
+            var lng = Application.Current.Properties["bd"].ToString();
+            if (string.IsNullOrEmpty(lng))
+            {
+                Gen_Classes.clsGen.setDefaultBirthdata();
+                lng = Application.Current.Properties["bd"].ToString();
+            }
+            // Deserializing and reserializing posts the stored details in the birthdata
+            // shape.
+            var d = JsonConvert.DeserializeObject<birthdata>(lng);
+            var postdta = JsonConvert.SerializeObject(d);
+            await getResult(postdta);
+            appear = true;
             stopindicator();
         }
-        void getResult(string postdta)
+        async Task getResult(string postdta)
         {
             try
             {
-                string resultstr = clsApi.PostApijson($"numero/getNakphal?lang={(int)clsAppSettings.DefaultLanguage}", postdta, "https://api.example/");
+                string resultstr = await Task.Run(() => clsApi.PostApijson($"numero/getNakphal?lang={(int)clsAppSettings.DefaultLanguage}", postdta, "https://api.example/"));
                 // The service must return a JSON string array of at least five items; fewer, or a
                 // parse or network failure, throws, is swallowed below and leaves the labels as
                 // they were.

@@ -33,6 +33,9 @@ namespace birthData_Lordenex.Popups
 
         private void btnConfirm_Clicked(object sender, EventArgs e)
         {
+            // The answer is given once: a tap while the popup is closing is ignored.
+            if (taskCompletionSource.Task.IsCompleted)
+                return;
             // Confirmation counts as success only when the first status element is "1"; any other
             // status completes with false and leaves earlier popups open.
             if(birthData.clsApi.chkErrstatus(birthData.clsApi.webResponsePost(Newtonsoft.Json.JsonConvert.SerializeObject(deletedBD), "https://api.service.example/bd/confirmDelete"))[0] =="1")
@@ -50,6 +53,8 @@ namespace birthData_Lordenex.Popups
 
         private void btnCancel_Clicked(object sender, EventArgs e)
         {
+            if (taskCompletionSource.Task.IsCompleted)
+                return;
             // The restore status is not checked; the caller always receives false.
             birthData.clsApi.chkErrstatus(birthData.clsApi.webResponsePost(Newtonsoft.Json.JsonConvert.SerializeObject(deletedBD), "https://api.service.example/bd/restoreBD"));
             taskCompletionSource.SetResult(false);
