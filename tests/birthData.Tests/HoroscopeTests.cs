@@ -71,13 +71,16 @@ namespace birthData.Tests
             Ui.Tap(arrows[1]);
             Assert.IsType<pgYoginiDasha>(Ui.Run(() => horoscope.CurrentPage));
 
-            Ui.Run(() => picker.SelectedIndex = 1);
+            // An edit on the antar dasha page reloads that page.
+            Ui.Run(() => picker.SelectedIndex = 7);
             Ui.Tap(arrows.Single(b => (b.Source as FileImageSource)?.File == "editiconWhite.png"));
             Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is PopupBD, "the edit popup");
             var popup = Ui.Run(() => (PopupBD)PopupNavigation.Instance.PopupStack.Last());
             Ui.Type(popup, "entYear", "1991");
             Ui.Tap(popup, "btnOk");
-            Ui.Until(() => Texts(horoscope.CurrentPage).Contains("15 August 1991 10:30:00"), "the reloaded page");
+            Ui.Until(() => !Texts(horoscope.CurrentPage).SequenceEqual(shown[typeof(pgAntarDasha)]), "the reloaded page");
+            Ui.Run(() => picker.SelectedIndex = 1);
+            Ui.Until(() => Texts(horoscope.CurrentPage).Contains("15 August 1991 10:30:00"), "the new birth's details");
             // Avakhada, Sudarshan chakra and Yogini dasha, seen before the edit, show the new birth, each once.
             foreach (var i in new[] { 3, 8, 9 })
             {
@@ -190,6 +193,18 @@ namespace birthData.Tests
             Ui.Run(() => { });
             Assert.Empty(AppHost.Crashes());
             Assert.Equal(antar, Column(view, "AD"));
+
+            // Down to the sookshma periods, then 1 January 2000: its sookshma periods begin with its pratyantar's planet.
+            Ui.Tap(Ui.Field<Label>(view, "lblAD2"));
+            Ui.Tap(Ui.Field<Label>(view, "lblPD1"));
+            Ui.Tap(Ui.Descendants(view).OfType<ImageButton>().Single(b => (b.Source as FileImageSource)?.File == "searchicon.png"));
+            Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is popupDashaSearch, "the search popup");
+            search = Ui.Run(() => (popupDashaSearch)PopupNavigation.Instance.PopupStack.Last());
+            Ui.Tap(search, "btnyear");
+            Ui.TapText(Ui.Find<DateTimePicker.Year>(search, "yearview"), "2000");
+            Ui.TapText(search, "Search");
+            Ui.Until(() => PopupNavigation.Instance.PopupStack.Count == 0 && !string.IsNullOrEmpty(Column(view, "SD")[0]), "the sookshma periods of 2000");
+            Assert.Equal(Column(view, "PD")[0], Column(view, "SD")[0]);
         }
 
         [Fact]
