@@ -90,6 +90,23 @@ namespace birthData.Tests
             }
         }
 
+        /// <summary>The dasha table of the carousel's page at that index (6 Vimshottari dasha, 7 antar dasha).</summary>
+        static DashaView DashaTable(horoscopePage horoscope, int index)
+        {
+            Ui.Run(() => Ui.Find<Picker>(horoscope, "pkrPage").SelectedIndex = index);
+            var page = Ui.Run(() => horoscope.CurrentPage);
+            Ui.Until(() => Ui.Find<ScrollView>(page, "scroll").Content is DashaView, "the dasha table");
+            return (DashaView)Ui.Find<ScrollView>(page, "scroll").Content;
+        }
+
+        /// <summary>The search popup, opened through the table's search icon.</summary>
+        static popupDashaSearch OpenSearch(DashaView view)
+        {
+            Ui.Tap(Ui.Descendants(view).OfType<ImageButton>().Single(b => (b.Source as FileImageSource)?.File == "searchicon.png"));
+            Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is popupDashaSearch, "the search popup");
+            return Ui.Run(() => (popupDashaSearch)PopupNavigation.Instance.PopupStack.Last());
+        }
+
         static string[] Column(DashaView view, string prefix) => Enumerable.Range(1, 9).Select(i => Ui.Field<Label>(view, "lbl" + prefix + i).Text).ToArray();
 
         [Fact]
@@ -122,10 +139,7 @@ namespace birthData.Tests
         public void DashaDrillsDownStepsAndSearchesByPlanets()
         {
             var horoscope = Horoscope();
-            Ui.Run(() => Ui.Find<Picker>(horoscope, "pkrPage").SelectedIndex = 6);
-            var page = (pgDasha)Ui.Run(() => horoscope.CurrentPage);
-            Ui.Until(() => Ui.Find<ScrollView>(page, "scroll").Content is DashaView, "the dasha table");
-            var view = (DashaView)Ui.Find<ScrollView>(page, "scroll").Content;
+            var view = DashaTable(horoscope, 6);
 
             Ui.Tap(Ui.Field<Label>(view, "lblHMD"));
             Assert.Equal(new[] { "Mo", "Ma", "Ra", "Ju", "Sa", "Me", "Ke", "Ve", "Su" }, Column(view, "MD"));
@@ -139,9 +153,7 @@ namespace birthData.Tests
             Ui.Tap(Ui.Field<ImageButton>(view, "btnPrevious"));
             Assert.Equal("Sa", Column(view, "PD")[0]);
 
-            Ui.Tap(Ui.Descendants(view).OfType<ImageButton>().Single(b => (b.Source as FileImageSource)?.File == "searchicon.png"));
-            Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is popupDashaSearch, "the search popup");
-            var search = Ui.Run(() => (popupDashaSearch)PopupNavigation.Instance.PopupStack.Last());
+            var search = OpenSearch(view);
             Ui.Run(() =>
             {
                 Ui.Find<RadioButton>(search, "rbtnDasha").IsChecked = true;
@@ -156,13 +168,8 @@ namespace birthData.Tests
         public void DashaSearchChecksTheDateAndFindsNothingBeforeTheBirth()
         {
             var horoscope = Horoscope();
-            Ui.Run(() => Ui.Find<Picker>(horoscope, "pkrPage").SelectedIndex = 7);
-            var page = (pgAntarDasha)Ui.Run(() => horoscope.CurrentPage);
-            Ui.Until(() => Ui.Find<ScrollView>(page, "scroll").Content is DashaView, "the antar dasha table");
-            var view = (DashaView)Ui.Find<ScrollView>(page, "scroll").Content;
-            Ui.Tap(Ui.Descendants(view).OfType<ImageButton>().Single(b => (b.Source as FileImageSource)?.File == "searchicon.png"));
-            Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is popupDashaSearch, "the search popup");
-            var search = Ui.Run(() => (popupDashaSearch)PopupNavigation.Instance.PopupStack.Last());
+            var view = DashaTable(horoscope, 7);
+            var search = OpenSearch(view);
             var dateview = Ui.Find<DateTimePicker.Date>(search, "dateview");
             var monthview = Ui.Find<DateTimePicker.Month>(search, "Monthview");
             var yearview = Ui.Find<DateTimePicker.Year>(search, "yearview");
@@ -197,9 +204,7 @@ namespace birthData.Tests
             // Down to the sookshma periods, then 1 January 2000: its sookshma periods begin with its pratyantar's planet.
             Ui.Tap(Ui.Field<Label>(view, "lblAD2"));
             Ui.Tap(Ui.Field<Label>(view, "lblPD1"));
-            Ui.Tap(Ui.Descendants(view).OfType<ImageButton>().Single(b => (b.Source as FileImageSource)?.File == "searchicon.png"));
-            Ui.Until(() => PopupNavigation.Instance.PopupStack.LastOrDefault() is popupDashaSearch, "the search popup");
-            search = Ui.Run(() => (popupDashaSearch)PopupNavigation.Instance.PopupStack.Last());
+            search = OpenSearch(view);
             Ui.Tap(search, "btnyear");
             Ui.TapText(Ui.Find<DateTimePicker.Year>(search, "yearview"), "2000");
             Ui.TapText(search, "Search");
