@@ -1,10 +1,7 @@
 using System;
 using System.IO;
-using Android;
 using Android.Content;
-using Android.Content.PM;
 using Android.Graphics;
-using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 using birthData.Droid;
@@ -74,19 +71,6 @@ namespace birthData.Droid.CustomRender
             {
                 ShowToast toast = new ShowToast();
             }
-        }
-
-        void RequestStoragePermission()
-        {
-            // Assumes the Forms context is MainActivity; any other context makes activity null
-            // here.
-            var activity = Forms.Context as MainActivity;
-
-            if (activity.CheckSelfPermission(Manifest.Permission.WriteExternalStorage) != Permission.Granted)
-            {
-                ActivityCompat.RequestPermissions(activity, new String[] { Manifest.Permission.WriteExternalStorage }, 1);
-            }
-
         }
 
     }
