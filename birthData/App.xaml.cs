@@ -36,7 +36,7 @@ namespace birthData
                     userlogin.device_name = DeviceInfo.Name;
                     userlogin.logindate = new DateTime(currentdt.Year, currentdt.Month, currentdt.Day, currentdt.Hour, currentdt.Minute, currentdt.Second);
                     userlogin.device_id = DependencyService.Get<IServiceIMEI>().getImei();
-                    string dp = clsApi.webResponsePost(Newtonsoft.Json.JsonConvert.SerializeObject(userlogin), "https://api.horoscope-service.example/loginregister/login?makelogEntry=true");
+                    string dp = clsApi.webResponsePost(Newtonsoft.Json.JsonConvert.SerializeObject(userlogin), clsApi.rootUrl_bd + clsApi.loginCheck);
                     if (dp.StartsWith("{"))
                     {
                         

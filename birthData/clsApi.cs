@@ -35,22 +35,18 @@ namespace birthData
       
         public static string serializeData_bd(string route, List<birthdata> bd)
         {
-                    bd[0].Userid = clsSetting.userid;
-                    bd[0].apisecretkey = clsSetting.secretkey_bd;
-                    bd[0].clientid = clsSetting.clientid_bd;
+            bd[0].Userid = clsSetting.userid;
+            bd[0].apisecretkey = clsSetting.secretkey_bd;
+            bd[0].clientid = clsSetting.clientid_bd;
 
-                    string nextPageUrl = rootUrl_bd + route;
-                    string response = webResponsePost(JsonConvert.SerializeObject(bd), nextPageUrl);
-                    return response;
+            return webResponsePost(JsonConvert.SerializeObject(bd), rootUrl_bd + route);
         }
         
 
         public static string serializeData(string route, bdshort tc)
         {
             tc.MyAPIKey = clsSetting.MyAPIKey;
-            string nextPageUrl = rootUrl_KPS + route;
-            string response = webResponsePost(JsonConvert.SerializeObject(tc), nextPageUrl);
-            return response;
+            return webResponsePost(JsonConvert.SerializeObject(tc), rootUrl_KPS + route);
         }
 
         public static string GetAndroidStoreAppVersion()
@@ -107,9 +103,7 @@ namespace birthData
             login.logoutdate = new DateTime(dt.Year, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second);
             login.sessionid = clsGen.sessionid;
             login.exitType = blnExitType;
-            string nextPageUrl = "https://api.horoscope-service.example/loginregister/changeSessionStatus";
-            string response = webResponsePost(JsonConvert.SerializeObject(login), nextPageUrl);
-            return response;
+            return webResponsePost(JsonConvert.SerializeObject(login), rootUrl_bd + "loginregister/changeSessionStatus");
         }
 
         public static async Task<List<birthdata>> post2(string data, string url)
@@ -123,7 +117,7 @@ namespace birthData
             List<birthdata> data1 = JsonConvert.DeserializeObject<List<birthdata>>(resultContent);
             return data1;
         }
-        public static string PostApijson(string url, string postData, string rooturl= "https://api.horoscope-service.example/")
+        public static string PostApijson(string url, string postData, string rooturl= rootUrl_bd)
         {
             string resp = "";
             try
@@ -252,8 +246,7 @@ namespace birthData
                 }
                 else if(ex.Status== WebExceptionStatus.NameResolutionFailure)
                 {
-                    string cc = ex.Message;
-                    stringResult = "Exception " + cc ;
+                    stringResult = "Exception " + ex.Message;
                 }
                 else
                 {
@@ -267,8 +260,7 @@ namespace birthData
         {
             var requestObj = new { appKey = appkey, cryptoKey = "YOUR_CRYPTO_KEY" };
             string postData = JsonConvert.SerializeObject(requestObj);
-            string nextPageUrl = "https://api.horoscope-service.example/auth/authapp";
-            string response = webResponsePost(postData, nextPageUrl);
+            string response = webResponsePost(postData, rootUrl_bd + "auth/authapp");
 
             string[] erobj = chkErrstatus(response);
             if (erobj[0] == "1")
@@ -304,8 +296,7 @@ namespace birthData
                     // An error body that is not JSON, or is empty, gives "".
                     try
                     {
-                        object new_response_jsonObj = JsonConvert.DeserializeObject(new StreamReader(ex.Response.GetResponseStream()).ReadToEnd());
-                        return new_response_jsonObj.ToString();
+                        return JsonConvert.DeserializeObject(new StreamReader(ex.Response.GetResponseStream()).ReadToEnd()).ToString();
                     }
                     catch (Exception)
                     {

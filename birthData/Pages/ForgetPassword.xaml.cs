@@ -51,7 +51,7 @@ namespace birthData.Pages
             clsUserDetails user = new clsUserDetails();
             user.Email = userid;
             string jsonString = JsonConvert.SerializeObject(user);
-            string Res = clsApi.webResponsePost(jsonString, "https://api.horoscope-service.example/loginregister/chkuser");
+            string Res = clsApi.webResponsePost(jsonString, clsApi.rootUrl_bd + "loginregister/chkuser");
             if (!Res.Contains("true"))
                 return false;
             else

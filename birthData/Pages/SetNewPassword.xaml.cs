@@ -47,7 +47,7 @@ namespace birthData.Pages
                 Email = entEmailId.Text,
                 password = NewPassword.Text
             };
-            var response = clsApi.webResponsePost(JsonConvert.SerializeObject(user), "https://api.horoscope-service.example/loginregister/changepass");
+            var response = clsApi.webResponsePost(JsonConvert.SerializeObject(user), clsApi.rootUrl_bd + "loginregister/changepass");
             activity.IsRunning = false;
             if (response.Contains("Successfull"))
             {

@@ -46,7 +46,7 @@ namespace birthData.Pages
                 WarTimeHour = "0", WarTimeMin = "0", WartimeSign = "+", ayanmasa = clsAppSettings.Ayanamsha, truerahuketu = clsAppSettings.rahuketu,
             };
             activity.IsRunning = true;
-            string reply = clsApi.PostApijson("Horo/getbasicval", JsonConvert.SerializeObject(transit), "https://astro.horoscope-service.example/");
+            string reply = clsApi.PostApijson("Horo/getbasicval", JsonConvert.SerializeObject(transit), clsApi.rootUrl_KPS);
             activity.IsRunning = false;
             if (clsApi.chkErrstatus(reply)[0] != "1" || !reply.StartsWith("{"))
             {

@@ -556,7 +556,7 @@ namespace birthData.Pages
                         }
                         else
                         {
-                            var ans = await DisplayAlert("Kundli Chakra", "File Already Exists.\nDo You Want to Replace?", "Replace", "No");
+                            var ans = await DisplayAlert(clsGen.appname, "File Already Exists.\nDo You Want to Replace?", "Replace", "No");
                             // Declining returns before anything is written, so the existing file
                             // stays as it was.
                             if (!ans)
@@ -589,7 +589,7 @@ namespace birthData.Pages
                         if (await SaveData(json, backingFile, birthdatafolder))
                             await DisplayAlert("Saved", "Birthdata Saved", "Ok");
                         else
-                            await DisplayAlert("Kundli Chakra", "Unable to Save Birthdata", "Ok");
+                            await DisplayAlert(clsGen.appname, "Unable to Save Birthdata", "Ok");
                     }
                 }
                 else

@@ -47,7 +47,7 @@ namespace birthData.Pages
                 Phone = entPhone.Text,
                 password = entPassword.Text
             };
-            string response = clsApi.webResponsePost(JsonConvert.SerializeObject(user), "https://api.horoscope-service.example/loginregister/register");
+            string response = clsApi.webResponsePost(JsonConvert.SerializeObject(user), clsApi.rootUrl_bd + "loginregister/register");
             activity.IsRunning = false;
             if (response.Contains("Registered Successfully"))
             {

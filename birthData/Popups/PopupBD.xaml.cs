@@ -193,7 +193,7 @@ namespace birthData.Popups
                 return;
             }
             activity.IsRunning = true;
-            string reply = clsApi.PostApijson("Horo/getbasicval", JsonConvert.SerializeObject(bd), "https://astro.horoscope-service.example/");
+            string reply = clsApi.PostApijson("Horo/getbasicval", JsonConvert.SerializeObject(bd), clsApi.rootUrl_KPS);
             activity.IsRunning = false;
             Dictionary<string, string> data;
             try

@@ -121,7 +121,7 @@ namespace birthData.Popups {
             // The request carries the updated bd. Any failure to parse the reply is swallowed
             // below, and bd keeps the stepped values while the charts still show the previous
             // state.
-            string result = clsApi.PostApijson("Horo/getbasicval", JsonConvert.SerializeObject(bd), "https://astro.horoscope-service.example/");
+            string result = clsApi.PostApijson("Horo/getbasicval", JsonConvert.SerializeObject(bd), clsApi.rootUrl_KPS);
             try {
                 // The reply is a flat string map whose values are themselves JSON; the keys used
                 // here are ppraw, lagnachartdetailed, ppF2, varga and Tithi.

@@ -106,7 +106,7 @@ namespace birthData.Pages.LalKitab
 
             var stk = new StackLayout();
             frame.Content = stk;
-            stk.Children.Add(new Label { Text = heading, TextColor = Color.FromHex("#0068eb"), HorizontalOptions = LayoutOptions.CenterAndExpand });
+            stk.Children.Add(new Label { Text = heading, TextColor = clsGen.headingColor, HorizontalOptions = LayoutOptions.CenterAndExpand });
             // A null or empty text gives a heading-only card.
             if(!string.IsNullOrEmpty(text))
             stk.Children.Add(new Label { Text = text,  HorizontalOptions = LayoutOptions.CenterAndExpand });

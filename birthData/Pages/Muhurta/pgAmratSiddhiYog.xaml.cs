@@ -153,7 +153,7 @@ namespace birthData.Pages.Muhurta
                 var currentList = result[i];
                 Label lblDate = new Label();
                 lblDate.FontSize = 18;
-                lblDate.TextColor= (Color)new ColorTypeConverter().ConvertFromInvariantString("#0068eb");
+                lblDate.TextColor= clsGen.headingColor;
                 lblDate.HorizontalOptions = LayoutOptions.Center;
                 lblDate.Text = clsLanguage.getDateofBirthString(result[i].ElementAt(0).Value, true)+" "+ clsLanguage.getDayOfWeekNameString(result[i].ElementAt(0).Value);
                 grid.RowDefinitions.Add(new RowDefinition());
