@@ -327,26 +327,26 @@ namespace birthData.ContentViews
         #endregion
 
         #region "Events"
-        private void md_Tapped(object sEnder, EventArgs e)
+        private void md_Tapped(object sender, EventArgs e)
         {
             // A header tap sets the level shown and resets that column's own index to 0.
             currentPlottedDasha = -1;
             mdindex = 0;
             PlotDasha();
         }
-        private void ad_tapped(object sEnder, EventArgs e)
+        private void ad_tapped(object sender, EventArgs e)
         {
             currentPlottedDasha = 0;
             antrindex = 0;
             PlotDasha();
         }
-        private void Pd_tapped(object sEnder, EventArgs e)
+        private void Pd_tapped(object sender, EventArgs e)
         {
             currentPlottedDasha = 1;
             pantarindex = 0;
             PlotDasha();
         }
-        private void Sd_tapped(object sEnder, EventArgs e)
+        private void Sd_tapped(object sender, EventArgs e)
         {
             currentPlottedDasha = 2;
             sookshmantr = 0;
@@ -416,8 +416,7 @@ namespace birthData.ContentViews
             popup.combinationalsearch += searchCombinational;
             var result = await popup.PopupClosedTask;
 
-            var result1 = PopupNavigation.PopAllAsync(true);
-            bool temp = result == "true";
+            PopupNavigation.PopAllAsync(true);
             // After the popup closes, blnSearch decides whether anything runs. searchType 0
             // searches by date and 1 by planets.
             if (popup.blnSearch)
@@ -569,12 +568,12 @@ namespace birthData.ContentViews
             }
         }
         //Highlight and plot the dasha 
-        private void MahaDasha_Tapped(object sEnder, EventArgs e)
+        private void MahaDasha_Tapped(object sender, EventArgs e)
         {
        
             // The tapped label's ClassId holds its row position as text. Convert throws on
             // non-numeric text.
-            int index = Convert.ToInt32(((Label)sEnder).ClassId);
+            int index = Convert.ToInt32(((Label)sender).ClassId);
             indexDasha = 0;
             // Only from the mahadasha table does a tap pick a new mdindex. From deeper levels it
             // returns to level 0 for the current mdindex, and the tapped index is ignored.
@@ -590,9 +589,9 @@ namespace birthData.ContentViews
 
             PlotDasha();
         }
-        private void AntarDasha_Tapped(object sEnder, EventArgs e)
+        private void AntarDasha_Tapped(object sender, EventArgs e)
         {
-            int index = Convert.ToInt32(((Label)sEnder).ClassId);
+            int index = Convert.ToInt32(((Label)sender).ClassId);
             indexDasha = 1;
             // From level 0 a tap selects antrindex and goes one level deeper. From levels 1 and 2
             // it returns to level 1 without changing antrindex. At -1 only a replot happens.
@@ -607,9 +606,9 @@ namespace birthData.ContentViews
             }
             PlotDasha();
         }
-        private void PrytAntarDasha_Tapped(object sEnder, EventArgs e)
+        private void PrytAntarDasha_Tapped(object sender, EventArgs e)
         {
-            int index = Convert.ToInt32(((Label)sEnder).ClassId);
+            int index = Convert.ToInt32(((Label)sender).ClassId);
             indexDasha = 2;
             // From level 1 a tap selects pantarindex and goes to level 2. At any other level only
             // a replot happens.
@@ -624,7 +623,7 @@ namespace birthData.ContentViews
             }
             PlotDasha();
         }
-        private void SookshamDasha_Tapped( object sEnder, EventArgs e)
+        private void SookshamDasha_Tapped( object sender, EventArgs e)
         {
         }
         private void searchCombination(int mdpl, int adpl, int pdpl, int sdpl)

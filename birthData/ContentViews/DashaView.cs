@@ -544,8 +544,8 @@ namespace birthData.ContentViews
         {
             // A key missing from the dictionary gives a null Value, and Split then throws.
             var answer = dictsignification.FirstOrDefault(x => x.Key == plindex.ToString());
-            string synthesis = answer.Value;
-            string[] syns = synthesis.Split(',');
+            string houses = answer.Value;
+            string[] syns = houses.Split(',');
             int index = 0;
             StackLayout signification = new StackLayout() { Orientation = StackOrientation.Horizontal };
             if (blnshowright)
@@ -557,11 +557,11 @@ namespace birthData.ContentViews
             signification.HorizontalOptions = blnshowright ? LayoutOptions.End : LayoutOptions.Start;
 
             Label tbObj;
-            foreach (var slide in syns)
+            foreach (var house in syns)
             {
-                Convert.ToInt16(Regex.Match(slide, @"\d+").Value);
+                Convert.ToInt16(Regex.Match(house, @"\d+").Value);
 
-                var tb = new Label() { Text = index == 0 ? "+" + slide : slide };
+                var tb = new Label() { Text = index == 0 ? "+" + house : house };
                 tb.HorizontalOptions = blnshowright ? LayoutOptions.End : LayoutOptions.Start;
                 tb.Margin = new Thickness(0, 0, -5, 0);
                 tbObj = tb;
@@ -597,15 +597,15 @@ namespace birthData.ContentViews
 
         private Xamarin.Forms.Label getnewtextbox(string text,bool admargin=false)
         {
-            Xamarin.Forms.Label tbww = new Xamarin.Forms.Label
+            Xamarin.Forms.Label label = new Xamarin.Forms.Label
             {
                 FontSize = 11,
                 Text = text,
                 HorizontalTextAlignment = TextAlignment.Center
             };
             if(admargin)
-                tbww.Margin = new Thickness(5, 2, 2, 2);
-            return tbww;
+                label.Margin = new Thickness(5, 2, 2, 2);
+            return label;
         }
 
         private string getToolTipString(string plname)
@@ -625,7 +625,7 @@ namespace birthData.ContentViews
         }
 
 
-        private void sub_ApplySetting(object sEnder, EventArgs e)
+        private void sub_ApplySetting(object sender, EventArgs e)
         {
            
         }

@@ -38,7 +38,7 @@ namespace birthData.ContentViews
         /// <summary>
         /// Clears a highlight box: hides it, then detaches it from mainGrid.
         /// </summary>
-        private void brb(BoxView x)
+        private void clearHighlight(BoxView x)
         {
             x.Color = Color.Transparent;
             // Removing a BoxView not in mainGrid does nothing.

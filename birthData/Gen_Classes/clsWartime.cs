@@ -42,6 +42,4 @@ namespace birthData.Gen_Classes
     {
         public System.DateTime UpdateLanguagetime { get; set; }
     }
-
-    public class clsbanner { }
 }

@@ -129,7 +129,7 @@ namespace birthData.Pages
             appear = true;
         }
 
-        void abi(Label x)
+        void removeBodyCell(Label x)
         {
             if (Grid.GetRow(x) > 0 && Grid.GetColumn(x) > 0)
             {

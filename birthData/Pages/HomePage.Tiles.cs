@@ -201,9 +201,9 @@ namespace birthData.Pages
 
         async private void share_Tapped(System.Object sender, System.EventArgs e)
         {
-            PopupShare pp = new PopupShare();
-            await PopupNavigation.Instance.PushAsync(pp);
-            await pp.PopupClosedTask;
+            PopupShare share = new PopupShare();
+            await PopupNavigation.Instance.PushAsync(share);
+            await share.PopupClosedTask;
             // PopupClosedTask completes before the popup is taken off the stack, so it is popped
             // here after the result arrives.
             await PopupNavigation.Instance.PopAsync();

@@ -390,9 +390,6 @@ namespace birthData.Pages
         private async void getOnLoad()
         {
 
-            var x = (DateTime.Now);
-            List<clsbanner> banners = new List<clsbanner>();
-
             try
             {
                 IsBusy = true;
@@ -475,8 +472,7 @@ namespace birthData.Pages
 
         private async Task<bool> exitconfirmatin()
         {
-            var b = await DisplayAlert(clsGen.appname, "Are you sure you want to Exit?", "Yes", "No");
-            return b;
+            return await DisplayAlert(clsGen.appname, "Are you sure you want to Exit?", "Yes", "No");
         }
         int backcount = 0;
         /// <summary>
@@ -548,23 +544,23 @@ namespace birthData.Pages
             // The short input popup is prefilled from the stored numerology data. Only the
             // lowercase "save" result continues to the numerology pages.
             var numero = clsGen.getNumeroData();
-            var bdnumronumro = new bdShortInput() { dd = numero.Date, mm = numero.Month, yy = numero.Year, name = numero.Name, gender = numero.gender };
-            await PopupNavigation.Instance.PushAsync(bdnumronumro);
-            var result = await bdnumronumro.PopupClosedTask;
+            var numeroInput = new bdShortInput() { dd = numero.Date, mm = numero.Month, yy = numero.Year, name = numero.Name, gender = numero.gender };
+            await PopupNavigation.Instance.PushAsync(numeroInput);
+            var result = await numeroInput.PopupClosedTask;
             if (result == "save")
             {
                 // The stored Prediction entry is removed before the new input is stored.
                 Application.Current.Properties.Remove("Prediction");
-                numero.Name = bdnumronumro.name;
-                numero.Date = bdnumronumro.dd;
-                numero.Month = bdnumronumro.mm;
-                numero.Year = bdnumronumro.yy;
+                numero.Name = numeroInput.name;
+                numero.Date = numeroInput.dd;
+                numero.Month = numeroInput.mm;
+                numero.Year = numeroInput.yy;
                 // Only the date is entered here, so the time fields are set to zero.
                 numero.Hour = "0";
                 numero.Minutes = "0";
                 numero.Seconds = "0";
                 // Gender is stored as "0" for "Male" and "1" for any other value.
-                numero.gender = bdnumronumro.gender == "Male" ? "0" : "1";
+                numero.gender = numeroInput.gender == "Male" ? "0" : "1";
                 numero.MyAPIKey = clsApi.MyAPIKey;
                 numero.blnUseChaldean = true;
                 numero.blnYasVowel = false;

@@ -233,7 +233,7 @@ namespace birthData.Pages
            var placeList= clsApi.PostApi("atlas/getall", "country=" + country);
             Preferences.Set("PlaceList", placeList);
         }
-        private void loadFilRledValues()
+        private void loadFilledValues()
         {
             bd = (birthdata)Application.Current.Properties["bd"];
             entName.Text = bd.Name;

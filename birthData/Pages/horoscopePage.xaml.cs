@@ -181,27 +181,27 @@ namespace birthData.Pages
         {
             try
             {
-                if (CurrentPage is pgBasicDetails basic)
+                if (CurrentPage is pgBasicDetails)
                 {
                     // The casts depend on each page's own layout: a Grid whose first child is the
                     // RenderStack, or a ScrollView that wraps it. A different layout throws, and
                     // the empty catch below drops the share silently.
-                    var grids = (RenderStack) ((Grid) CurrentPage.Content).Children[0];
-                    Draw(grids);
+                    var stack = (RenderStack) ((Grid) CurrentPage.Content).Children[0];
+                    Draw(stack);
                 }
-                else if (CurrentPage is Aspects asp)
+                else if (CurrentPage is Aspects)
                 {
-                    var grids = (RenderStack) ((ScrollView) ((Grid) CurrentPage.Content).Children[0]).Content;
-                    Draw(grids);
+                    var stack = (RenderStack) ((ScrollView) ((Grid) CurrentPage.Content).Children[0]).Content;
+                    Draw(stack);
                 }
-                else if (CurrentPage is Maitri mtri)
+                else if (CurrentPage is Maitri)
                 {
                     var scroll = (ScrollView) ((Grid) CurrentPage.Content).Children[0];
-                    var grid = (RenderStack) scroll.Content;
+                    var stack = (RenderStack) scroll.Content;
                     // Widens the stack by 200 and turns off inner horizontal scrolling so the
                     // capture covers content that would otherwise be scrolled out of view.
-                    grid.WidthRequest = grid.Width + 200;
-                    var views = grid.Children.ToList();
+                    stack.WidthRequest = stack.Width + 200;
+                    var views = stack.Children.ToList();
                     views.ForEach(x =>
                     {
                         if (x is ScrollView scrollview) scrollview.Orientation = ScrollOrientation.Neither;
@@ -209,29 +209,29 @@ namespace birthData.Pages
 
                     // Removing and re-adding the same children forces a fresh layout with the new
                     // width and scroll settings.
-                    grid.Children.Clear();
+                    stack.Children.Clear();
 
-                    views.ForEach(x => { grid.Children.Add(x); });
+                    views.ForEach(x => { stack.Children.Add(x); });
 
                     // Gives the layout pass time to finish before the stack is captured.
                     await Task.Delay(500);
-                    Draw(grid);
+                    Draw(stack);
 
                     // Puts back the width and horizontal scrolling the page uses for normal
                     // viewing, then re-adds the children so the layout refreshes again.
-                    grid.WidthRequest = grid.WidthRequest - 200;
+                    stack.WidthRequest = stack.WidthRequest - 200;
                     views.ForEach(x =>
                     {
                         if (x is ScrollView scrollview) scrollview.Orientation = ScrollOrientation.Horizontal;
                     });
-                    grid.Children.Clear();
+                    stack.Children.Clear();
 
-                    views.ForEach(x => { grid.Children.Add(x); });
+                    views.ForEach(x => { stack.Children.Add(x); });
                 }
-                else if (CurrentPage is kund kundli)
+                else if (CurrentPage is kund)
                 {
-                    var grid = (RenderStack)((ScrollView)((Grid)CurrentPage.Content).Children[0]).Content;
-                    Draw(grid);
+                    var stack = (RenderStack)((ScrollView)((Grid)CurrentPage.Content).Children[0]).Content;
+                    Draw(stack);
                 }
             }
             catch
@@ -476,7 +476,7 @@ namespace birthData.Pages
                 var dict = pp[i];
                 // The planet, rashi, nakshatra and lord fields are numeric strings used as indexes
                 // into the name lists, so each must fall inside its list.
-                line += clsLanguage.getLanguageString(names[(short) Convert.ToInt16(dict["Planet"])]) + ":    " +
+                line += clsLanguage.getLanguageString(names[Convert.ToInt16(dict["Planet"])]) + ":    " +
                         dict["Degree"].Substring(0, dict["Degree"].Length - 3) + "    " +
                         clsLanguage.getLanguageString(rashinames[Convert.ToInt32(dict["Rashi"])]);
                 line += "    " + clsLanguage.getLanguageString(naknames[Convert.ToInt32(dict["Nakshatra"])]) + "    " +

@@ -118,12 +118,12 @@ namespace birthData.Pages
 
         private string getResult(birthdata bd)
         {
-            var bj = JsonConvert.SerializeObject(bd);
+            var json = JsonConvert.SerializeObject(bd);
 
             var part = "match/getMatchpp?lang=" + ((int)clsAppSettings.DefaultLanguage).ToString() + "&shortname=" + ((int)clsAppSettings.plShortname).ToString()
                 + "&showuranepplu=" + clsAppSettings.ShowUraNepPlu.ToString() + "&blnretnum=true";
 
-            return clsApi.PostApijson(part, bj, "https://charts.example/");
+            return clsApi.PostApijson(part, json, "https://charts.example/");
         }
         private void manglikPred_Clicked(object sender, EventArgs e)
         {

@@ -51,10 +51,10 @@ namespace birthData.Popups
             // With nothing selected, no request is made and the cache file stays as it is.
             if (requests.Count > 0)
             {
-                var ss = Newtonsoft.Json.JsonConvert.SerializeObject(requests);
-                var webresponse = clsApi.webResponsePost(ss, "https://api.birthrecords.example/bd/DelMultiple");
+                var requestJson = Newtonsoft.Json.JsonConvert.SerializeObject(requests);
+                var webresponse = clsApi.webResponsePost(requestJson, "https://api.birthrecords.example/bd/DelMultiple");
                     
-                var ssss= Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.birthdata>>(webresponse);
+                var updatedRecords= Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.birthdata>>(webresponse);
 
                 // The service reply is written whole as the new cache, replacing the previous
                 // record list.

@@ -5,8 +5,8 @@ namespace birthData.Render
 
     public class RenderAbsoluteLayout : AbsoluteLayout
     {
-        public RenderAbsoluteLayout.DrawImageHandler OnDrawing;
+        public DrawImageHandler OnDrawing;
 
-        public delegate void DrawImageHandler(Action<byte[]> action, string text);
+        public delegate void DrawImageHandler(Action<byte[]> action, string path);
     }
 }

@@ -6,7 +6,7 @@ namespace birthData.Render
     /// <summary>A StackLayout the platform can render into an image (OnDrawing hands the image's bytes on).</summary>
     public class RenderStack : StackLayout
     {
-        public RenderStack.DrawImageHandler OnDrawing;
+        public DrawImageHandler OnDrawing;
 
         public delegate void DrawImageHandler(Action<byte[]> action);
 

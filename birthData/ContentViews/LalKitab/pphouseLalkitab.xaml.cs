@@ -59,10 +59,10 @@ namespace birthData.ContentViews.LalKitab
                 setLabel(rshiEx, i + 1, 4);
                 int[] rarshidebh = clsLalkitab.arrrashineechGrah[i];
                 setLabel(rarshidebh, i + 1, 5);
-                int fortObj = clsLalkitab.arrKismat[i];
+                int kismatPlanet = clsLalkitab.arrKismat[i];
                 // This shows a single planet, not a list. Without addcolor the name goes through
                 // clsLanguage.getLanguageString and gets no colour.
-                setLabel(plnames[fortObj], i + 1, 6, gridhousepos);
+                setLabel(plnames[kismatPlanet], i + 1, 6, gridhousepos);
 
 
 

@@ -44,8 +44,8 @@ namespace birthData.Pages.Numerology
             {
                 numero.Date = numero.Date.Replace("0", "");
             }
-            var resultdance = JsonConvert.DeserializeObject<List<clsnumprediction>>(checkpre).Where(x => x.id == "character" + numero.Date).ToList();
-            resultdance.ForEach(x => lbltext.Text += x.prediction + "\n");
+            var predictions = JsonConvert.DeserializeObject<List<clsnumprediction>>(checkpre).Where(x => x.id == "character" + numero.Date).ToList();
+            predictions.ForEach(x => lbltext.Text += x.prediction + "\n");
             // The flag stops a later OnAppearing from running appearPage again, which would append
             // every reading to lbltext a second time.
             appear = true;

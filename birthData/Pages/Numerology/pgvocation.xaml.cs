@@ -39,11 +39,11 @@ namespace birthData.Pages.Numerology
             {
                 lblh.Text = clsLanguage.getLanguageString("Vocation");
                 bdshort vm = (bdshort)Application.Current.Properties["NumerologyInput"];
-                var myVariable = JsonConvert.DeserializeObject<List<clsnumprediction>>(prediction);
+                var predictions = JsonConvert.DeserializeObject<List<clsnumprediction>>(prediction);
 
                 // Matches any id containing "vocation", case-sensitive; entries keep their stored
                 // order.
-                List<clsnumprediction> vl = myVariable.Where(x => x.id.Contains("vocation")).ToList();
+                List<clsnumprediction> vl = predictions.Where(x => x.id.Contains("vocation")).ToList();
                 vl.ForEach(x =>
                 {
                     // Appends, so text accumulates if this runs more than once.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace birthData
 {
-    class datatatic
+    class datastatic
     {
 
         public static IEnumerable<birthdata> Get()
