@@ -191,8 +191,8 @@ namespace birthData.ContentViews
             int[] ints = clsSignificators.getSignificationPL(Convert.ToInt32(planame), lst,rotate,addrashi);
             var lblplname = GetLable(planame, Color.Black, true);
             lst1.Add(lblplname);
-            var lblMinus = GetLable("+"+ints[0].ToString(), Color.Black);
-            lst1.Add(lblMinus);
+            var lblPlus = GetLable("+"+ints[0].ToString(), Color.Black);
+            lst1.Add(lblPlus);
             for (int i = 1; i < ints.Count(); i++)
             {
                 if (ints[i] != 0)
@@ -242,7 +242,7 @@ namespace birthData.ContentViews
             // overwritten by the planet name.
             if (addcolor)
             {
-                string plname = plnames[(Int16)Convert.ToInt16(str)];
+                string plname = plnames[Convert.ToInt16(str)];
                 thisLabel.Text = plname;
                 thisLabel.TextColor = clsGen.getPlanetColor(str);
             }

@@ -223,7 +223,7 @@ namespace birthData.Pages
                 // Lord columns hold a planet number, not text. The number indexes plnames and also
                 // picks the colour, so it must parse as a short and be within the range of
                 // plnames.
-                lbl.Text = plnames[(short)Convert.ToInt16(str)];
+                lbl.Text = plnames[Convert.ToInt16(str)];
                 lbl.TextColor = clsGen.getPlanetColor(str);
             };
 

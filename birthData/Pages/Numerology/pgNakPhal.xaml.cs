@@ -62,15 +62,15 @@ namespace birthData.Pages.Numerology
             startindicator();
             // Runs on the main thread; only the network call in getResult leaves it, so the
             // indicator stays on until the labels are filled.
-            var lng = Application.Current.Properties["bd"].ToString();
-            if (string.IsNullOrEmpty(lng))
+            var bdJson = Application.Current.Properties["bd"].ToString();
+            if (string.IsNullOrEmpty(bdJson))
             {
                 Gen_Classes.clsGen.setDefaultBirthdata();
-                lng = Application.Current.Properties["bd"].ToString();
+                bdJson = Application.Current.Properties["bd"].ToString();
             }
             // Deserializing and reserializing posts the stored details in the birthdata
             // shape.
-            var d = JsonConvert.DeserializeObject<birthdata>(lng);
+            var d = JsonConvert.DeserializeObject<birthdata>(bdJson);
             var postdta = JsonConvert.SerializeObject(d);
             await getResult(postdta);
             appear = true;

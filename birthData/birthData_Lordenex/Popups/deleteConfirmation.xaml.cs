@@ -12,8 +12,7 @@ namespace birthData_Lordenex.Popups
     public partial class deleteConfirmation : PopupPage
     {
         /// <summary>
-        /// Completed exactly once by whichever button is pressed first; a second SetResult on the
-        /// same source throws, so a repeated tap after completion fails.
+        /// Completed exactly once by whichever button is pressed first; later taps are ignored.
         /// </summary>
         TaskCompletionSource<bool> taskCompletionSource;
         public Task<bool> PopupClosedTask { get { return taskCompletionSource.Task; } }
