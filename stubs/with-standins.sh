@@ -43,7 +43,7 @@ san="$(printf 'DNS:%s,' "${hosts[@]}")"
 export SSL_CERT_FILE="$work/trusted.pem"
 export STANDIN_CERT="$work/server.pfx"
 export STANDIN_DATA="${STANDIN_DATA:-$work/data}"
-manifest="$here/../002_birthDataDroid/Properties/AndroidManifest.xml"
+manifest="$here/../birthData.Droid/Properties/AndroidManifest.xml"
 export STANDIN_STORE_VERSION="${STANDIN_STORE_VERSION:-$(sed -n 's/.*android:versionName="\([^"]*\)".*/\1/p' "$manifest")}"
 
 dotnet build "$here/AstroServer/AstroServer.csproj" -nologo -v quiet -o "$work/server" > "$work/build.log" || { cat "$work/build.log"; exit 1; }
