@@ -64,7 +64,7 @@ namespace birthData.Droid
             CrossCurrentActivity.Current.Init(this, savedInstanceState);
 
 
-            clsConnectivity connectiongLooselyCoupled = new clsConnectivity();
+            new clsConnectivity();
 
             // The handler is attached before the expiry check, so crashes are logged on both the
             // expired and normal paths.
@@ -102,9 +102,7 @@ namespace birthData.Droid
 
         private void AndroidEnvironmentOnUnhandledException(object sender, RaiseThrowableEventArgs e)
         {
-            string stackTrace = e.Exception.Message;
-
-            LogUnhandledException(stackTrace);
+            LogUnhandledException(e.Exception.Message);
         }
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
@@ -225,26 +223,26 @@ namespace birthData.Droid
             TextView txtmessage = (TextView)FindViewById(Resource.Id.tvmessagesplashscreen);
             txtmessage.Text = "New Update Available";
             LoadApplication(new App());
-            var sendOTPProgressBar = new Android.App.AlertDialog.Builder(this);
-            var sendOTPdialog = sendOTPProgressBar.Create();
-            sendOTPdialog.SetTitle("Update Available");
-            sendOTPdialog.SetMessage("Do you want to update??");
-            sendOTPdialog.SetCanceledOnTouchOutside(false);
-            sendOTPdialog.SetCancelable(false);
-            sendOTPdialog.SetButton("Update Now", (c, ev) =>
+            var updateDialogBuilder = new Android.App.AlertDialog.Builder(this);
+            var updateDialog = updateDialogBuilder.Create();
+            updateDialog.SetTitle("Update Available");
+            updateDialog.SetMessage("Do you want to update??");
+            updateDialog.SetCanceledOnTouchOutside(false);
+            updateDialog.SetCancelable(false);
+            updateDialog.SetButton("Update Now", (c, ev) =>
             {
                 Xamarin.Forms.Device.OpenUri(new Uri("https://play.google.com/store/apps/details?id=com.elsato.kundliChakraPro2021"));
                 return;
 
             });
-            sendOTPdialog.SetButton2("Exit", (c, ev) =>
+            updateDialog.SetButton2("Exit", (c, ev) =>
             {
                 System.Diagnostics.Process.GetCurrentProcess().Kill();
                 return;
 
             });
 
-            sendOTPdialog.Show();
+            updateDialog.Show();
         }
 
 

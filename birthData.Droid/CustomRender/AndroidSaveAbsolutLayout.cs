@@ -25,8 +25,7 @@ namespace birthData.Droid.CustomRender
             // is attached.
             if (e.NewElement != null)
             {
-                RenderAbsoluteLayout element = e.NewElement;
-                element.OnDrawing += NewElement_OnDrawing;
+                e.NewElement.OnDrawing += NewElement_OnDrawing;
             }
         }
 
@@ -43,15 +42,15 @@ namespace birthData.Droid.CustomRender
 
                 // The bitmap matches the view's current size; zero width or height makes
                 // CreateBitmap throw, so the view must be laid out first.
-                Bitmap bg = Bitmap.CreateBitmap(w, h, Bitmap.Config.Argb8888);
-                Canvas bm = new Canvas(bg);
+                Bitmap bitmap = Bitmap.CreateBitmap(w, h, Bitmap.Config.Argb8888);
+                Canvas canvas = new Canvas(bitmap);
                 Paint paint = new Paint();
                 paint.UpdateBackground(new SolidColorBrush(Xamarin.Forms.Color.FromRgb(253, 233, 189)), h, w);
-                bm.DrawBitmap(bg, (float)8, (float)8, paint);
+                canvas.DrawBitmap(bitmap, 8, 8, paint);
                 // Drawing the view into the canvas fills the bitmap that is then saved.
-                ViewGroup.Draw(bm);
+                ViewGroup.Draw(canvas);
 
-                SaveBitmapToFile(bg, path);
+                SaveBitmapToFile(bitmap, path);
             }
         }
 
